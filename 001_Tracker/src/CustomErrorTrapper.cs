@@ -1,0 +1,50 @@
+namespace Tracker
+{
+    #region
+
+    using System;
+    using System.Windows;
+    using System.Text;
+    using System.Diagnostics;
+    using System.Reflection;
+
+    #endregion
+
+    public class CustomErrorTrapper
+    {
+        public static void ReportError(Exception exception, bool force)
+        {
+            var _strings = new Strings();
+            // No dialog appears under a debugger or when reporting is off, so the exception
+            // surfaces normally.
+            if (Debugger.IsAttached || Settings.Instance.ReportBuggesToCustomers == false)
+            {
+                return;
+            }
+
+            // A null exception, or one that was never thrown and so has no stack trace, shuts the
+            // application down instead of being reported.
+            if ((exception != null) && (exception.StackTrace != null))
+            {
+                var sb = new StringBuilder();
+                sb.Append(_strings.TrackerProbablyInformation).Append(Environment.NewLine).Append(Environment.NewLine);
+
+                var ae = Assembly.GetEntryAssembly().GetName();
+                var pv = ae.Version;
+
+                sb.Append("-----------------EXCEPTION-----------------")
+                    .Append(Environment.NewLine)
+                    .Append(exception.Message).Append(Environment.NewLine)
+                    .Append(exception.StackTrace.ToString()).Append(Environment.NewLine)
+                    .Append("-------------------------------------------")
+                    .Append(Environment.NewLine);
+
+                neXus.Controls.ReportBugDialog.ReportBug(true, pv, exception);
+            }
+            else
+            {
+                Application.Current.Shutdown();
+            }
+        }
+    }
+}

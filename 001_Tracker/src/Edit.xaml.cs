@@ -1,0 +1,85 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Forms;
+using System.ComponentModel;
+using Tracker;
+using Tracker.DL;
+using UserControl = System.Windows.Controls.UserControl;
+
+
+namespace Tracker
+{
+    /// <summary>
+    /// Interaction logic for Edit.xaml
+    /// </summary>
+    public partial class Edit : UserControl
+    {
+
+        public int TripId { get; set; }
+
+        public Edit(SelectTrip selectTrip)
+        {
+            InitializeComponent();
+
+        }
+
+        private void btnStartWizard_Click(object sender, RoutedEventArgs e)
+        {
+            ((MainWin)lblName.Tag).ClickSetScreen("");
+            ((MainWin)lblName.Tag).ChangeScreen();
+        }
+
+        private void WizardControl_ReportLoadProgress(object sender, ProgressChangedEventArgs e)
+        {
+            ((MainWin)lblName.Tag).VideoControlLoadMsg(true);
+        }
+
+
+        // Export selected video
+        private void btnExport_Click(object sender, RoutedEventArgs e)
+        {
+            int selectIndex = this.videoListBoxControl.Listbox.SelectedIndex;
+            // SelectedIndex is -1 when nothing is selected.
+            if (selectIndex >= 0)
+            {
+ 
+                videoListBoxControl.Listbox.SelectedIndex = selectIndex;
+
+                ((MainWin)btnExport.Tag).ExportVideoItem(false);
+             }
+        }
+
+
+        private void btnDelete_Click(object sender, RoutedEventArgs e)
+        {
+            int selectIndex = this.videoListBoxControl.Listbox.SelectedIndex;
+            if (selectIndex >= 0)
+            {
+                Video vi = ((Video)this.videoListBoxControl.Listbox.SelectedValue)  ;
+                // For example, a date and a time plus " : Ridge walk" when the video has a title.
+                // An empty title adds nothing.
+                string title = MyTime.GpsDateTimeToLocalDateString(vi.StartDate) + " " + MyTime.GpsTimeToLocalTimeString(vi.StartTime);
+                if (vi.Title != "") title +=  " : " + vi.Title;
+               
+                if (System.Windows.Forms.MessageBox.Show(txtDeleteLabel + " " + title, txtConfirmation, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.OK)
+                {
+                    ((MainWin)btnDelete.Tag).DeleteVideoItem();
+
+                    // Because selectIndex is at least 0, the first test also guarantees Items[0]
+                    // exists before IndexCount is read. The old index is reselected only while it
+                    // stays below the first item's IndexCount - 1.
+                    if (selectIndex < videoListBoxControl.Listbox.Items.Count && selectIndex < ((Video)videoListBoxControl.Listbox.Items[0]).IndexCount - 1)
+                    {
+                        videoListBoxControl.Listbox.SelectedIndex = selectIndex;
+                        ((Video)videoListBoxControl.Listbox.Items[selectIndex]).CanPlay = Visibility.Visible;
+                        // Redraws the items so the changed CanPlay is displayed.
+                        videoListBoxControl.Listbox.Items.Refresh();
+                    }
+
+                }
+            }
+        }
+
+
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Windows.Forms;
+
+namespace Tracker
+{
+    public partial class SettingsTip : Form
+    {
+        public SettingsTip()
+        {
+            InitializeComponent();
+        }
+
+        private void Ok_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+    }
+}

@@ -1,0 +1,278 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Windows;
+using System.ComponentModel;
+using System.Diagnostics;
+using Microsoft.Win32;
+using System.Windows.Controls;
+using Configuration;
+using LocalizeExtension;
+using Tracker.TrackerService;
+
+
+namespace Tracker
+{
+    /// <summary>
+    /// Interaction logic for UpdateWindow.xaml
+    /// </summary>
+    public partial class UpdateWindow : Window
+    {
+        string requestURI, saveToLocation;
+        int numBytesRead;
+        Stream responseStream;
+        byte[] buffer;
+        FileStream fileStream;
+        int fileSize = 0;
+        static List<string> updateDetails = new List<string>();
+
+        public UpdateWindow(string requestURI, string saveToLocation, string remark)
+        {
+            InitializeComponent();
+            
+            //start downloading update
+            this.requestURI = requestURI;
+            this.saveToLocation = saveToLocation;
+            remarkLabel.Text = remark;
+
+            this.Loaded += new RoutedEventHandler(UpdateWindow_Loaded);
+            this.Closing += new CancelEventHandler(UpdateWindow_Closing);
+        }
+
+        //retrieving theme version information from the tracker service
+        int DownloadFile()
+        {            
+            string server = AppSettings.ServiceServer;
+            TrackerClient tc = new TrackerClient();
+            
+            TrackerCurrentClientInfo tcci = tc.CurrentClientInfo();
+            if (string.IsNullOrEmpty(tcci.CurrentVersion))
+                return -1;
+
+            requestURI = server + tcci.CurrentVersionLink;
+            ThemeInfo.SetThemeInfo(tcci.CurrentVersion, requestURI, DateTime.Now, DateTime.Now, "", "", 0, "", "", ""); 
+
+            int length;
+            Uri uri = new Uri(requestURI);
+            if (uri.Scheme == Uri.UriSchemeFtp)
+            {                
+                string user = AppSettings.Get("UserName");
+                string password = AppSettings.Get("Password");
+                FtpWebRequest ftpWebRequest = (FtpWebRequest)WebRequest.Create(requestURI + "trackerupdate");
+                ftpWebRequest.Method = WebRequestMethods.Ftp.GetFileSize;
+                if (!string.IsNullOrEmpty(user))
+                    ftpWebRequest.Credentials = new NetworkCredential(user, password);
+                length = (int)ftpWebRequest.GetResponse().ContentLength;
+            }
+            else
+            {
+                WebRequest webRequest = WebRequest.Create(requestURI + "trackerupdate");
+                length = (int)webRequest.GetResponse().ContentLength;
+            }
+            return length;
+        }
+
+        //downloading update
+        void UpdateWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                this.fileSize = DownloadFile();
+            }
+            catch (Exception x)
+            {
+                AppSettings.LogWarning(string.Format("DownloadFile({0}): {1}",requestURI,x.Message));
+                this.fileSize = 0;
+            }
+            if (fileSize <= 0)
+            {
+                Close();
+                return;
+            }
+            Uri uri = new Uri(requestURI);
+            if (uri.Scheme == Uri.UriSchemeFtp)
+            {
+                string user = AppSettings.Get("UserName");
+                string password = AppSettings.Get("Password");
+                FtpWebRequest ftpWebRequest = (FtpWebRequest)WebRequest.Create(requestURI + "trackerupdate");
+                ftpWebRequest.Method = WebRequestMethods.Ftp.DownloadFile;
+                if (!string.IsNullOrEmpty(user))
+                    ftpWebRequest.Credentials = new NetworkCredential(user, password);
+                responseStream = ftpWebRequest.GetResponse().GetResponseStream();
+            }
+            else
+                responseStream = WebRequest.Create(requestURI + "trackerupdate").GetResponse().GetResponseStream();
+            this.Topmost = true;
+            this.Visibility = Visibility.Visible;
+            this.Activate();
+            fileStream = File.Create(saveToLocation + "trackerupdate");
+            buffer = new Byte[1024];
+            try
+            {
+                DownloadNextBuffer();
+            }
+            catch (Exception x)
+            {
+                AppSettings.UserNotification(LocalizationData.GetLocalizedString("AppUpgradeAvailable3") + "\n" + x.Message);
+                Close();
+            }
+        }
+
+        void UpdateWindow_Closing(object sender, CancelEventArgs e)
+        {
+        }
+
+        void DownloadNextBuffer()
+        {
+            numBytesRead = responseStream.Read(buffer, 0, 1024);
+            if (numBytesRead != 0)
+            {
+                bool written = false;
+                while (!written)
+                {
+                    try
+                    {
+                        fileStream.Write(buffer, 0, numBytesRead);
+                        written = true;
+                    }
+                    catch
+                    {
+                    }
+                }
+                statusLabel.Text = LocalizationData.GetLocalizedString("AppUpgradeAvailable2") + " (" + (AppSettings.NumDecs((int)((double)fileStream.Length / 1024.0), 2)) + " kb of " + (AppSettings.NumDecs((int)((double)fileSize / 1024.0), 2)) + " kb)";
+                DownloadNextBuffer();
+            }
+            else
+            {
+                fileStream.Close();                
+                responseStream.Close();
+
+                string loc = saveToLocation;
+                string[] invalidFileNameChars = new string[] { "\"", "<", ">", "|", "\0", "\x0001", "\x0002", "\x0003", "\x0004", "\x0005", "\x0006", "\a", "\b", "\t", "\n", "\v", "\f", "\r", "\x000e", "\x000f", "\x0010", "\x0011", "\x0012", "\x0013", "\x0014", "\x0015", "\x0016", "\x0017", "\x0018", "\x0019", "\x001a", "\x001b", "\x001c", "\x001d", "\x001e", "\x001f", ":", "*", "?", @"\", "/" };
+                foreach (string t in invalidFileNameChars)
+                    loc = loc.Replace(t, string.Empty);
+                
+                System.IO.Directory.CreateDirectory(loc + "tracker new/");
+                ProcessStartInfo procInfo = new ProcessStartInfo(saveToLocation + "trackerupdate");
+                procInfo.Verb = "runas";
+                procInfo.UseShellExecute = true;
+                procInfo.Arguments = "/source:\"" + saveToLocation + "trackerupdate\" /target:\"" + loc + "tracker new/\"";
+                Process.Start(procInfo);
+                                
+                Application.Current.Shutdown();
+            }
+        }
+
+#region Version retrieval
+
+        public static string GetCurrentVersion()
+        {
+            string assemblyVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            return assemblyVersion;
+        }
+
+        public static TrackerCurrentClientInfo GetMostUpdatedVersion(out bool test)
+        {
+            test = false;
+            UpdateWindow UpdateWindow = null;
+
+            TrackerCurrentClientInfo x = null;
+            try
+            {
+                TrackerClient tc = new TrackerClient();
+                ThemeInfo.SetThemeInfo("", tc.ApplicationUri, DateTime.Now, DateTime.Now, "", "", 0, "", "", ""); //compatibility with old application conf service
+                x = tc.CurrentClientInfo();
+            }
+            catch (Exception e)
+            {
+                if (Directory.Exists(new FileInfo(AppSettings.ExePath).Directory.FullName + "\\new"))
+                {
+                    if (Directory.Exists(new FileInfo(AppSettings.ExePath).Directory.FullName + "\\new\\tracker"))
+                    {
+                        if (Directory.Exists(new FileInfo(AppSettings.ExePath).Directory.FullName + "\\old"))
+                            Directory.Delete(new FileInfo(AppSettings.ExePath).Directory.FullName + "\\old", true);
+                        if (new DirectoryInfo(AppSettings.ExePath).FullName != new DirectoryInfo(AppSettings.ExePath).Root.FullName)
+                            Directory.Move(new FileInfo(AppSettings.ExePath).Directory.FullName, new FileInfo(AppSettings.ExePath).Directory.FullName + "\\old");
+                        else
+                            FileSystem.MoveFilesByExtension(new FileInfo(AppSettings.ExePath).Directory.FullName, new FileInfo(AppSettings.ExePath).Directory.FullName + "\\old", ".exe");
+
+                        Directory.Move(new FileInfo(AppSettings.ExePath).Directory.FullName + "\\new\\tracker", new FileInfo(AppSettings.ExePath).Directory.FullName + "\\tracker");
+                        Directory.Delete(new FileInfo(AppSettings.ExePath).Directory.FullName + "\\new", true);
+
+                        AppSettings.AddToLog(x, "1.8.5");
+
+                        ProcessStartInfo Info = new ProcessStartInfo();
+                        Info.WindowStyle = ProcessWindowStyle.Hidden;
+                        Info.CreateNoWindow = true;
+                        Info.FileName = "cmd.exe";
+                        Info.Arguments = string.Format("/c ping 127.0.0.1 -n 6 && \"{0}\"", AppSettings.ExePath.Replace("/", "\\"));
+                        Process.Start(Info);
+
+                        Application.Current.Shutdown();
+                        return null;
+                    }
+                }
+                Window.GetWindow(AppSettings.MainWindow).Dispatcher.Invoke(new Action(() =>
+                {
+                    if (UpdateWindow == null)
+                        UpdateWindow = new UpdateWindow("", "", "");
+                    UpdateWindow.Hide();
+                }));
+            }
+
+            if (x == null)
+                return null;
+
+            if (!string.IsNullOrEmpty(x.ObsoleteVersion))
+                if (CompareVersions(GetCurrentVersion(), x.ObsoleteVersion) <= 0)
+                {
+                    MessageBox.Show(AppSettings.MainWindow, x.ObsoleteMessage, "RENRODEX TRACKER", MessageBoxButton.OK, MessageBoxImage.Error);
+                    Application.Current.Shutdown();
+                    return null;
+                }
+
+            if (!string.IsNullOrEmpty(x.CurrentVersion))
+                if (CompareVersions(GetCurrentVersion(), x.CurrentVersion) < 0)
+                    Window.GetWindow(AppSettings.MainWindow).Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        if (string.IsNullOrEmpty(x.CurrentVersionMessage))
+                            x.CurrentVersionMessage = LocalizationData.GetLocalizedString("AppUpgradeAvailable1");
+                        if (string.IsNullOrEmpty(x.CurrentVersionLink))
+                            return;
+                        //there is a update to download and install available
+                        if (MessageBox.Show(AppSettings.MainWindow, x.CurrentVersionMessage, "RENRODEX TRACKER", MessageBoxButton.YesNo, MessageBoxImage.Asterisk) == MessageBoxResult.Yes)
+                        {
+                            UpdateWindow = new UpdateWindow(AppSettings.ServiceServer + x.CurrentVersionLink, new FileInfo(AppSettings.ExePath).Directory.FullName + "\\", x.CurrentVersionMessage);
+                            UpdateWindow.ShowDialog();
+                        }
+                    }));
+            return x;
+        }
+
+        public static void GetThemeInfo()
+        {                       
+            TrackerClient tc = new TrackerClient();
+            ThemeInfo.SetThemeInfo("", tc.ApplicationUri, DateTime.Now, DateTime.Now, "NONE", "", 0, "", "", ""); //compatibility with old application conf service
+            TrackerCurrentClientInfo x = tc.CurrentClientInfo();
+            if (!string.IsNullOrEmpty(x.CurrentVersionLink))
+                ThemeInfo.SetThemeInfo(x.CurrentVersion, x.CurrentVersionLink, DateTime.Now, DateTime.Now, "", x.CurrentVersion, 0, "", "", "");
+        }
+
+        public static int CompareVersions(string version1, string version2)
+        {
+            string[] v1 = version1.Split('.');
+            string[] v2 = version2.Split('.');
+            for (int c = 0; c < v1.Length & c < v2.Length; c++)
+                if (int.Parse(v1[c]) > int.Parse(v2[c]))
+                    return 1;
+                else
+                    if (int.Parse(v1[c]) < int.Parse(v2[c]))
+                        return -1;
+            return 0;
+        }
+#endregion
+
+    }
+}

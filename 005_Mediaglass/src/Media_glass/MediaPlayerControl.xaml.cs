@@ -1,0 +1,297 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Shapes;
+
+namespace Media_glass
+{
+    /// <summary>
+    /// Interaction logic for MediaPlayerControl.xaml
+    /// </summary>
+    /// 
+    public partial class MediaPlayerControl : UserControl
+    {
+
+        public delegate void MediaOpenedHandler(double milliseconds);
+
+        public event EventHandler ResizeRequest;
+
+        string filename = null;
+        /// <summary>
+        /// Setting a name starts playback at once. While it is null, play, stop and volume changes
+        /// do nothing.
+        /// </summary>
+        public string FileName
+        {
+            get { return filename; }
+            set
+            {
+                filename = value;
+                PlayFile(FileName);
+            }
+        }
+
+        public MediaPlayerControl()
+        {
+            InitializeComponent();
+            // The position slider follows playback only at this one-second rate.
+            timer.Interval = new TimeSpan(0, 0, 1);
+            timer.Tick += new EventHandler(timer_Tick);
+        }
+
+
+        #region play, pause, stop, volume
+        private bool PlayedNowPauseIsVisible
+        {
+            set
+            {
+                if (value == true)
+                {
+                    pauseButton.Visibility = Visibility.Visible;
+                    playButton.Visibility = Visibility.Hidden;
+                }
+                else
+                {
+                    pauseButton.Visibility = Visibility.Hidden;
+                    playButton.Visibility = Visibility.Visible;
+                }
+            }
+        }
+
+
+        private void playButton_Click(object sender, RoutedEventArgs e)
+        {
+            if (FileName != null)
+            {
+                Play();
+                PlayedNowPauseIsVisible = true;
+            }
+        }
+
+
+        private void stopButton_Click(object sender, RoutedEventArgs e)
+        {
+            if (FileName != null)
+            {
+                Stop();
+            }
+            // The buttons are reset even when no file is loaded.
+            PlayedNowPauseIsVisible = false;
+        }
+
+
+        private void volumeSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            // A change made before any file is loaded is applied later, when PlayFile copies the
+            // slider value.
+            if (FileName != null)
+            {
+                mediaElement.Volume = volumeSlider.Value;
+            }
+        }
+
+
+        private void pauseButton_Click(object sender, RoutedEventArgs e)
+        {
+            Pause();
+            PlayedNowPauseIsVisible = false;
+        }
+
+        #endregion
+
+
+        #region  slider & media length
+
+
+
+
+        /// <summary>
+        /// During a drag, value changes do not seek. One seek is made on release.
+        /// </summary>
+        bool IsSliderCaptured = false;
+        /// <summary>
+        /// This is set around slider updates made in code, so they are not sent back to the media
+        /// as seeks.
+        /// </summary>
+        bool dontRaiseMediaWindowEvent = false;
+
+        private void positionSlider_LostMouseCapture_1(object sender, MouseEventArgs e)
+        {
+            IsSliderCaptured = false;
+            if (FileName != null)
+            {
+                SeekTo((int)positionSlider.Value);
+            }
+        }
+
+        private void positionSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            if (!dontRaiseMediaWindowEvent && !IsSliderCaptured && FileName != null)
+                SeekTo((int)positionSlider.Value);
+
+            // Only whole seconds are shown. For example, 125400 ms shows as 00:02:05.
+            TimeSpan ts1 = new TimeSpan(0, 0, (int)(positionSlider.Value / 1000));
+            TimeSpan ts2 = new TimeSpan(0, 0, (int)(positionSlider.Maximum / 1000));
+
+            timeLabel.Content = String.Format("{0} / {1}", ts1.ToString(), ts2.ToString());
+
+            // The part is looked up by name in the slider template. If the template has none, the
+            // lookup gives null and the fill is skipped.
+            Rectangle playedCylinder = (Rectangle)positionSlider.Template.FindName("playedPart", positionSlider);
+
+            if (playedCylinder != null)
+            {
+                // The fill width is proportional to the value. For example, width 300, maximum
+                // 200000 and value 50000 give 75.
+                playedCylinder.Width = positionSlider.ActualWidth / (positionSlider.Maximum - positionSlider.Minimum) * positionSlider.Value;
+            }
+        }
+
+        private void positionSlider_GotMouseCapture(object sender, MouseEventArgs e)
+        {
+            IsSliderCaptured = true;
+        }
+
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            
+        }
+
+
+
+        #endregion
+
+        #region play
+
+        private void mediaElement_MediaOpened(object sender, RoutedEventArgs e)
+        {
+            // Scrubbing is turned on only for video, so frames update while seeking. PlayFile
+            // turns it off when another file is loaded.
+            if (mediaElement.HasVideo)
+                mediaElement.ScrubbingEnabled = true;
+            positionSlider.Maximum = mediaElement.NaturalDuration.TimeSpan.TotalMilliseconds;
+
+        }
+        public bool ScrabbingEnabled
+        {
+            set { mediaElement.ScrubbingEnabled = value; }
+        }
+
+        private void mediaElement_MediaFailed(object sender, ExceptionRoutedEventArgs e)
+        {
+            throw new Exception("My Player failed. Let me now if it raises somewhere.");
+        }
+
+
+
+        public void Play()
+        {
+            mediaElement.Play();
+            timer.Start();
+            // timer_Tick compares the position against this value, taken when playback starts.
+            oldPosition = mediaElement.Position;
+        }
+
+        public void Pause()
+        {
+            mediaElement.Pause();
+            timer.Stop();
+        }
+
+
+        public void Stop()
+        {
+            mediaElement.Stop();
+            // The slider is left alone during a drag so the user's thumb is not moved.
+            if (!IsSliderCaptured)
+            {
+                dontRaiseMediaWindowEvent = true;
+                positionSlider.Value = mediaElement.Position.TotalMilliseconds;
+                dontRaiseMediaWindowEvent = false;
+            }
+
+            timer.Stop();
+        }
+
+        #endregion
+
+        #region breakpoints
+
+        public void SeekTo(int milliseconds)
+        {
+            TimeSpan ts = new TimeSpan(0, 0, 0, 0, milliseconds);
+            mediaElement.Position = ts;
+        }
+
+        public event MediaOpenedHandler OnMediaOpened;
+
+        public event MediaOpenedHandler OnPositionChanged;
+        public event EventHandler OnMediaEnded;
+
+        TimeSpan oldPosition;
+        System.Windows.Threading.DispatcherTimer timer = new System.Windows.Threading.DispatcherTimer();
+
+        private void timer_Tick(object sender, EventArgs e)
+        {
+            // The slider moves only when the position differs from the one saved at Play.
+            if (mediaElement.Position != oldPosition)
+            {
+                if (!IsSliderCaptured)
+                {
+                    dontRaiseMediaWindowEvent = true;
+                    positionSlider.Value = mediaElement.Position.TotalMilliseconds;
+                    dontRaiseMediaWindowEvent = false;
+                }
+            }
+        }
+        #endregion
+
+
+
+        public void Resize(double ActualWidth, double ActualHeight)
+        {
+        }
+
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            RewindToStart();
+        }
+
+        private void RewindToStart()
+        {
+            // This triggers ValueChanged, which seeks to zero when a file is loaded and no drag is
+            // in progress. Play or pause state is unchanged.
+            positionSlider.Value = 0;
+        }
+
+        /// <summary>
+        /// Create new file having obtained the name and type
+        /// types supported: ".tiff", ".jpg", ".jpeg", ".png", ".bmp", ".gif", "wmv", "avi".
+        /// </summary>
+        public void PlayFile(string fileName)
+        {
+            // Scrubbing is reset for a first load or a different file. Reloading the same path
+            // keeps the current setting.
+            if ((mediaElement.Source != null) && (mediaElement.Source.LocalPath != fileName))
+                ScrabbingEnabled = false;
+            if (mediaElement.Source == null)
+                ScrabbingEnabled = false;
+
+            mediaElement.Source = new Uri(@fileName);
+            mediaElement.Volume = volumeSlider.Value;
+            // The handler ignores its arguments, so nulls are passed.
+            playButton_Click(null, null);
+        }
+
+
+
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+
+namespace GpsTransfer
+{
+    class GlobalSat : GpsProtocol
+    {
+        public GlobalSat()
+        {
+            _gpsProtocol = ProtocolType.Serial;
+            _gpsCanWrite = false;
+        }
+
+        protected override string GetReadTrackArguments(string comPort)
+        {
+            // An empty or null port falls back to the serial default.
+            return string.Format(" -t -i dg-100 -f {0} ", string.IsNullOrEmpty(comPort) ? Protocol[_gpsProtocol] : comPort);
+        }
+
+        protected override string GetWriteTrackArguments()
+        {
+            // Reading only; GetCanWrite is false, so callers must check it before asking for the
+            // write command, which would throw here.
+            throw new NotImplementedException();
+        }
+
+        public override List<ProtocolType> GetSupportedProtocols()
+        {
+            List<ProtocolType> protocols = new List<ProtocolType>();
+            // Only serial is offered, matching the fixed transport set in the constructor.
+            protocols.Add(ProtocolType.Serial);
+            return protocols;
+        }
+    }
+}

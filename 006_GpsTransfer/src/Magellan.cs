@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+
+namespace GpsTransfer
+{
+    class Magellan : GpsProtocol
+    {
+        public Magellan()
+        {
+            _gpsProtocol = ProtocolType.Serial;
+            _gpsCanWrite = true;
+        }
+
+        protected override string GetReadTrackArguments(string comPort)
+        {
+            // Reads waypoints, routes and tracks; an empty or null port falls back to the serial
+            // default.
+            return string.Format(" -w -r -t -i magellan -f {0} ", string.IsNullOrEmpty(comPort) ? Protocol[_gpsProtocol] : comPort);
+        }
+
+        protected override string GetWriteTrackArguments()
+        {
+            // Upload always uses the default serial entry and takes no port, unlike the read
+            // command.
+            return string.Format(" -o magellan -F {0} ", Protocol[_gpsProtocol]);
+        }
+
+        public override List<ProtocolType> GetSupportedProtocols()
+        {
+            List<ProtocolType> protocols = new List<ProtocolType>();
+            // Only serial is offered, matching the fixed transport set in the constructor.
+            protocols.Add(ProtocolType.Serial);
+            return protocols;
+        }
+    }
+}
