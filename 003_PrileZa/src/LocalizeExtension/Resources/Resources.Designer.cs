@@ -458,6 +458,24 @@ namespace LocalizeExtension.Resources {
             }
         }
         
+        internal static string AppUpgradeAvailable1 {
+            get {
+                return ResourceManager.GetString("AppUpgradeAvailable1", resourceCulture);
+            }
+        }
+        
+        internal static string AppUpgradeAvailable2 {
+            get {
+                return ResourceManager.GetString("AppUpgradeAvailable2", resourceCulture);
+            }
+        }
+        
+        internal static string AppUpgradeAvailable3 {
+            get {
+                return ResourceManager.GetString("AppUpgradeAvailable3", resourceCulture);
+            }
+        }
+        
         internal static string Back {
             get {
                 return ResourceManager.GetString("Back", resourceCulture);
@@ -2065,6 +2083,12 @@ namespace LocalizeExtension.Resources {
             }
         }
         
+        internal static string ErrorMessageBoxTitle {
+            get {
+                return ResourceManager.GetString("ErrorMessageBoxTitle", resourceCulture);
+            }
+        }
+        
         internal static string FileTransfer_Browse {
             get {
                 return ResourceManager.GetString("FileTransfer_Browse", resourceCulture);
@@ -2116,6 +2140,18 @@ namespace LocalizeExtension.Resources {
         internal static string FileTransfer_Open {
             get {
                 return ResourceManager.GetString("FileTransfer_Open", resourceCulture);
+            }
+        }
+        
+        internal static string FileTransfer_OpenWith {
+            get {
+                return ResourceManager.GetString("FileTransfer_OpenWith", resourceCulture);
+            }
+        }
+        
+        internal static string FileTransfer_Option1 {
+            get {
+                return ResourceManager.GetString("FileTransfer_Option1", resourceCulture);
             }
         }
         
@@ -2953,6 +2989,12 @@ namespace LocalizeExtension.Resources {
             }
         }
         
+        internal static string OK {
+            get {
+                return ResourceManager.GetString("OK", resourceCulture);
+            }
+        }
+        
         internal static string p {
             get {
                 return ResourceManager.GetString("p", resourceCulture);
@@ -3343,6 +3385,18 @@ namespace LocalizeExtension.Resources {
             }
         }
         
+        internal static string SettingsTip {
+            get {
+                return ResourceManager.GetString("SettingsTip", resourceCulture);
+            }
+        }
+        
+        internal static string SettingsTipDisplay {
+            get {
+                return ResourceManager.GetString("SettingsTipDisplay", resourceCulture);
+            }
+        }
+        
         internal static string Setup_Cancelled {
             get {
                 return ResourceManager.GetString("Setup_Cancelled", resourceCulture);
@@ -3364,6 +3418,12 @@ namespace LocalizeExtension.Resources {
         internal static string Time {
             get {
                 return ResourceManager.GetString("Time", resourceCulture);
+            }
+        }
+        
+        internal static string Timeshift3 {
+            get {
+                return ResourceManager.GetString("Timeshift3", resourceCulture);
             }
         }
         

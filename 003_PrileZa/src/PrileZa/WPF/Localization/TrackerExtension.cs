@@ -6,7 +6,7 @@ namespace PrileZa.WPF.Localization
     {
         #region Private Methods
 
-        private static string LocText(string assembly, string resource, string key)
+        internal static string LocText(string assembly, string resource, string key)
         {
             // Resource text stores line breaks as the two characters backslash and n; replacing
             // them yields Environment.NewLine, so "A\nB" displays on two lines.
@@ -16,7 +16,7 @@ namespace PrileZa.WPF.Localization
         /// <summary>
         /// Looks up the key in this assembly's own Resources table.
         /// </summary>
-        private static string LocText(string key)
+        internal static string LocText(string key)
         {
             return LocalizedObjectOperation.GetString("LocalizeExtension", "Resources", key).Replace("\\n", Environment.NewLine);
         }
