@@ -920,9 +920,9 @@ namespace evlerix.GpxWorker
                     {
                         if (i == 0)
                         {
-                            // With 5 points, count is 3. The pairs are (0,1), (1,2) and (2,3), and
-                            // the loop breaks before point 4 becomes previousNode.
-                            count = childNodes.ChildNodes.Count - 2;
+                            // With 5 points, count is 4. The pairs are (0,1) to (3,4), and the
+                            // loop breaks after the last pair.
+                            count = childNodes.ChildNodes.Count - 1;
                             // Removes course and speed sitting directly under the point, so these
                             // values only live in extensions.
                             CorrectGpx(childNode);

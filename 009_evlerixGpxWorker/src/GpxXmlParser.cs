@@ -450,11 +450,11 @@ namespace evlerix.GpxWorker
             //Create two GPX files per break we have
             if (breaks.Count > 0)
             {
-                // Adds 0 and the last index as bounds, so pairs of neighbouring indexes delimit
-                // the segments. For example, breaks [50] over 120 points becomes [0,50,119],
-                // giving segments 0–50 and 50–119.
+                // Adds 0 and the point count as bounds, so pairs of neighbouring indexes delimit
+                // the segments, the end exclusive. For example, breaks [50] over 120 points
+                // becomes [0,50,120], giving points 0–49 and 50–119.
                 breaks.Insert(0, 0);
-                breaks.Add(i - 1);
+                breaks.Add(i);
                 GpxTrack gpxExtracted;
                 for (int j = 1; j < breaks.Count; j++)
                 {
@@ -539,7 +539,7 @@ namespace evlerix.GpxWorker
             if (breaks.Count > 0)
             {
                 breaks.Insert(0, 0);
-                breaks.Add(i - 1);
+                breaks.Add(i);
                 GpxTrack gpxExtracted;
                 for (int j = 1; j <= breaks.Count - 1; j++)
                 {
@@ -609,8 +609,17 @@ namespace evlerix.GpxWorker
                 // Rethrows the exception on the UI dispatcher so that it surfaces there instead of
                 // being stored in RunWorkerCompletedEventArgs; throwing ex this way resets its
                 // stack trace.
-                System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, new System.Windows.Threading.DispatcherOperationCallback(delegate { throw ex; }), null);
+                RethrowOnDispatcher(ex);
             }
+        }
+
+        /// <summary>
+        /// Kept apart from wkProcessGpx_DoWork so that the worker itself needs no WPF until an
+        /// error occurs.
+        /// </summary>
+        private static void RethrowOnDispatcher(Exception ex)
+        {
+            System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, new System.Windows.Threading.DispatcherOperationCallback(delegate { throw ex; }), null);
         }
 
         /// <summary>
