@@ -5,7 +5,6 @@ set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build Tracker.sln -c Release -nologo -v q -clp:ErrorsOnly
 [ "${1:-}" = test ] || exit 0
-export MONO_IOMAP=all
 out=tests/Tracker.Tests/bin/Release/net48
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 set +e

@@ -65,17 +65,15 @@ namespace Tracker.Tests
                 + "<trk><name>old</name><trkseg><trkpt lat=\"52.0\" lon=\"5.0\"><time>2010-05-03T10:00:00Z</time><course>12</course></trkpt>"
                 + "<trkpt lat=\"52.01\" lon=\"5.0\"><time>2010-05-03T10:01:00Z</time></trkpt></trkseg></trk></gpx>");
 
-            GpxXmlParser parser = new GpxXmlParser(file, true, dir);
+            GpxXmlParser parser = new GpxXmlParser();
+            parser.Load(file, 0, true);
 
             GpxTrack track = parser.TracksGpx.Single();
             Assert.Equal("http://www.topografix.com/GPX/1/1", track.Xml.DocumentElement.NamespaceURI);
             Assert.Equal(2, track.Xml.GetElementsByTagName("trkpt").Count);
             Assert.Equal(1.1131, track.TotalDistance, 3);
             Assert.Equal(1, track.Xml.GetElementsByTagName("course").Count);
-
-            GpxXmlParser wizard = new GpxXmlParser();
-            wizard.Load(file, 0, true);
-            Assert.Equal(2, wizard.ParseGpx("/gpx/trk/trkseg/trkpt").Count);
+            Assert.Equal(2, parser.ParseGpx("/gpx/trk/trkseg/trkpt").Count);
         }
 
         [Fact]
