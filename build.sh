@@ -7,6 +7,7 @@ dotnet build Tracker.sln -c Release -nologo -v q -clp:ErrorsOnly
 [ "${1:-}" = test ] || exit 0
 out=tests/Tracker.Tests/bin/Release/net48
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
+rm -f "$out/results.xml"
 set +e
 mono "$runner" "$out/Tracker.Tests.dll" -noshadow -parallel none -xml "$out/results.xml"
 code=$?

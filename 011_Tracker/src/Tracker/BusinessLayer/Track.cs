@@ -14,9 +14,9 @@ namespace Tracker.BusinessLayer
         public Track(int tripId, string name)
         {
             this.Where.TripId.Value = tripId;
-            this.Where.TripId.Conjuction = MyGeneration.dOOdads.WhereParameter.Conj.Or;
+            this.Where.TripId.Conjuction = MyGeneration.dOOdads.WhereParameter.Conj.And;
             this.Where.TrackName.Value = name;
-            this.Where.TrackName.Conjuction = MyGeneration.dOOdads.WhereParameter.Conj.Or;
+            this.Where.TrackName.Conjuction = MyGeneration.dOOdads.WhereParameter.Conj.And;
             Query.Load();
             if (EOF)
             {

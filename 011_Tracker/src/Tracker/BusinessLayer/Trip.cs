@@ -13,7 +13,6 @@ using System.IO;
 using System.Globalization;
 using EvleRix;
 using evlerix.GpxWorker;
-using evlerix.utility;
 
 
 namespace Tracker.BusinessLayer
@@ -646,6 +645,9 @@ namespace Tracker.BusinessLayer
 
         // ChildNodes[0] is the XML declaration, so [1] is the <kml> root.
         doc.ChildNodes[1].AppendChild(docNode);
+        // The nodes were made without a namespace; read back without the xmlns="" that marks
+        // them, everything below kml is in the KML namespace.
+        doc.LoadXml(doc.OuterXml.Replace(" xmlns=\"\"", string.Empty));
         return doc;
     }
 
