@@ -23,7 +23,7 @@ namespace FileTransfer
         /// Ends every conversion command. "-F -" names standard output as the target, and GpsBabel
         /// collects that output and parses it as XML.
         /// </summary>
-        private const string OUTPUTGPX = " -i gpx,gpxver=1.1 -F -";
+        private const string OUTPUTGPX = " -o gpx,gpxver=1.1 -F -";
         public static bool ThemeLoaded; 
 
         // Events
@@ -280,7 +280,7 @@ namespace FileTransfer
                 StringBuilder sb = new StringBuilder();
                 // Argument order is: selection flags, then "-i" with the format name and
                 // comma-joined options, then one "-f" per file, then the GPX tail. For example: "
-                // -r -w -t -i fmt,opt=1 -f "a.x" -i gpx,gpxver=1.1 -F -".
+                // -r -w -t -i fmt,opt=1 -f "a.x" -o gpx,gpxver=1.1 -F -".
                 if (cbRoutes.IsChecked.Value)
                     sb.Append(" -r");
                 if (cbWaypoints.IsChecked.Value)

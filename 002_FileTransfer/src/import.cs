@@ -136,7 +136,7 @@ namespace FileTransfer
                         
                         // Options whose help text contains this marker get no panel, so they never
                         // reach the command line.
-                        if (!help.Contains("fm(t_custom"))
+                        if (!help.Contains("fmt_custom"))
                         {
                             switch (itore.Current.GetAttribute("type", string.Empty))
                             {

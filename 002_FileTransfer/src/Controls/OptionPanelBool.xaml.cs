@@ -2,8 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using PrileZa;
-using PrileZa.WPF;
 
 namespace FileTransfer.Controls
 {
@@ -15,14 +13,18 @@ namespace FileTransfer.Controls
 
         private string _name;
         private string _help;
+        private bool? _defaultvalue;
 
         public OptionPanelBool(string name, string label, string defaultValue, string help)
         {
             InitializeComponent();
             this.descr.Text = label;
-            // Only the text "1" gives a true default. Anything else, including empty, starts
-            // unchecked.
-            this.input.IsChecked = (defaultValue == "1");
+            // Only "Y" or "1" count as on. Any other default, including empty, starts unticked.
+            if (defaultValue == "Y" || defaultValue == "1")
+                _defaultvalue = true;
+            else
+                _defaultvalue = false;
+            this.select.IsChecked = _defaultvalue;
 
             _name = name;
             _help = help;
@@ -30,14 +32,18 @@ namespace FileTransfer.Controls
 
         #region IOptionsControl Members
         /// <summary>
-        /// When ticked, returns "name=1" or "name=0". Unlike the numeric panels, nothing ticks
-        /// select automatically.
+        /// A ticked flag is passed as its bare name, with no value. Unticking a flag that is on by
+        /// default passes "name=0", so that it is switched off; otherwise nothing is passed.
         /// </summary>
         public string GetValue()
         {
             if (this.select.IsChecked.Value)
             {
-                return String.Format("{0}={1}", _name, this.input.IsChecked.Value ? "1" : "0");
+                return string.Format("{0}", _name);
+            }
+            if (_defaultvalue == true)
+            {
+                return String.Format("{0}={1}", _name, "0");
             }
             return String.Empty;
         }

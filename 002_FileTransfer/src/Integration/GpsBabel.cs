@@ -132,7 +132,7 @@ namespace FileTransfer.Integration
         /// [3] ext, [4] description. An "option" line adds to the current options element: [2]
         /// name, [3] descr, [4] type, [5] default, [6] min, [7] max, [8] help. A line with an empty
         /// first column adds help to the current format. Any other first column clears the current
-        /// format, so help lines after it are dropped.
+        /// format and its options, so help and option lines after it are dropped.
         /// </summary>
         private void ProcessFormats()
         {
@@ -214,6 +214,7 @@ namespace FileTransfer.Integration
                     else
                     {
                         format = null;
+                        node = null;
                         Console.WriteLine("import of element " + parts[0] + " skipped");
                     }
                 }
