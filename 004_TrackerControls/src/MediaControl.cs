@@ -64,11 +64,13 @@ namespace Tracker.Controls
             {
                 SetValue(DirectoryProperty, value);
                 MediaList.Path = value;
+                SetValue(DirectoryTempProperty, MediaList.PathPhotolist);
+                SetValue(DirectoryThumbnailsProperty, MediaList.PathThumbnails);
             }
         }
 
         /// <summary>
-        /// Read-only here; the value can only be set through DirectoryTempProperty with SetValue.
+        /// The session's temp folder, set with Directory.
         /// </summary>
         public string DirectoryTemp
         {

@@ -15,7 +15,6 @@ using System.Windows.Threading;
 using Microsoft.Win32;
 using PrileZa.WPF.Localization;
 using EvleRix;
-using XPhotoList;
 using AnimatedScrollViewer;
 using System.Drawing;
 
@@ -116,7 +115,7 @@ namespace EvleRix.Controls.PhotoList
 
         public bool BackgroundWorkerRunning
         {
-            get { return wkAddImage.IsBusy; }
+            get { return wkAddImage != null && wkAddImage.IsBusy; }
         }
 
         public bool IsLoading
@@ -481,12 +480,12 @@ namespace EvleRix.Controls.PhotoList
                             image = null;
                             video = null;
                             // The collection forces file handles held by the released images to
-                            // close, so that the temporary JPG next to the video can be deleted.
+                            // close, so that the temporary still in tempfiles can be deleted.
                             GC.Collect();
                             GC.WaitForPendingFinalizers();
 
                             // don't need that JPG anymore: delete it.
-                            File.Delete(fullFilename.Substring(0, fullFilename.LastIndexOf(".")) + ".jpg");
+                            File.Delete(_path + "\\tempfiles\\" + filename.Substring(0, filename.LastIndexOf(".")) + ".jpg");
                         }
                         else
                         {
@@ -648,14 +647,14 @@ namespace EvleRix.Controls.PhotoList
 
                             string relFilename = file.Substring(file.LastIndexOf("\\") + 1);
                             // check if this file already exists in the photo folder-
-                            if (!File.Exists(Path + "\\" + relFilename))
+                            if (!File.Exists(_thumbnails.Replace("thumbnails", "") + relFilename))
                             {
                                 filename = CreateImageInBackground(file, worker, e);
                             }
                             // check if thumbnail exists in thumbnail folder
                             if (filename == string.Empty)
                             {
-                                if (!File.Exists(Path + "thumbnails\\" + relFilename.Substring(0, relFilename.LastIndexOf(".")) + ".jpg"))
+                                if (!File.Exists(_thumbnails + "\\" + relFilename.Substring(0, relFilename.LastIndexOf(".")) + ".jpg"))
                                 {
                                     filename = CreateImageInBackground(file, worker, e);
                                 }
@@ -696,7 +695,7 @@ namespace EvleRix.Controls.PhotoList
 
         public void KillBackgroundImageCreation()
         {
-            if (wkAddImage.IsBusy)
+            if (wkAddImage != null && wkAddImage.IsBusy)
             {
                 wkAddImage.CancelAsync();
             }
@@ -952,6 +951,7 @@ namespace EvleRix.Controls.PhotoList
                     // locks the files deleted below.
                     foreach (exListBoxItem item in this.listBoxImages.SelectedItems)
                     {
+                        max = Math.Max(max, this.listBoxImages.Items.IndexOf(item));
                         if (item.ItemImage != null)
                         {
                             item.ItemImage.Close();

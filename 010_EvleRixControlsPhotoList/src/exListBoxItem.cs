@@ -120,12 +120,10 @@ namespace EvleRix.Controls.PhotoList
         /// <param name="fullName">Full path and name of file</param>
         public exListBoxItem(String fullName)
         {
-            // Splits at the last backslash; path keeps no trailing backslash and filename keeps
-            // its leading one, e.g. "C:\a\b.jpg" gives "C:\a" and "\b.jpg". A name without a
-            // backslash makes LastIndexOf return -1 and Substring throw.
+            // Splits at the last backslash, e.g. "C:\a\b.jpg" gives "C:\a" and "b.jpg". A name
+            // without a backslash makes LastIndexOf return -1 and Substring throw.
             string path = fullName.Substring(0, fullName.LastIndexOf("\\"));
-            // Replace removes every occurrence of path, not only the leading one.
-            string filename = fullName.Replace(path, "");
+            string filename = fullName.Substring(fullName.LastIndexOf("\\") + 1);
 
             construct(filename, path);
         }// eof constructor
@@ -150,8 +148,6 @@ namespace EvleRix.Controls.PhotoList
             //create a unique id for the item
             _id = ID++;
             _filename = filename;
-            // With the single-argument constructor filename already starts with a backslash, so
-            // the full name holds a doubled separator.
             _fullName = path + "\\" + filename;
 
             //create a new image:
@@ -224,7 +220,7 @@ namespace EvleRix.Controls.PhotoList
             _fullName = path + "\\" + filename;
 
             //create a new image:
-            _itemImage = new GpxImage(filename);
+            _itemImage = new GpxImage(_fullName);
 
             _line1 = line1;
             _line2 = line2;

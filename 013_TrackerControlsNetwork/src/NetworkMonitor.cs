@@ -18,6 +18,7 @@ namespace Tracker.Controls.Network
             // recheck runs on the thread raising the event.
             networkAvailable = null;
             CheckInternet();
+            if (AvailabilityChanged != null) AvailabilityChanged(sender, e);
         }
 
         public static event System.EventHandler<System.Net.NetworkInformation.NetworkAvailabilityEventArgs> AvailabilityChanged;
@@ -38,7 +39,8 @@ namespace Tracker.Controls.Network
                 System.Net.NetworkInformation.PingOptions options = new System.Net.NetworkInformation.PingOptions();
                 options.DontFragment = true;
 
-                System.Net.NetworkInformation.PingReply pingResult = ping.Send("www.google.com");
+                // The host to ping is the setting NetworkMonitorHost, www.google.com when unset.
+                System.Net.NetworkInformation.PingReply pingResult = ping.Send(System.Configuration.ConfigurationManager.AppSettings["NetworkMonitorHost"] ?? "www.google.com");
                 ping.Dispose();
                 ping = null;
                 options = null;

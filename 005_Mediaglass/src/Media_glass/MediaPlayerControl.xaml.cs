@@ -177,6 +177,8 @@ namespace Media_glass
             if (mediaElement.HasVideo)
                 mediaElement.ScrubbingEnabled = true;
             positionSlider.Maximum = mediaElement.NaturalDuration.TimeSpan.TotalMilliseconds;
+            if (ResizeRequest != null) ResizeRequest(this, EventArgs.Empty);
+            if (OnMediaOpened != null) OnMediaOpened(positionSlider.Maximum);
 
         }
         public bool ScrabbingEnabled
@@ -240,7 +242,7 @@ namespace Media_glass
 
         private void timer_Tick(object sender, EventArgs e)
         {
-            // The slider moves only when the position differs from the one saved at Play.
+            // The slider moves, and OnPositionChanged is raised, only when the position has moved.
             if (mediaElement.Position != oldPosition)
             {
                 if (!IsSliderCaptured)
@@ -249,7 +251,16 @@ namespace Media_glass
                     positionSlider.Value = mediaElement.Position.TotalMilliseconds;
                     dontRaiseMediaWindowEvent = false;
                 }
+                oldPosition = mediaElement.Position;
+                if (OnPositionChanged != null) OnPositionChanged(oldPosition.TotalMilliseconds);
             }
+        }
+
+        private void mediaElement_MediaEnded(object sender, RoutedEventArgs e)
+        {
+            Stop();
+            PlayedNowPauseIsVisible = false;
+            if (OnMediaEnded != null) OnMediaEnded(this, EventArgs.Empty);
         }
         #endregion
 

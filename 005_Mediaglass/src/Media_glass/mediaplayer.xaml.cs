@@ -49,6 +49,8 @@ namespace Media_glass
         public MediaPlayer()
         {
             InitializeComponent();
+            mouseWheelCatcher = new MouseWheelOutsideTheWindowCatcher(this);
+            mouseWheelCatcher.CatchMouseWheel += Resize;
         }
 
         private void Window_SizeChanged(object sender, SizeChangedEventArgs e)
