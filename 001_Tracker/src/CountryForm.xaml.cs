@@ -85,7 +85,7 @@ namespace Tracker
                     ListViewItem li = (ListViewItem)this.spCountries.Items[i];
                     li.Tag = i;
                     li.IsSelected = true;
-                    li.RequestBringIntoView();
+                    li.BringIntoView();
                     break;
                 }
             }
@@ -109,7 +109,7 @@ namespace Tracker
    /// </summary>
    private void spCountries_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
    {
-       ((MainWin)parent).txtCountryCode.Text = Conf.GeoNamesMyMap.Countries[(int)((ListViewItem)(this.spCountries.SelectedValue)).Tag].Code;
+       ((Main)parent).txtCountryCode.Text = Conf.GeoNamesMyMap.Countries[(int)((ListViewItem)(this.spCountries.SelectedValue)).Tag].Code;
        Close();
 
        if (this.FlagSelected != null)

@@ -21,10 +21,23 @@ namespace Tracker
 
             // The text is copied once here, so later changes to the builder are not seen.
             this._error = sb.ToString();
+            errorText.Text = _error;
         }
 
+        /// <summary>
+        /// Posts the report to the web service, then closes like "don't send".
+        /// </summary>
         private void btnSend_Click(object sender, RoutedEventArgs e)
         {
+            try
+            {
+                new TrackerService.TrackerServices().PostClientReport("Error", _error, Environment.UserName);
+            }
+            catch (Exception x)
+            {
+                MessageBox.Show(this, x.Message, Title);
+            }
+            this.DialogResult = false;
         }
 
         private void btnNoSend_Click(object sender, RoutedEventArgs e)

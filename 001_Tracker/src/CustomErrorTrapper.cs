@@ -14,7 +14,6 @@ namespace Tracker
     {
         public static void ReportError(Exception exception, bool force)
         {
-            var _strings = new Strings();
             // No dialog appears under a debugger or when reporting is off, so the exception
             // surfaces normally.
             if (Debugger.IsAttached || Settings.Instance.ReportBuggesToCustomers == false)
@@ -26,25 +25,45 @@ namespace Tracker
             // application down instead of being reported.
             if ((exception != null) && (exception.StackTrace != null))
             {
-                var sb = new StringBuilder();
-                sb.Append(_strings.TrackerProbablyInformation).Append(Environment.NewLine).Append(Environment.NewLine);
+                var sb = Report(exception);
 
                 var ae = Assembly.GetEntryAssembly().GetName();
                 var pv = ae.Version;
 
-                sb.Append("-----------------EXCEPTION-----------------")
-                    .Append(Environment.NewLine)
-                    .Append(exception.Message).Append(Environment.NewLine)
-                    .Append(exception.StackTrace.ToString()).Append(Environment.NewLine)
-                    .Append("-------------------------------------------")
-                    .Append(Environment.NewLine);
-
                 neXus.Controls.ReportBugDialog.ReportBug(true, pv, exception);
+                Show(sb);
             }
             else
             {
                 Application.Current.Shutdown();
             }
+        }
+
+        /// <summary>
+        /// The report: what the user is told, then the exception's message and stack trace.
+        /// </summary>
+        internal static StringBuilder Report(Exception exception)
+        {
+            var _strings = new Strings();
+            var sb = new StringBuilder();
+            sb.Append(_strings.TrackerProbablyInformation).Append(Environment.NewLine).Append(Environment.NewLine);
+
+            sb.Append("-----------------EXCEPTION-----------------")
+                .Append(Environment.NewLine)
+                .Append(exception.Message).Append(Environment.NewLine)
+                .Append(exception.StackTrace.ToString()).Append(Environment.NewLine)
+                .Append("-------------------------------------------")
+                .Append(Environment.NewLine);
+            return sb;
+        }
+
+        /// <summary>
+        /// Shows the report; the user may send it, and may close the program.
+        /// </summary>
+        private static void Show(StringBuilder sb)
+        {
+            if (new CustomError(sb).ShowDialog() == true)
+                Application.Current.Shutdown();
         }
     }
 }

@@ -17,21 +17,45 @@ namespace Tracker
 
         public int TripId { get; set; }
 
+        /// <summary>
+        /// The trip's videos in the list.
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<Video> Videos { get; private set; }
+
+        public Video SelectedVideo
+        {
+            get { return videoList.SelectedItem as Video; }
+        }
+
+        private string txtDeleteLabel
+        {
+            get { return LocalizeExtension.LocalizationData.GetLocalizedString("Edit_DeleteWarning"); }
+        }
+
+        private string txtConfirmation
+        {
+            get { return LocalizeExtension.LocalizationData.GetLocalizedString("Edit_DeleteWarning_Title"); }
+        }
+
+
         public Edit(SelectTrip selectTrip)
         {
             InitializeComponent();
+            TripId = selectTrip.TripId;
+            Videos = Video.ListVideos(TripId);
+            videoList.ItemsSource = Videos;
 
         }
 
         private void btnStartWizard_Click(object sender, RoutedEventArgs e)
         {
-            ((MainWin)lblName.Tag).ClickSetScreen("");
-            ((MainWin)lblName.Tag).ChangeScreen();
+            ((Main)lblName.Tag).ClickSetScreen("");
+            ((Main)lblName.Tag).ChangeScreen();
         }
 
         private void WizardControl_ReportLoadProgress(object sender, ProgressChangedEventArgs e)
         {
-            ((MainWin)lblName.Tag).VideoControlLoadMsg(true);
+            ((Main)lblName.Tag).VideoControlLoadMsg(true);
         }
 
 
@@ -45,7 +69,7 @@ namespace Tracker
  
                 videoListBoxControl.Listbox.SelectedIndex = selectIndex;
 
-                ((MainWin)btnExport.Tag).ExportVideoItem(false);
+                ((Main)btnExport.Tag).ExportVideoItem(false);
              }
         }
 
@@ -63,7 +87,7 @@ namespace Tracker
                
                 if (System.Windows.Forms.MessageBox.Show(txtDeleteLabel + " " + title, txtConfirmation, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.OK)
                 {
-                    ((MainWin)btnDelete.Tag).DeleteVideoItem();
+                    ((Main)btnDelete.Tag).DeleteVideoItem();
 
                     // Because selectIndex is at least 0, the first test also guarantees Items[0]
                     // exists before IndexCount is read. The old index is reselected only while it

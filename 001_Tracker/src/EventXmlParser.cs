@@ -5,7 +5,6 @@ using System.Xml;
 using System.Xml.XPath;
 using evlerix.Tools;
 using TZ4Net;
-using System.Windows.Int;
 
 namespace Tracker
 {

@@ -8,6 +8,11 @@ namespace Tracker
     /// </summary>
     public partial class Finished : UserControl
     {
+        /// <summary>
+        /// The screen whose flow is finished.
+        /// </summary>
+        public object sender;
+
         public Finished()
         {
             InitializeComponent();

@@ -2,8 +2,18 @@
 
 using System;
 using System.ComponentModel;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
+using evlerix.Tools;
+using LocalizeExtension;
+using Tracker.DL;
 
 #endregion
 
@@ -26,10 +36,14 @@ namespace Tracker
         public Main()
         {
             InitializeComponent();
+            tripTab.spWizard = media.spWizard;
+            tripTab.ocMediaProgress = media.mediaProgress;
 
-            // Runs the update check synchronously on the constructing thread, before the window is
-            // shown. Sender and args are unused, so null is passed.
-            wkWebService_DoWork(null, null);
+            // The update check runs on the worker, so the window is shown meanwhile.
+            wkWebService = new BackgroundWorker { WorkerSupportsCancellation = true };
+            wkWebService.DoWork += wkWebService_DoWork;
+            wkWebService.RunWorkerCompleted += wkWebService_RunWorkerCompleted;
+            wkWebService.RunWorkerAsync();
         }
 
         private void loadTimer_Tick(object sender, EventArgs e)
@@ -38,73 +52,20 @@ namespace Tracker
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            MainGrid.Children.Add(new SplashScreen());
         }
 
         private void wkWebService_DoWork(object sender, DoWorkEventArgs e)
         {
-            #region Checking for updates
-
-            // The check runs only when all four hold. A frequency of zero or less disables it, and
-            // it waits until the stored next-check time has passed.
-            var showUpdateCheck = Properties.Settings.Default.CatchWebExceptions
-                                  && Settings.Instance.CheckForUpdates
-                                  && (Settings.Instance.CheckForUpdatesTime < DateTime.Now)
-                                  && (Settings.Instance.CheckForUpdatesFrequency > 0);
-
-
-            if (showUpdateCheck)
-            {
-                TrackerService.TrackerCurrentClientInfo versionInfo = null;
-                var mandatoryUpdate = false;
-                try
-                {
-                    var currentClient = new TrackerService.TrackerServices();
-                    currentClient.Url = Properties.Settings.Default.Tracker_Tracker_TrackerServices;
-
-                    versionInfo = currentClient.CurrentClientInfo();
-
-                    // Compares major, then minor, then build, so 2.1.0 beats 2.0.9. A later
-                    // release date alone also counts as newer, even when the numbers are equal.
-                    if ((versionInfo.ApplicationVersion_major > NGPSTagger.App.Version.Major)
-                        || ((versionInfo.ApplicationVersion_major == NGPSTagger.App.Version.Major) &&
-                            versionInfo.ApplicationVersion_minor > NGPSTagger.App.Version.Minor)
-                        || ((versionInfo.ApplicationVersion_major == NGPSTagger.App.Version.Major) &&
-                            (versionInfo.ApplicationVersion_minor == NGPSTagger.App.Version.Minor) &&
-                            (versionInfo.ApplicationVersion_build > NGPSTagger.App.Version.Build))
-                        || ((versionInfo.ApplicationVersion_date > NGPSTagger.App.Version.ReleaseDate)))
-                    {
-                        var notifyDate = Settings.Instance.CheckForUpdatesTime;
-
-                        // Skipped when the release date, the stored check time and today all fall
-                        // on the same calendar day.
-                        if ((notifyDate < versionInfo.ApplicationVersion_date)
-                            && ((versionInfo.ApplicationVersion_date.Date != notifyDate.Date)
-                                || (notifyDate.Date != DateTime.Now.Date)))
-                        {
-                            if (versionInfo.ApplicationVersion_important)
-                            {
-                            }
-                        }
-                    }
-
-                    // Calculate next popup check
-                    var updateTimer = DateTime.Now.AddDays(Settings.Instance.CheckForUpdatesFrequency);
-                    // For example, a frequency of 7 read on the 1st gives the 8th. Any exception
-                    // jumps past this, so the stored time stays due and the next start checks
-                    // again.
-                    Settings.Instance.CheckForUpdatesTime = updateTimer;
-                }
-                catch
-                {
-                }
-            }
-
-            #endregion
+            bool test;
+            e.Result = UpdateCheck.Run(NGPSTagger.App.Version.Major, NGPSTagger.App.Version.Minor, NGPSTagger.App.Version.Build,
+                NGPSTagger.App.Version.ReleaseDate, () => UpdateWindow.GetMostUpdatedVersion(out test));
         }
 
 
         private void wkWebService_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            served = e.Error == null ? (TrackerService.TrackerCurrentClientInfo)e.Result : null;
             this.ShowTestWarning();
         }
 
@@ -114,12 +75,14 @@ namespace Tracker
         }
 
         /// <summary>
-        /// Closing this window shuts down the whole application.
+        /// Closing this window shuts down the whole application, unless the wizard allowed it to
+        /// close alone.
         /// </summary>
         private void Window_Closing(object sender, CancelEventArgs e)
         {
             // Kill app
-            App.Current.Shutdown();
+            if (!AllowExit)
+                Application.Current.Shutdown();
         }
 
         private void Window_Closed(object sender, EventArgs e)
@@ -131,8 +94,179 @@ namespace Tracker
             }
         }
 
+        /// <summary>
+        /// A version newer than the newest the service offers is a test version.
+        /// </summary>
         public void ShowTestWarning()
         {
+            if (served != null && served.ApplicationVersion_date < NGPSTagger.App.Version.ReleaseDate)
+                ___TestVersion.Visibility = Visibility.Visible;
+        }
+
+        private TrackerService.TrackerCurrentClientInfo served;
+        private string nextScreen = string.Empty;
+
+        /// <summary>
+        /// Set by the wizard when the window may close without ending the program.
+        /// </summary>
+        public bool AllowExit { get; set; }
+
+        public ToggleButton btnBrowse { get { return media.menu.btnBrowse; } }
+
+        public string CachedListFolder { get { return Path.Combine(Globals.Directory, "cache"); } }
+
+        public string StartupPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
+
+        public string PythonFolder { get { return Path.Combine(StartupPath, "Python") + Path.DirectorySeparatorChar; } }
+
+        public int DefaultPageSize { get { return int.Parse(UserSettings.TextSetting("DefaultPageSize", "25")); } }
+
+        public bool MediaCaching { get { return UserSettings.TextSetting("MediaCaching", "True") == "True"; } }
+
+        public DataTable VideoData { get; set; }
+
+        public readonly UserSettings UserSettings = new UserSettings();
+
+        public readonly ListDatabase Db = new ListDatabase();
+
+        /// <summary>
+        /// The one YouTube uploader of the program.
+        /// </summary>
+        public YouTubeUploader yt { get { return VideoStuff.yt; } }
+
+        /// <summary>
+        /// The trip being worked on.
+        /// </summary>
+        public TripInfo DlList { get { return new TripInfo { ID = Globals.ActiveTrip == null ? 0 : Globals.ActiveTrip.Id }; } }
+
+        public IWebProxy GetProxy()
+        {
+            return WebRequest.DefaultWebProxy;
+        }
+
+        public void LogActivity(string activity)
+        {
+            File.AppendAllText(Path.Combine(Globals.Directory, "activity.log"), DateTime.Now.ToString("s") + " " + activity + Environment.NewLine);
+        }
+
+        /// <summary>
+        /// The videos of the trip already uploaded to the site, which are not uploaded again.
+        /// </summary>
+        public string GetVideoNotUploadList(TripInfo trip, int siteId)
+        {
+            return UserSettings.TextSetting("Uploaded." + siteId + "." + trip.ID, string.Empty);
+        }
+
+        public string GetResourceSystemString(string key)
+        {
+            return LocalizationData.GetLocalizedString(key);
+        }
+
+        /// <summary>
+        /// Unticks the menu button of that name; an empty name unticks them all.
+        /// </summary>
+        public void ResetFlags(string buttonName)
+        {
+            foreach (ToggleButton button in ((Panel)media.menu.Content).Children.OfType<ToggleButton>())
+                if (buttonName.Length == 0 || button.Name == buttonName)
+                    button.IsChecked = false;
+        }
+
+        /// <summary>
+        /// Shows the screen of that type name in the wizard tab.
+        /// </summary>
+        public void ChangeView(string screenTypeName)
+        {
+            WizardControl.LoadUserControl((FrameworkElement)Assembly.GetExecutingAssembly().CreateInstance(screenTypeName), false);
+            media.tsScreens.SelectedIndex = 0;
+        }
+
+        public void HomeEvent(string screenTypeName)
+        {
+            GlobalEvents.OnShowStartScreen(new GlobalEvents.ShowStartScreenEventArgs());
+        }
+
+        /// <summary>
+        /// Chooses the screen that ChangeScreen shows, and shows it at once when named.
+        /// </summary>
+        public void ClickSetScreen(string screenTypeName)
+        {
+            nextScreen = screenTypeName;
+            if (nextScreen.Length > 0)
+                ChangeView(nextScreen);
+        }
+
+        /// <summary>
+        /// Shows the chosen screen; with none chosen, starts the wizard.
+        /// </summary>
+        public void ChangeScreen()
+        {
+            if (nextScreen.Length > 0)
+                ChangeView(nextScreen);
+            else
+            {
+                WizardControl.Reset();
+                ChangeView("Tracker." + WizardScreenEnum.SelectMode);
+            }
+        }
+
+        public void PopUpMsg(string message, bool show)
+        {
+            popUpText.Text = message;
+            popUp.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public void VideoControlLoadMsg(bool show)
+        {
+            PopUpMsg(GetResourceSystemString("Edit_Loading"), show);
+        }
+
+        /// <summary>
+        /// "ClearBrowse" empties the browse cache folder that MyTracker names.
+        /// </summary>
+        public void FireHandleNavigation(string action)
+        {
+            if (action == "ClearBrowse" && Directory.Exists(MyTracker.Instance.DirectoryToClear))
+                foreach (string file in Directory.GetFiles(MyTracker.Instance.DirectoryToClear))
+                    File.Delete(file);
+        }
+
+        private Edit EditScreen
+        {
+            get { return media.spWizard.Children.OfType<Edit>().FirstOrDefault(); }
+        }
+
+        /// <summary>
+        /// Saves a copy of the selected video of the edit screen where the user chooses.
+        /// </summary>
+        public void ExportVideoItem(bool all)
+        {
+            Video video = EditScreen == null ? null : EditScreen.SelectedVideo;
+            if (video == null)
+                return;
+            Microsoft.Win32.SaveFileDialog dialog = new Microsoft.Win32.SaveFileDialog { FileName = Path.GetFileName(video.FileName) };
+            if (dialog.ShowDialog(this) == true)
+                File.Copy(video.FileName, dialog.FileName, true);
+        }
+
+        /// <summary>
+        /// Deletes the selected video of the edit screen, its file and its row.
+        /// </summary>
+        public void DeleteVideoItem()
+        {
+            Video video = EditScreen == null ? null : EditScreen.SelectedVideo;
+            if (video == null)
+                return;
+            video.Delete();
+            EditScreen.Videos.Remove(video);
+        }
+
+        /// <summary>
+        /// A screen's flow is done: back to the trips.
+        /// </summary>
+        public void FlowDocCallback(object sender)
+        {
+            ChangeView("Tracker.SelectTrip");
         }
     }
 }

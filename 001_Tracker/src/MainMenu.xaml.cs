@@ -28,10 +28,10 @@ namespace Tracker
         /// </summary>
         private void ClearAll(object sender)
         {
-            if (sender != btnBrowse)  ((MainWin)btnBrowse.Tag).ResetFlags("btnBrowse");
-            if (sender != btnEdit) ((MainWin)btnEdit.Tag).ResetFlags("btnEdit");
-            if (sender != btnHelp) ((MainWin)btnHelp.Tag).ResetFlags("btnSettings");
-            if (sender != btnWeb) ((MainWin)btnWeb.Tag).ResetFlags("btnWeb");
+            if (sender != btnBrowse)  ((Main)btnBrowse.Tag).ResetFlags("btnBrowse");
+            if (sender != btnEdit) ((Main)btnEdit.Tag).ResetFlags("btnEdit");
+            if (sender != btnHelp) ((Main)btnHelp.Tag).ResetFlags("btnHelp");
+            if (sender != btnWeb) ((Main)btnWeb.Tag).ResetFlags("btnWeb");
         }
 
         // browsing and navigating between web pages
@@ -82,7 +82,7 @@ namespace Tracker
              AllowNavigation(false)   ;
         }
 
-        private void browser_Navigated(object sender, NavigationEventArgs e)
+        public void browser_Navigated(object sender, NavigationEventArgs e)
         {
             // Stores the absolute address so btnWeb_Checked can tell a page has been visited.
             this.Url = e.Uri.AbsoluteUri;
@@ -108,15 +108,15 @@ namespace Tracker
         private void btnHome_Click(object sender, RoutedEventArgs e)
         {
             this.Url = "home";
-            ((MainWin)btnHome.Tag).ChangeView("Tracker.SelectTrip");
+            ((Main)btnHome.Tag).ChangeView("Tracker.SelectTrip");
 
             MyTracker.Instance.DirectoryToClear = MyTracker.Instance.Appl.CachedListFolder + "\\bp\\";   // initialise cache directory to avoid delete all          
             // DirectoryToClear is set on the line above first, so the ClearBrowse handler sees the
             // bp subfolder.
             MyTracker.Instance.Appl.FireHandleNavigation("ClearBrowse");
 
-            ((MainWin)btnHome.Tag).btnBrowse.IsChecked = true;
-            ((MainWin)this.Parent).PopUpMsg("", false);
+            ((Main)btnHome.Tag).btnBrowse.IsChecked = true;
+            ((Main)btnHome.Tag).PopUpMsg("", false);
         }
 
         private void btnSettings_Checked(object sender, RoutedEventArgs e)
@@ -130,10 +130,10 @@ namespace Tracker
 
             MyTracker.Instance.DirectoryToClear = MyTracker.Instance.Appl.CachedListFolder + "\\bp\\";   // initialise cache directory to avoid delete all
 
-            ((MainWin)btnEdit.Tag).ResetFlags("");  // needed to clear reset reset button
-            ((MainWin)btnEdit.Tag).HomeEvent("Tracker.SelectTrip");
+            ((Main)btnEdit.Tag).ResetFlags("");  // needed to clear reset reset button
+            ((Main)btnEdit.Tag).HomeEvent("Tracker.SelectTrip");
 
-            ((MainWin)btnEdit.Tag).ClickSetScreen("Tracker.SelectTrip");
+            ((Main)btnEdit.Tag).ClickSetScreen("Tracker.SelectTrip");
         }
 
 
@@ -147,10 +147,10 @@ namespace Tracker
 
             if (gi.IsActivatedImage)
             {
-                if (mc.MC.MediaPlayer.IsPlaying)
-                    mc.MC.btnPause_Click(sender, null);
+                if (mc.MC.IsPlaying)
+                    mc.MC.pauseButton_Click(sender, null);
                 else
-                    mc.MC.btnPlay_Click(sender, null);
+                    mc.MC.playButton_Click(sender, null);
             }
         }
     }

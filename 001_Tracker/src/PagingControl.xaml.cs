@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Xml;
 using System.Windows;
 using System.Windows.Controls;
 using Tracker;
@@ -72,9 +74,9 @@ namespace Tracker
             UpdateCrumb();
         }
 
-        static DependencyProperty ListboxProperty = DependencyProperty.Register("Listbox", typeof(ListBox), typeof(Edit), new FrameworkPropertyMetadata(new PropertyChangedCallback(OnListboxDpChanged)));
+        static DependencyProperty ListboxProperty = DependencyProperty.Register("Listbox", typeof(ListBox), typeof(PagingControl), new FrameworkPropertyMetadata(new PropertyChangedCallback(OnListboxDpChanged)));
         static ListBox _listBox = null;
-        static DependencyProperty ListCollectionProperty = DependencyProperty.Register("ListCollection", typeof(IPagedCollection), typeof(Edit));
+        static DependencyProperty ListCollectionProperty = DependencyProperty.Register("ListCollection", typeof(IPagedCollection), typeof(PagingControl));
 
         private static void OnListboxDpChanged(DependencyObject sender, DependencyPropertyChangedEventArgs args)
         {
@@ -112,11 +114,11 @@ namespace Tracker
                 IPagedCollection listCollection = (IPagedCollection)GetValue(ListCollectionProperty);
                 // The application's default page size is passed before the requested page is
                 // filled.
-                int count = (int)listCollection.PageSize(MyTracker.Instance.Appl.DefaultPageSize);
-                listCollection.FillPage(pagingBar.Page);
-                // The page count is read only after FillPage, so it reflects any records deleted
+                listCollection.SetPageSize(MyTracker.Instance.Appl.DefaultPageSize);
+                Listbox.ItemsSource = new List<XmlDocument>(listCollection.GetPage(pagingBar.Page, tbSearchTerm.Text));
+                // The page count is read only after the page, so it reflects any records deleted
                 // since the last fill.
-                pagingBar.PageList = (int)listCollection.ListCount();
+                pagingBar.PageList = listCollection.NumberOfPages();
 
                 // ensure crumb is cleared when all records are deleted
                 if (pagingBar.PageList == 1)

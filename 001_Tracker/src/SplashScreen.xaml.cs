@@ -13,13 +13,14 @@ namespace Tracker
     {
              public SplashScreen()
         {
-            // The control starts hidden, and Splash_Loaded shows only MainGrid.
+            // The control starts hidden, and Splash_Loaded shows it with its MainGrid.
             this.Visibility = Visibility.Hidden;
             InitializeComponent();
         }
 
         private void Splash_Loaded(object sender, RoutedEventArgs e)
         {
+           this.Visibility = Visibility.Visible;
            MainGrid.Visibility = Visibility.Visible;
         }
 

@@ -49,7 +49,7 @@ namespace Tracker
         {
             get
             {
-                TrackerClient tc = new TrackerClient();
+                TrackerServices tc = new TrackerServices();
 
                 try
                 {
@@ -74,7 +74,7 @@ namespace Tracker
         {
             get
             {
-                TrackerClient tc = new TrackerClient();
+                TrackerServices tc = new TrackerServices();
 
                 try
                 {

@@ -1,6 +1,9 @@
 using System;
 using System.Windows;
 using System.ComponentModel;
+using Tracker.Controls;
+using Configuration;
+using LocalizeExtension;
 using System.Windows.Controls;
 
 namespace Tracker

@@ -3,6 +3,8 @@ namespace Tracker
     #region
 
     using System.Collections.Generic;
+    using System.Data;
+    using System.Linq;
     using Tracker.TrackerService;
     using System;
     using System.Xml;
@@ -18,6 +20,7 @@ namespace Tracker
 
         public void SetPageSize(int size)
         {
+            _pageSize = size;
         }
 
         public int GetPageSize()
@@ -25,9 +28,26 @@ namespace Tracker
             return _pageSize;
         }
 
+        /// <summary>
+        /// The stored trips whose name holds the search term, newest first: the page, counted
+        /// from 1, with one trip document each. Also counts the trips found.
+        /// </summary>
         public IEnumerable<XmlDocument> GetPage(int index, string searchTerm)
         {
-            return null;
+            List<DataRowView> trips = Tracker.BusinessLayer.Trip.ListTrips(searchTerm ?? string.Empty).Cast<DataRowView>().ToList();
+            records = trips.Count;
+            List<XmlDocument> page = new List<XmlDocument>();
+            foreach (DataRowView trip in trips.Skip((index - 1) * _pageSize).Take(_pageSize))
+            {
+                XmlDocument xml = new XmlDocument();
+                XmlElement root = xml.CreateElement("trip");
+                root.SetAttribute("id", trip["Id"].ToString());
+                root.AppendChild(xml.CreateElement("title")).InnerText = trip["TripName"].ToString();
+                root.AppendChild(xml.CreateElement("dateTimeStart")).InnerText = trip["StartDate"].ToString();
+                xml.AppendChild(root);
+                page.Add(StripHtml(xml));
+            }
+            return page;
         }
 
         public int NumberOfPages()

@@ -45,7 +45,7 @@ namespace Tracker
         int DownloadFile()
         {            
             string server = AppSettings.ServiceServer;
-            TrackerClient tc = new TrackerClient();
+            TrackerServices tc = new TrackerServices();
             
             TrackerCurrentClientInfo tcci = tc.CurrentClientInfo();
             if (string.IsNullOrEmpty(tcci.CurrentVersion))
@@ -150,7 +150,7 @@ namespace Tracker
                 responseStream.Close();
 
                 string loc = saveToLocation;
-                string[] invalidFileNameChars = new string[] { "\"", "<", ">", "|", "\0", "\x0001", "\x0002", "\x0003", "\x0004", "\x0005", "\x0006", "\a", "\b", "\t", "\n", "\v", "\f", "\r", "\x000e", "\x000f", "\x0010", "\x0011", "\x0012", "\x0013", "\x0014", "\x0015", "\x0016", "\x0017", "\x0018", "\x0019", "\x001a", "\x001b", "\x001c", "\x001d", "\x001e", "\x001f", ":", "*", "?", @"\", "/" };
+                string[] invalidFileNameChars = new string[] { "\"", "<", ">", "|", "\0", "\x0001", "\x0002", "\x0003", "\x0004", "\x0005", "\x0006", "\a", "\b", "\t", "\n", "\v", "\f", "\r", "\x000e", "\x000f", "\x0010", "\x0011", "\x0012", "\x0013", "\x0014", "\x0015", "\x0016", "\x0017", "\x0018", "\x0019", "\x001a", "\x001b", "\x001c", "\x001d", "\x001e", "\x001f", "*", "?" };
                 foreach (string t in invalidFileNameChars)
                     loc = loc.Replace(t, string.Empty);
                 
@@ -181,8 +181,8 @@ namespace Tracker
             TrackerCurrentClientInfo x = null;
             try
             {
-                TrackerClient tc = new TrackerClient();
-                ThemeInfo.SetThemeInfo("", tc.ApplicationUri, DateTime.Now, DateTime.Now, "", "", 0, "", "", ""); //compatibility with old application conf service
+                TrackerServices tc = new TrackerServices();
+                ThemeInfo.SetThemeInfo("", tc.Url, DateTime.Now, DateTime.Now, "", "", 0, "", "", ""); //compatibility with old application conf service
                 x = tc.CurrentClientInfo();
             }
             catch (Exception e)
@@ -193,10 +193,8 @@ namespace Tracker
                     {
                         if (Directory.Exists(new FileInfo(AppSettings.ExePath).Directory.FullName + "\\old"))
                             Directory.Delete(new FileInfo(AppSettings.ExePath).Directory.FullName + "\\old", true);
-                        if (new DirectoryInfo(AppSettings.ExePath).FullName != new DirectoryInfo(AppSettings.ExePath).Root.FullName)
-                            Directory.Move(new FileInfo(AppSettings.ExePath).Directory.FullName, new FileInfo(AppSettings.ExePath).Directory.FullName + "\\old");
-                        else
-                            FileSystem.MoveFilesByExtension(new FileInfo(AppSettings.ExePath).Directory.FullName, new FileInfo(AppSettings.ExePath).Directory.FullName + "\\old", ".exe");
+                        // The program's files go aside to "old"; its folder cannot move into itself.
+                        FileSystem.MoveFilesByExtension(new FileInfo(AppSettings.ExePath).Directory.FullName, new FileInfo(AppSettings.ExePath).Directory.FullName + "\\old", ".exe");
 
                         Directory.Move(new FileInfo(AppSettings.ExePath).Directory.FullName + "\\new\\tracker", new FileInfo(AppSettings.ExePath).Directory.FullName + "\\tracker");
                         Directory.Delete(new FileInfo(AppSettings.ExePath).Directory.FullName + "\\new", true);
@@ -253,8 +251,8 @@ namespace Tracker
 
         public static void GetThemeInfo()
         {                       
-            TrackerClient tc = new TrackerClient();
-            ThemeInfo.SetThemeInfo("", tc.ApplicationUri, DateTime.Now, DateTime.Now, "NONE", "", 0, "", "", ""); //compatibility with old application conf service
+            TrackerServices tc = new TrackerServices();
+            ThemeInfo.SetThemeInfo("", tc.Url, DateTime.Now, DateTime.Now, "NONE", "", 0, "", "", ""); //compatibility with old application conf service
             TrackerCurrentClientInfo x = tc.CurrentClientInfo();
             if (!string.IsNullOrEmpty(x.CurrentVersionLink))
                 ThemeInfo.SetThemeInfo(x.CurrentVersion, x.CurrentVersionLink, DateTime.Now, DateTime.Now, "", x.CurrentVersion, 0, "", "", "");

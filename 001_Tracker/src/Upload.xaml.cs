@@ -5,11 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Resources;
 using Tracker;
-using Tracker.BL;
-using Tracker.DL;
 using Tracker.Controls;
-using AdventIO;
-using Worker;
+using NGPSTagger;
 using System.ComponentModel;
 using UserControl = System.Windows.Controls.UserControl;
 using CheckBox = System.Windows.Controls.CheckBox;
@@ -113,20 +110,7 @@ namespace Tracker
             // when it parses. A FormatException keeps the default, and a null setting converts to
             // 0. For "Google", any value below 6000 becomes 1800: "3000" gives 1800, "7000" stays
             // 7000.
-            int uploadLimit = site.LimitUL;
-            try
-            {
-                uploadLimit = Convert.ToInt32(MyTracker.Instance.Appl.UserSettings.TextSetting(site.LimitType));
-            }
-            catch (FormatException)
-            {
-            }
-            finally
-            {
-                // "Google" account can get deluxe upload limit or normal upload limit depending on account status
-                if (site.LimitType == "Google" && uploadLimit < 6000)
-                    uploadLimit = 1800;
-            }
+            int uploadLimit = site.UploadLimit(MyTracker.Instance.Appl.UserSettings);
 
             MyTracker.Instance.Appl.yt.CheckConnection(MyTracker.Instance.Appl.StartupPath, MyTracker.Instance.Appl.GetProxy(),
                         MyTracker.Instance.Appl.MediaCaching, MyTracker.Instance.Appl.DefaultPageSize);

@@ -9,12 +9,9 @@ using System.Windows.Threading;
 using Google.GData.YouTube;
 using Google.GData.Client;
 using Google.YouTube;
-using Google.GData.Extensions.MediaRss;
 using Tracker.BusinessLayer;
-using System.Windows.Int;
 using System.Web.Services.Protocols;
 using GpsTransfer;
-using Worker;
 using Tracker.DataLayer;
 using File = System.IO.File;
 

@@ -13,7 +13,6 @@ using System.Xml.XPath;
 using Tracker.BusinessLayer;
 using Tracker.DataLayer;
 using evlerix.Tools;
-using System.Windows.Int;
 using TZ4Net;
 using System.Data;
 using Microsoft.Win32;
@@ -119,11 +118,11 @@ namespace Tracker
         public static void LoadGpx(XmlDocument xml, bool calculateAllValues)
         {
             // A fresh parser per load, so nothing from the previous file or its subscriptions
-            // carries over. Here the progress handler is attached only after Load returns, unlike
-            // the filename overloads.
+            // carries over. The progress handler is attached before Load, as in the filename
+            // overloads.
             Gpx = new GpxXmlParser();
-            Gpx.Load(xml, MainTab.CurrentTime.TotalMilliseconds, calculateAllValues);
             Gpx.ReportLoadProgress += new ProgressChangedEventHandler(Gpx_ReportLoadProgress);
+            Gpx.Load(xml, MainTab.CurrentTime.TotalMilliseconds, calculateAllValues);
             if (calculateAllValues)
             {
                 XmlNode gpxNode = xml.SelectSingleNode("/gpx/trk/trkseg");
@@ -207,6 +206,7 @@ namespace Tracker
             {
                 // Every file in the array is loaded into this one parser instance.
                 Gpx = new GpxXmlParser();
+                Gpx.ReportLoadProgress += Gpx_ReportLoadProgress;
 
                 object gpxFilenames = null;
                 object tripName = null;
@@ -219,7 +219,6 @@ namespace Tracker
                         // and other names are skipped without notice.
                         if (string.Equals(Path.GetExtension(filename), ".gpx", StringComparison.OrdinalIgnoreCase))
                         {
-                            Gpx.ReportLoadProgress += Gpx_ReportLoadProgress;
                             Gpx.Load(filename, MainTab.CurrentTime.TotalMilliseconds, Globals.CalculateAll);
                             RemoveDoubleTracks();
                             if (Gpx.GpxXmlNamespaceManager != null)
@@ -335,16 +334,12 @@ namespace Tracker
             SiteBrowser.Browser _parentAsObstacleControl = null;
             // Resets when there is no active trip, when the trip has changes or is new, or when
             // IsSaved is not true. A saved, unchanged trip is left alone and false is returned.
-            if (ActiveTrip == null || ActiveTrip.DataContext.HasChanges() || ActiveTrip.DataContext.NewTrip == true || !IsSaved.HasValue || ((bool)IsSaved) == false)
+            if (Globals.ActiveTrip == null || Globals.ActiveTrip.DataContext.HasChanges() || Globals.ActiveTrip.DataContext.NewTrip == true || !IsSaved.HasValue || ((bool)IsSaved) == false)
             {
                 // A null IsSaved keeps the cache; only an explicit false deletes it.
                 if (IsSaved.HasValue && ((bool)IsSaved) == false)
                     DeleteCache();
 
-                if (_parentAsTraktControl != null)
-                    _parentAsTraktControl.ocMediaProgress.Value = 0;
-                if (_parentAsObstacleControl != null)
-                    _parentAsObstacleControl.ocMediaProgress.Value = 0;
 
                 // keepSelectScreen keeps the current list only when it has entries; otherwise the
                 // wizard restarts from SelectMode alone.
@@ -391,6 +386,10 @@ namespace Tracker
                 }
                 // State is cleared before the events below are raised, so their handlers see the
                 // unsaved flag, the new active trip and an empty parser.
+                if (_parentAsTraktControl != null)
+                    _parentAsTraktControl.ocMediaProgress.Value = 0;
+                if (_parentAsObstacleControl != null)
+                    _parentAsObstacleControl.ocMediaProgress.Value = 0;
                 IsSaved = false;
                 Globals.NewActiveTrip(false);
                 Gpx = new GpxXmlParser();
@@ -405,6 +404,7 @@ namespace Tracker
             }
             else
             {
+                _parentAsObstacleControl = Globals.Windows.OfType<SiteBrowser.Browser>().FirstOrDefault();
                 if (_parentAsObstacleControl != null)
                     _parentAsObstacleControl.txtUrl.Text = MainTab.HomeURL;
                 return false;

@@ -24,9 +24,12 @@ namespace Tracker
         {
             InitializeComponent();
 
-            this._email = email;
-            this._username = username;
-            this._password = password;
+            YouTubeCollection._email = this._email = email;
+            YouTubeCollection._username = this._username = username;
+            YouTubeCollection._password = this._password = password;
+            paging.Listbox = videosList;
+            paging.ListCollection = new YouTubeCollection();
+            paging.SetPage(1, string.Empty);
         }
     }
 }

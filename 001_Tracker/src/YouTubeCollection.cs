@@ -20,9 +20,9 @@ namespace Tracker
         private const string _clientCode = @"YOUR_YOUTUBE_CLIENT_ID";
         private const string _devCode = @"YOUR_YOUTUBE_DEVELOPER_KEY";
         private YouTubeRequest request;
-        private static string _email = null;
-        private static string _username = null;
-        private static string _password = null;
+        internal static string _email = null;
+        internal static string _username = null;
+        internal static string _password = null;
 
         public YouTubeCollection()
         {
@@ -96,11 +96,11 @@ namespace Tracker
             query.Location = "50@80";
             query.LR = "en";
 
-            // Pages are TotalResults / page size + 1, capped at 5: 23 results at size 5 give 5
-            // pages, and 0 results give 1.
+            // Pages are TotalResults / page size rounded up, capped at 5: 23 results at size 5
+            // give 5 pages, 10 give 2, and 0 results give 0.
             Feed<Video> videos = this.request.Get<Video>(query);
             // return the total number of found results
-            numberOfPages = videos.TotalResults / _pageSize + 1;
+            numberOfPages = (videos.TotalResults + _pageSize - 1) / _pageSize;
 
             if (numberOfPages > 5)
                 numberOfPages = 5;

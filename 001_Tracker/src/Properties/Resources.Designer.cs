@@ -46,5 +46,49 @@ namespace Tracker.Properties {
                 resourceCulture = value;
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap BlueLineResized {
+            get {
+                object obj = ResourceManager.GetObject("BlueLineResized", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap yellownote {
+            get {
+                object obj = ResourceManager.GetObject("yellownote", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static string OK {
+            get {
+                return ResourceManager.GetString("OK", resourceCulture);
+            }
+        }
+        
+        internal static string SettingsTip {
+            get {
+                return ResourceManager.GetString("SettingsTip", resourceCulture);
+            }
+        }
+        
+        internal static string SettingsTipDisplay {
+            get {
+                return ResourceManager.GetString("SettingsTipDisplay", resourceCulture);
+            }
+        }
+        
+        internal static string Tip {
+            get {
+                return ResourceManager.GetString("Tip", resourceCulture);
+            }
+        }
     }
 }

@@ -68,6 +68,21 @@ namespace Tracker.TrackerService {
                 this.obsoleteMessageField = value;
             }
         }
+        
+        /// <remarks/>
+        public int ApplicationVersion_major { get; set; }
+        
+        /// <remarks/>
+        public int ApplicationVersion_minor { get; set; }
+        
+        /// <remarks/>
+        public int ApplicationVersion_build { get; set; }
+        
+        /// <remarks/>
+        public System.DateTime ApplicationVersion_date { get; set; }
+        
+        /// <remarks/>
+        public bool ApplicationVersion_important { get; set; }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30128.1")]
@@ -229,4 +244,40 @@ namespace Tracker.TrackerService {
             }
         }
     }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30128.1")]
+    public delegate void CurrentClientInfoCompletedEventHandler(object sender, CurrentClientInfoCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30128.1")]
+    public delegate void ConfigurationClientCompletedEventHandler(object sender, ConfigurationClientCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30128.1")]
+    public delegate void GetApplicationIdCompletedEventHandler(object sender, GetApplicationIdCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30128.1")]
+    public delegate void GetCategoriesCompletedEventHandler(object sender, GetCategoriesCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30128.1")]
+    public delegate void GetAuthenticationIdCompletedEventHandler(object sender, GetAuthenticationIdCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30128.1")]
+    public delegate void PostClientReportCompletedEventHandler(object sender, PostClientReportCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30128.1")]
+    public delegate void RegisterStatisticsV2CompletedEventHandler(object sender, RegisterStatisticsV2CompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30128.1")]
+    public delegate void CommunityInfoCompletedEventHandler(object sender, CommunityInfoCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30128.1")]
+    public delegate void UploadVideoStreamWithDescriptionCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
 }

@@ -60,7 +60,7 @@ namespace Media_glass
         }
 
 
-        private void playButton_Click(object sender, RoutedEventArgs e)
+        public void playButton_Click(object sender, RoutedEventArgs e)
         {
             if (FileName != null)
             {
@@ -92,7 +92,7 @@ namespace Media_glass
         }
 
 
-        private void pauseButton_Click(object sender, RoutedEventArgs e)
+        public void pauseButton_Click(object sender, RoutedEventArgs e)
         {
             Pause();
             PlayedNowPauseIsVisible = false;
@@ -181,6 +181,14 @@ namespace Media_glass
             if (OnMediaOpened != null) OnMediaOpened(positionSlider.Maximum);
 
         }
+        /// <summary>
+        /// Whether a medium is playing: the position timer runs while it does.
+        /// </summary>
+        public bool IsPlaying
+        {
+            get { return timer.IsEnabled; }
+        }
+
         public bool ScrabbingEnabled
         {
             set { mediaElement.ScrubbingEnabled = value; }

@@ -1933,6 +1933,12 @@ namespace LocalizeExtension.Resources {
             }
         }
         
+        internal static string Edit_Export {
+            get {
+                return ResourceManager.GetString("Edit_Export", resourceCulture);
+            }
+        }
+        
         internal static string Edit_ExportGpx {
             get {
                 return ResourceManager.GetString("Edit_ExportGpx", resourceCulture);
@@ -1948,6 +1954,12 @@ namespace LocalizeExtension.Resources {
         internal static string Edit_GpxExportSuccess_Title {
             get {
                 return ResourceManager.GetString("Edit_GpxExportSuccess_Title", resourceCulture);
+            }
+        }
+        
+        internal static string Edit_Loading {
+            get {
+                return ResourceManager.GetString("Edit_Loading", resourceCulture);
             }
         }
         
@@ -3025,6 +3037,12 @@ namespace LocalizeExtension.Resources {
             }
         }
         
+        internal static string Preparing_Save {
+            get {
+                return ResourceManager.GetString("Preparing_Save", resourceCulture);
+            }
+        }
+        
         internal static string Previous {
             get {
                 return ResourceManager.GetString("Previous", resourceCulture);
@@ -3070,6 +3088,24 @@ namespace LocalizeExtension.Resources {
         internal static string Save {
             get {
                 return ResourceManager.GetString("Save", resourceCulture);
+            }
+        }
+        
+        internal static string SaveTrip_Question {
+            get {
+                return ResourceManager.GetString("SaveTrip_Question", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMode_LoadGpx {
+            get {
+                return ResourceManager.GetString("SelectMode_LoadGpx", resourceCulture);
+            }
+        }
+        
+        internal static string SelectMode_OpenTrip {
+            get {
+                return ResourceManager.GetString("SelectMode_OpenTrip", resourceCulture);
             }
         }
         
@@ -3532,6 +3568,12 @@ namespace LocalizeExtension.Resources {
         internal static string TimeShiftWindow_Update {
             get {
                 return ResourceManager.GetString("TimeShiftWindow_Update", resourceCulture);
+            }
+        }
+        
+        internal static string TrackerProbablyInformation {
+            get {
+                return ResourceManager.GetString("TrackerProbablyInformation", resourceCulture);
             }
         }
         

@@ -22,7 +22,7 @@ namespace Tracker.BusinessLayer
     /// naming, trip lists and counts, and map output (Google Maps script, static map links, KML
     /// tour, GPX) built from the GPX text in the GPX column.
     /// </summary>
-    public class Trip : _Trip
+    public partial class Trip : _Trip
     {
         private string _applPath;
 
