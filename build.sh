@@ -6,10 +6,13 @@ cd "$(dirname "$0")"
 dotnet build Tracker.sln -c Release -nologo -v q -clp:ErrorsOnly
 [ "${1:-}" = test ] || exit 0
 out=tests/Tracker.Tests/bin/Release/net48
-runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
+# The tests run in the runner's own application domain (Mono's web services client spoils the
+# settings of any other domain), so the runner sits beside them with the tests' configuration.
+cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.* "$out/"
+cp "$out/Tracker.Tests.dll.config" "$out/xunit.console.exe.config"
 rm -f "$out/results.xml"
 set +e
-mono "$runner" "$out/Tracker.Tests.dll" -noshadow -parallel none -xml "$out/results.xml"
+(cd "$out" && mono xunit.console.exe Tracker.Tests.dll -noshadow -appdomains denied -parallel none -xml results.xml)
 code=$?
 set -e
 python3 - "$out/results.xml" <<'PY'

@@ -7,7 +7,7 @@ using System.Xml;
 using Tracker.BusinessLayer;
 using Xunit;
 
-namespace Tracker.Tests
+namespace TrackerTests
 {
     /// <summary>
     /// The test run's database, created from the shipped schema on first use.

@@ -7,7 +7,7 @@ using System.Threading;
 using EvleRix;
 using Xunit;
 
-namespace Tracker.Tests
+namespace TrackerTests
 {
     public class EvleRixTests
     {
@@ -128,7 +128,7 @@ namespace Tracker.Tests
             StringBuilder output = new StringBuilder();
             StringBuilder errors = new StringBuilder();
             string seenAtCompletion = null;
-            ProcessCaller caller = new ProcessCaller(false);
+            Tracker.ProcessCaller caller = new Tracker.ProcessCaller(false);
             caller.FileName = "/bin/sh";
             caller.Arguments = "-c \"printf 'one\\ntwo\\n'; printf oops >&2\"";
             caller.StdOutReceived += (s, e) => output.Append(e.Text);

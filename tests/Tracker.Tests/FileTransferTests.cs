@@ -6,7 +6,7 @@ using System.Xml;
 using FileTransfer.Integration;
 using Xunit;
 
-namespace Tracker.Tests
+namespace TrackerTests
 {
     public class FileTransferTests
     {

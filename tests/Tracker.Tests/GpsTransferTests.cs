@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using GpsTransfer;
 using Xunit;
 
-namespace Tracker.Tests
+namespace TrackerTests
 {
     public class GpsTransferTests
     {

@@ -7,7 +7,7 @@ using System.Xml;
 using evlerix.GpxWorker;
 using Xunit;
 
-namespace Tracker.Tests
+namespace TrackerTests
 {
     public class GpxWorkerTests
     {

@@ -3,7 +3,7 @@ using LocalizeExtension;
 using PrileZa.WPF.Localization;
 using Xunit;
 
-namespace Tracker.Tests
+namespace TrackerTests
 {
     public class LocalizeExtensionTests
     {

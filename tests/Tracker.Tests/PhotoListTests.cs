@@ -5,7 +5,7 @@ using EvleRix.Controls.PhotoList;
 using Tracker.Controls.Network;
 using Xunit;
 
-namespace Tracker.Tests
+namespace TrackerTests
 {
     public class PhotoListTests
     {
