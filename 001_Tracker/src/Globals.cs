@@ -18,9 +18,16 @@ namespace evlerix.Tools
         private static readonly Tracker.BusinessLayer.Settings store = new Tracker.BusinessLayer.Settings();
 
         /// <summary>
-        /// The main window, once an edition is open.
+        /// The main window, once an edition is open. Kept untyped so that this class loads where
+        /// WPF does not.
         /// </summary>
-        public static Main Instance { get; private set; }
+        public static Main Instance
+        {
+            get { return (Main)instance; }
+            private set { instance = value; }
+        }
+
+        private static object instance;
 
         /// <summary>
         /// The trip windows that are open.
