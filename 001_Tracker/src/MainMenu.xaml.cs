@@ -122,6 +122,9 @@ namespace Tracker
         private void btnSettings_Checked(object sender, RoutedEventArgs e)
         {
             Url = "home";
+            // The tip shows until the user ticks "don't show again".
+            if (new Tracker.BusinessLayer.Settings().GetSetting("SettingsTip.Hide", "False") != "True")
+                new SettingsTip().ShowDialog();
         }
 
         public void Reset()

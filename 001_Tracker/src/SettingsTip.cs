@@ -12,6 +12,7 @@ namespace Tracker
 
         private void Ok_Click(object sender, EventArgs e)
         {
+            new Tracker.BusinessLayer.Settings().SetSetting("SettingsTip.Hide", cbHideMessage.Checked.ToString());
             this.Close();
         }
     }
