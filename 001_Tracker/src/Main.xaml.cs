@@ -38,6 +38,9 @@ namespace Tracker
             InitializeComponent();
             tripTab.spWizard = media.spWizard;
             tripTab.ocMediaProgress = media.mediaProgress;
+            // YouTube, the site the upload screen sends to: 15 minutes a video unless the user's
+            // "Google" setting says more.
+            cbYouTubeUL.DataContext = new Site { SiteId = 1, LimitUL = 900, LimitType = "Google" };
 
             // The update check runs on the worker, so the window is shown meanwhile.
             wkWebService = new BackgroundWorker { WorkerSupportsCancellation = true };
