@@ -41,6 +41,7 @@ namespace Tracker
             // YouTube, the site the upload screen sends to: 15 minutes a video unless the user's
             // "Google" setting says more.
             cbYouTubeUL.DataContext = new Site { SiteId = 1, LimitUL = 900, LimitType = "Google" };
+            GlobalEvents.ShowStartScreen += (sender, e) => Dispatcher.BeginInvoke(new Action(() => ChangeView("Tracker.SelectTrip")));
 
             // The update check runs on the worker, so the window is shown meanwhile.
             wkWebService = new BackgroundWorker { WorkerSupportsCancellation = true };
@@ -56,6 +57,7 @@ namespace Tracker
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             MainGrid.Children.Add(new SplashScreen());
+            GlobalEvents.OnShowStartScreen(new GlobalEvents.ShowStartScreenEventArgs());
         }
 
         private void wkWebService_DoWork(object sender, DoWorkEventArgs e)
