@@ -149,11 +149,9 @@ namespace evlerix.Tools
         {
             store.LoadAll();
             store.Filter = "Id='" + key.Replace("'", "''") + "'";
-            if (!store.EOF)
-            {
-                store.DeleteAll();
-                store.Save();
-            }
+            foreach (System.Data.DataRowView row in store.DefaultView.Cast<System.Data.DataRowView>().ToList())
+                row.Row.Delete();
+            store.Save();
             store.FlushData();
         }
 

@@ -35,6 +35,16 @@ namespace TrackerTests
         }
 
         [Fact]
+        public void ASettingIsDeletedAlone()
+        {
+            Globals.AddICSharpCodeSetting("silverID", "4");
+            Globals.AddICSharpCodeSetting("currentID", "2");
+            Globals.DeleteSetting("silverID");
+            Assert.Equal("0", Globals.GetICSharpCodeSetting("silverID", "0"));
+            Assert.Equal("2", Globals.GetICSharpCodeSetting("currentID", "0"));
+        }
+
+        [Fact]
         public void AnMp3LosesItsId3TagBeforeTheMediaCacheMoves()
         {
             string dir = EvleRixTests.TempDir();
