@@ -42,6 +42,14 @@ namespace Tracker
             // "Google" setting says more.
             cbYouTubeUL.DataContext = new Site { SiteId = 1, LimitUL = 900, LimitType = "Google" };
             GlobalEvents.ShowStartScreen += (sender, e) => Dispatcher.BeginInvoke(new Action(() => ChangeView("Tracker.SelectTrip")));
+            // A shown trip brings its photos and videos into the media list.
+            GlobalEvents.ShowGpxTrack += (sender, e) => Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (e.TripId <= 0)
+                    return;
+                media.mediaList.Directory = Globals.Directory + @"\photo\" + new BusinessLayer.Trip(e.TripId).PhotoDir;
+                media.mediaList.LoadImages();
+            }));
 
             // The update check runs on the worker, so the window is shown meanwhile.
             wkWebService = new BackgroundWorker { WorkerSupportsCancellation = true };

@@ -13,6 +13,8 @@ namespace Tracker
             InitializeComponent();
             browser.Navigated += menu.browser_Navigated;
             VideoStuff.videoView = this;
+            // Video stills come from the ffmpeg.exe beside the program.
+            mediaList.MediaListObject.StartupPath = System.AppDomain.CurrentDomain.BaseDirectory;
         }
     }
 }
