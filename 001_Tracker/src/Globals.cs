@@ -160,7 +160,15 @@ namespace evlerix.Tools
         /// </summary>
         public static bool CacheAvailable(int tripId)
         {
-            return File.Exists(Directory + @"\cache\" + @"\" + "trip" + tripId + ".xml");
+            return File.Exists(CacheFile(tripId));
+        }
+
+        /// <summary>
+        /// Where the trip's simplified track is cached, as Trip.SimplifiedTrack3 names it.
+        /// </summary>
+        public static string CacheFile(int tripId)
+        {
+            return Directory + @"\cache\" + @"\" + "trip" + tripId + ".xml";
         }
 
         /// <summary>

@@ -172,8 +172,9 @@ namespace Tracker
         public DataSet GetMediaToUpload(string site, int tripId)
         {
             DataSet media = new DataSet();
-            DataTable videos = TripTrackPhoto.ListPhotos(tripId).Table.Clone();
-            foreach (DataRow row in TripTrackPhoto.ListPhotos(tripId).Table.Rows)
+            DataTable photos = TripTrackPhoto.ListPhotos(tripId).Table;
+            DataTable videos = photos.Clone();
+            foreach (DataRow row in photos.Rows)
                 if (!string.IsNullOrEmpty(row["VideoFilename"] as string))
                     videos.ImportRow(row);
             media.Tables.Add(videos);
@@ -261,13 +262,21 @@ namespace Tracker.DL
             return new ObservableCollection<Video>(rows.Select(row => new Video
             {
                 Id = Convert.ToInt32(row["Id"]),
-                FileName = row["PhotoPath1"].ToString() + row["PhotoPath2"] + @"\" + row["VideoFilename"],
+                FileName = FileOf(row),
                 StartDate = Convert.ToDateTime(row["Time"]),
                 StartTime = Convert.ToDateTime(row["Time"]),
                 Title = row["UserCommentText"] as string ?? string.Empty,
                 IndexCount = rows.Length,
                 CanPlay = Visibility.Visible
             }));
+        }
+
+        /// <summary>
+        /// The video file of a media row: its folder, in two parts, and its name.
+        /// </summary>
+        public static string FileOf(DataRow row)
+        {
+            return row["PhotoPath1"].ToString() + row["PhotoPath2"] + @"\" + row["VideoFilename"];
         }
 
         /// <summary>

@@ -96,7 +96,7 @@ namespace Tracker
                 DataRow[] rows = media.Select().Where(row => !done.Contains(row["VideoFilename"].ToString())).Take(limit).ToArray();
                 for (int i = 0; i < rows.Length && !yt.Aborted; i++)
                 {
-                    string file = rows[i]["PhotoPath1"].ToString() + rows[i]["PhotoPath2"] + @"\" + rows[i]["VideoFilename"];
+                    string file = DL.Video.FileOf(rows[i]);
                     Video video = yt.Upload(file, Path.GetFileNameWithoutExtension(file), description, playlists.FirstOrDefault());
                     VideosYT.Rows.Add(video.VideoId, video.Title, video.Description, string.Join(",", video.Keywords), playlists.FirstOrDefault());
                     done = done.Concat(new[] { rows[i]["VideoFilename"].ToString() }).ToArray();

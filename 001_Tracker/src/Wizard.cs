@@ -158,7 +158,7 @@ namespace Tracker
     {
         public static void Reset()
         {
-            string cache = Globals.Directory + @"\cache\" + @"\" + "trip" + Globals.TripID + ".xml";
+            string cache = Globals.CacheFile(Globals.TripID);
             if (System.IO.File.Exists(cache))
                 System.IO.File.Delete(cache);
         }
