@@ -51,7 +51,8 @@ namespace Tracker
                 media.mediaList.LoadImages();
             }));
 
-            // The update check runs on the worker, so the window is shown meanwhile.
+            // The update check runs on the worker, so the window is shown meanwhile; the offer
+            // comes on the window's own thread.
             wkWebService = new BackgroundWorker { WorkerSupportsCancellation = true };
             wkWebService.DoWork += wkWebService_DoWork;
             wkWebService.RunWorkerCompleted += wkWebService_RunWorkerCompleted;
@@ -72,7 +73,7 @@ namespace Tracker
         {
             bool test;
             e.Result = UpdateCheck.Run(NGPSTagger.App.Version.Major, NGPSTagger.App.Version.Minor, NGPSTagger.App.Version.Build,
-                NGPSTagger.App.Version.ReleaseDate, () => UpdateWindow.GetMostUpdatedVersion(out test));
+                NGPSTagger.App.Version.ReleaseDate, () => Dispatcher.BeginInvoke(new Action(() => UpdateWindow.GetMostUpdatedVersion(out test))));
         }
 
 

@@ -301,7 +301,7 @@ namespace Tracker
     }
 
     /// <summary>
-    /// The stored trips; a double click opens one.
+    /// The stored trips; a double click opens one, and a new trip starts the wizard.
     /// </summary>
     public class SelectTrip : UserControl, IWizardUserControl
     {
@@ -321,7 +321,14 @@ namespace Tracker
                 if (CheckScreen())
                     WizardControl.LoadUserControl(new Edit(this), false);
             };
-            Content = new StackPanel { Children = { trips, edit } };
+            // A new trip starts the wizard as the edit screen's start button does.
+            Button start = new Button { Content = LocalizeExtension.LocalizationData.GetLocalizedString("Edit_btnStart"), Margin = new Thickness(5) };
+            start.Click += delegate
+            {
+                Globals.Instance.ClickSetScreen("");
+                Globals.Instance.ChangeScreen();
+            };
+            Content = new StackPanel { Children = { trips, edit, start } };
         }
 
         /// <summary>

@@ -194,20 +194,27 @@ namespace MyGeneration.dOOdads
             }
         }
 
+        private static readonly object creating = new object();
+
         /// <summary>
-        /// Opens the database that the setting "dbConnection" names; a missing database file is
-        /// created from the schema script that the setting "dbSchema" names.
+        /// Opens the database that the setting "dbConnection" names, a relative file in the
+        /// program's folder; a missing database file is created, once, from the schema script
+        /// that the setting "dbSchema" names.
         /// </summary>
         internal static SqliteConnection Open()
         {
             SqliteConnectionStringBuilder settings = new SqliteConnectionStringBuilder(ConfigurationManager.AppSettings["dbConnection"]);
-            bool create = !File.Exists(settings.DataSource);
+            settings.DataSource = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, settings.DataSource);
             SqliteConnection connection = new SqliteConnection(settings.ConnectionString);
-            connection.Open();
-            if (create)
-                using (SqliteCommand schema = Command(connection,
-                    File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["dbSchema"])), new object[0]))
-                    schema.ExecuteNonQuery();
+            lock (creating)
+            {
+                bool create = !File.Exists(settings.DataSource);
+                connection.Open();
+                if (create)
+                    using (SqliteCommand schema = Command(connection,
+                        File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["dbSchema"])), new object[0]))
+                        schema.ExecuteNonQuery();
+            }
             return connection;
         }
 

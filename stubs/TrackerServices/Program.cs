@@ -1,6 +1,7 @@
 // Stand-in for the program's own web service, which can't be had: a small SOAP 1.1 server
-// (document/literal, namespace http://tempuri.org/) on 127.0.0.1 with the service's nine web
-// methods. It answers from the files of its data folder and keeps what it is sent there:
+// (document/literal, namespace http://tempuri.org/) on localhost, the host that the program's
+// settings name, with the service's nine web methods. It answers from the files of its data
+// folder and keeps what it is sent there:
 //   clientinfo.xml      the TrackerCurrentClientInfo that CurrentClientInfo answers
 //   configuration.xml, categories.xml, community.xml   DataSets (empty when missing)
 //   users.txt           "name:password" lines that GetAuthenticationId accepts
@@ -34,9 +35,9 @@ namespace TrackerServices
             data = Path.GetFullPath(args.Length > 1 ? args[1] : ConfigurationManager.AppSettings["DataDirectory"]);
             Directory.CreateDirectory(data);
             HttpListener listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Prefixes.Add("http://localhost:" + port + "/");
             listener.Start();
-            Console.WriteLine("TrackerServices on http://127.0.0.1:" + port + "/, data in " + data);
+            Console.WriteLine("TrackerServices on http://localhost:" + port + "/, data in " + data);
             while (true)
             {
                 HttpListenerContext context = listener.GetContext();

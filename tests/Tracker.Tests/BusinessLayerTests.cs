@@ -202,6 +202,33 @@ namespace TrackerTests
         }
 
         [Fact]
+        public void TheDatabaseIsMadeOnceInTheProgramsFolderWhateverTheCurrentFolder()
+        {
+            string current = Directory.GetCurrentDirectory();
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tracker-tests.db"));
+            Directory.SetCurrentDirectory(EvleRixTests.TempDir());
+            try
+            {
+                Exception[] errors = new Exception[6];
+                System.Threading.Thread[] threads = Enumerable.Range(0, errors.Length).Select(i => new System.Threading.Thread(() =>
+                {
+                    try { new Settings().GetSetting("Map.Colour"); }
+                    catch (Exception e) { errors[i] = e; }
+                })).ToArray();
+                Array.ForEach(threads, thread => thread.Start());
+                Array.ForEach(threads, thread => thread.Join());
+
+                Assert.All(errors, Assert.Null);
+                Assert.False(File.Exists("tracker-tests.db"));
+                Assert.True(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tracker-tests.db")));
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(current);
+            }
+        }
+
+        [Fact]
         public void MapOutputsOfASavedTrip()
         {
             Trip trip = new Trip(SaveTrip("Outputs", 0).Id);

@@ -1,6 +1,10 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Resources;
+using System.Text.RegularExpressions;
 using System.Xml;
 using Google.YouTube;
 using Tracker;
@@ -13,6 +17,24 @@ namespace TrackerTests
         public ScreensTests()
         {
             TestDatabase.Ready();
+        }
+
+        [Fact]
+        public void EveryComponentAddressInXamlAndCodeIsAResourceOfItsAssembly()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Tracker.sln")))
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            Match[] addresses = Directory.EnumerateFiles(root, "*", SearchOption.AllDirectories)
+                .Where(file => (file.EndsWith(".xaml") || file.EndsWith(".cs")) && !file.Contains("/obj/"))
+                .SelectMany(file => Regex.Matches(File.ReadAllText(file), @"/([\w.]+);component/([^""]+)").Cast<Match>()).ToArray();
+            Assert.NotEmpty(addresses);
+            foreach (Match address in addresses)
+            {
+                Assembly assembly = Assembly.Load(address.Groups[1].Value);
+                using (ResourceReader resources = new ResourceReader(assembly.GetManifestResourceStream(assembly.GetName().Name + ".g.resources")))
+                    Assert.Contains(Regex.Replace(address.Groups[2].Value.ToLowerInvariant(), @"\.xaml$", ".baml"), resources.Cast<DictionaryEntry>().Select(entry => (string)entry.Key));
+            }
         }
 
         [Fact]

@@ -12,7 +12,7 @@ using Xunit;
 namespace TrackerTests
 {
     /// <summary>
-    /// The web service stand-in, started on a free port of 127.0.0.1 for the test run.
+    /// The web service stand-in, started on a free port of localhost for the test run, addressed as the shipped settings address it.
     /// </summary>
     public sealed class ServiceFixture : IDisposable
     {
@@ -24,7 +24,7 @@ namespace TrackerTests
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            Root = "http://127.0.0.1:" + port + "/";
+            Root = "http://localhost:" + port + "/";
             Data = EvleRixTests.TempDir();
             server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TrackerServices.exe") + "\" " + port + " \"" + Data + "\"")
             { UseShellExecute = false, RedirectStandardOutput = true });
