@@ -53,6 +53,14 @@ namespace Tracker
             ((Main)lblName.Tag).ChangeScreen();
         }
 
+        /// <summary>
+        /// Plays the video of the item in a window of its own.
+        /// </summary>
+        private void btnPlay_Click(object sender, RoutedEventArgs e)
+        {
+            new VideoPlaybackWindow { Video = ((Video)((FrameworkElement)sender).DataContext).FileName, Owner = Window.GetWindow(this) }.Show();
+        }
+
         private void WizardControl_ReportLoadProgress(object sender, ProgressChangedEventArgs e)
         {
             ((Main)lblName.Tag).VideoControlLoadMsg(true);

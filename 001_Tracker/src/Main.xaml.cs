@@ -10,7 +10,9 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Input;
 using System.Windows.Threading;
+using System.Xml;
 using evlerix.Tools;
 using LocalizeExtension;
 using Tracker.DL;
@@ -42,14 +44,24 @@ namespace Tracker
             // "Google" setting says more.
             cbYouTubeUL.DataContext = new Site { SiteId = 1, LimitUL = 900, LimitType = "Google" };
             GlobalEvents.ShowStartScreen += (sender, e) => Dispatcher.BeginInvoke(new Action(() => ChangeView("Tracker.SelectTrip")));
-            // A shown trip brings its photos and videos into the media list.
+            // A shown trip brings its photos and videos into the media list in place of the
+            // previous trip's, and its map into the Web tab.
             GlobalEvents.ShowGpxTrack += (sender, e) => Dispatcher.BeginInvoke(new Action(() =>
             {
                 if (e.TripId <= 0)
                     return;
-                media.mediaList.Directory = Globals.Directory + @"\photo\" + new BusinessLayer.Trip(e.TripId).PhotoDir;
+                BusinessLayer.Trip trip = new BusinessLayer.Trip(e.TripId);
+                ClearTrip(false, true);
+                media.mediaList.Directory = Globals.Directory + @"\photo\" + trip.PhotoDir;
                 media.mediaList.LoadImages();
+                XmlDocument gpx = new XmlDocument();
+                gpx.LoadXml(trip.GPX);
+                WizardControl.LoadGpx(gpx, e.CalculateAll);
+                media.browser.NavigateToString(WizardControl.GetKml(media.tsScreens.ActualHeight, media.tsScreens.ActualWidth));
             }));
+            GlobalEvents.DeleteActiveTrip += (sender, e) => Dispatcher.BeginInvoke(new Action(() => ClearTrip(e.ClearMap, e.ClearMedia)));
+            // The wizard's cancel hid the window to ask about saving; it shows the start screen.
+            GlobalEvents.WindowClosing += (sender, e) => Show();
 
             // The update check runs on the worker, so the window is shown meanwhile; the offer
             // comes on the window's own thread.
@@ -57,6 +69,26 @@ namespace Tracker
             wkWebService.DoWork += wkWebService_DoWork;
             wkWebService.RunWorkerCompleted += wkWebService_RunWorkerCompleted;
             wkWebService.RunWorkerAsync();
+        }
+
+        /// <summary>
+        /// Empties the map page and the media list of the trip that was shown.
+        /// </summary>
+        private void ClearTrip(bool map, bool mediaList)
+        {
+            if (map)
+                media.browser.Navigate("about:blank");
+            if (mediaList && media.mediaList.DirectoryTemp != null)
+                media.mediaList.MediaListObject.ClearDirectory(false);
+        }
+
+        /// <summary>
+        /// A click in the country box opens the country picker over the window.
+        /// </summary>
+        private void txtCountryCode_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            if (!MainGrid.Children.OfType<CountryForm>().Any())
+                MainGrid.Children.Add(new CountryForm { HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center });
         }
 
         private void loadTimer_Tick(object sender, EventArgs e)

@@ -15,6 +15,13 @@ namespace Tracker
             VideoStuff.videoView = this;
             // Video stills come from the ffmpeg.exe beside the program.
             mediaList.MediaListObject.StartupPath = System.AppDomain.CurrentDomain.BaseDirectory;
+            // A video chosen in the media list goes to the player; it lies in the list's folder.
+            mediaList.SelectedIndexChanged += delegate
+            {
+                EvleRix.Controls.PhotoList.exListBoxItem item = mediaList.SelectedIndex < 0 ? null : mediaList.GetItem(mediaList.SelectedIndex);
+                if (item != null && item.VideoFilename != null)
+                    MC.FileName = mediaList.Directory + "\\" + item.VideoFilename;
+            };
         }
     }
 }

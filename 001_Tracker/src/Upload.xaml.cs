@@ -120,6 +120,8 @@ namespace Tracker
                  , uploadLimit
                  , new string[1] { cbPlaylist.SelectedValue.ToString() }
                  , vdoNotUploadList);
+            this.videoUploader1.Engine.ProgressChanged += we_ProgressChanged;
+            this.videoUploader1.Engine.RunWorkerCompleted += we_RunWorkerCompleted;
         }
 
 
@@ -176,6 +178,15 @@ namespace Tracker
 
             this.btnUpload.IsEnabled = true;
             this.lblStatus.Visibility = Visibility.Hidden;
+        }
+
+        /// <summary>
+        /// The account's videos on YouTube, with the account that the upload signs in with.
+        /// </summary>
+        private void btnYouTube_Click(object sender, RoutedEventArgs e)
+        {
+            UserSettings settings = MyTracker.Instance.Appl.UserSettings;
+            new YouTube(string.Empty, settings.TextSetting("YouTube.User"), settings.TextSetting("YouTube.Password")) { Owner = Window.GetWindow(this) }.Show();
         }
 
         private void InitVideoDataTable()

@@ -77,8 +77,14 @@ namespace Tracker
         public event ProcessingCompleteHandler OnProcessingComplete;
 
         /// <summary>
+        /// The worker of the running upload.
+        /// </summary>
+        public Worker.Engine Engine { get; private set; }
+
+        /// <summary>
         /// Uploads, in the background, the trip's videos that are not in the list of those already
-        /// uploaded, at most limit of them, to the first playlist; the uploaded ones join that list.
+        /// uploaded and last at most limit seconds, to the first playlist; the uploaded ones join
+        /// that list.
         /// </summary>
         public void Process(Main appl, string description, int limit, string[] playlists, string notUploadList)
         {
@@ -89,11 +95,12 @@ namespace Tracker
             foreach (string column in new[] { "VideoId", "YTitle", "YDescription", "YTags", "YPlaylist" })
                 VideosYT.Columns.Add(column);
             YouTubeUploader yt = appl.yt;
-            Worker.Engine worker = new Worker.Engine();
+            Worker.Engine worker = Engine = new Worker.Engine();
             worker.DoWork += delegate
             {
                 yt.UsingMedia = true;
-                DataRow[] rows = media.Select().Where(row => !done.Contains(row["VideoFilename"].ToString())).Take(limit).ToArray();
+                DataRow[] rows = media.Select().Where(row => !done.Contains(row["VideoFilename"].ToString())
+                    && new EvleRix.GpxVideo().GetDuration(appl.StartupPath, DL.Video.FileOf(row)).TotalSeconds <= limit).ToArray();
                 for (int i = 0; i < rows.Length && !yt.Aborted; i++)
                 {
                     string file = DL.Video.FileOf(rows[i]);

@@ -269,7 +269,7 @@ namespace Tracker
     }
 
     /// <summary>
-    /// First wizard screen: start a trip from GPX files, or open a stored trip.
+    /// First wizard screen: start a trip from GPX files, or open a stored trip; or cancel.
     /// </summary>
     public class SelectMode : UserControl, IWizardUserControl
     {
@@ -289,7 +289,9 @@ namespace Tracker
                 }
             };
             open.Click += delegate { WizardControl.LoadNextControl(this, WizardScreenEnum.SelectTrip); };
-            Content = new StackPanel { Children = { load, open } };
+            Button cancel = new Button { Content = "Cancel", Margin = new Thickness(5) };
+            cancel.Click += delegate { WizardControl.Cancel(); };
+            Content = new StackPanel { Children = { load, open, cancel } };
         }
 
         public WizardScreenEnum ControlType { get { return WizardScreenEnum.SelectMode; } }
@@ -325,6 +327,7 @@ namespace Tracker
             Button start = new Button { Content = LocalizeExtension.LocalizationData.GetLocalizedString("Edit_btnStart"), Margin = new Thickness(5) };
             start.Click += delegate
             {
+                Globals.ActiveTrip = null;
                 Globals.Instance.ClickSetScreen("");
                 Globals.Instance.ChangeScreen();
             };
@@ -349,7 +352,7 @@ namespace Tracker
 
     /// <summary>
     /// Loads the chosen GPX files with progress and names the trip made of them; saving ends the
-    /// wizard.
+    /// wizard, and it can go back or cancel.
     /// </summary>
     public class Preparing : UserControl, IWizardUserControl
     {
@@ -375,7 +378,11 @@ namespace Tracker
                 List<string> names = WizardControl.Gpx.TripName as List<string>;
                 name.Text = names != null && names.Count > 0 ? names[0] : string.Empty;
             };
-            Content = new StackPanel { Children = { progress, name, next } };
+            Button back = new Button { Content = LocalizeExtension.LocalizationData.GetLocalizedString("Menu_Backward"), Margin = new Thickness(5) };
+            back.Click += delegate { WizardControl.PreviousStep(); };
+            Button cancel = new Button { Content = "Cancel", Margin = new Thickness(5) };
+            cancel.Click += delegate { WizardControl.Cancel(); };
+            Content = new StackPanel { Children = { progress, name, next, back, cancel } };
         }
 
         public WizardScreenEnum ControlType { get { return WizardScreenEnum.Preparing; } }

@@ -719,7 +719,7 @@ namespace Tracker
                     MessageBoxResultCancel result = msg.ShowDialog();
 
                     // Any result other than Yes or No leaves IsSaved false. The hidden window is
-                    // then kept and only marked as allowed to exit.
+                    // then marked as allowed to exit and shown again at the wizard's screen.
                     switch (result)
                     {
                         case MessageBoxResultCancel.No:
@@ -741,6 +741,7 @@ namespace Tracker
                     if (_parentAsTraktControl != null && ((Main)_parentAsTraktControl.Parent).IsVisible == false)
                     {
                         ((Main)_parentAsTraktControl.Parent).AllowExit = true;
+                        ((Main)_parentAsTraktControl.Parent).Show();
                     }
                 }
             }

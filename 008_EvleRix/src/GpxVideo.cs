@@ -5,6 +5,9 @@ using System.IO;
 using Tracker;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
 
 namespace EvleRix
 {
@@ -15,6 +18,7 @@ namespace EvleRix
         private string _fullFilename;
         private ProcessCaller _processCaller;
         private Image _image;
+        private readonly StringBuilder _errors = new StringBuilder();
 
         public Image Image
         {
@@ -34,13 +38,30 @@ namespace EvleRix
             _output = datapath + "\\tempfiles\\" + _output.Substring(_output.LastIndexOf("\\") + 1);
             _fullFilename = input;
 
+            // -y overwrites an old frame of the same name, so a stale picture is replaced rather
+            // than reused.
+            Run(ffmpegPath, String.Format(" -an -y  -i \"{0}\" -t 0.001 -deinterlace -f image2 \"{1}\" ",
+                input, _output));
+        }
+
+        /// <summary>
+        /// The video's length as ffmpeg reads it from the file; zero when ffmpeg tells none.
+        /// </summary>
+        public TimeSpan GetDuration(string ffmpegPath, string input)
+        {
+            _output = string.Empty;
+            Run(ffmpegPath, String.Format(" -i \"{0}\" ", input));
+            Match duration = Regex.Match(_errors.ToString(), @"Duration: (\d+:\d+:\d+(\.\d+)?)");
+            return duration.Success ? TimeSpan.Parse(duration.Groups[1].Value, CultureInfo.InvariantCulture) : TimeSpan.Zero;
+        }
+
+        private void Run(string ffmpegPath, string arguments)
+        {
+            _errors.Length = 0;
             _processCaller = new ProcessCaller(false);
 
             _processCaller.FileName = ffmpegPath + "\\ffmpeg.exe";
-            // -y overwrites an old frame of the same name, so a stale picture is replaced rather
-            // than reused.
-            _processCaller.Arguments = String.Format(" -an -y  -i \"{0}\" -t 0.001 -deinterlace -f image2 \"{1}\" ",
-                input, _output);
+            _processCaller.Arguments = arguments;
             _processCaller.StdErrReceived += new DataReceivedHandler(processCaller_StdErrReceived);
             _processCaller.Completed += new RunWorkerCompletedEventHandler(processCaller_Completed);
 
@@ -71,6 +92,7 @@ namespace EvleRix
 
         void processCaller_StdErrReceived(object sender, DataReceivedEventArgs e)
         {
+            _errors.Append(e.Text);
         }
     }
 }

@@ -104,7 +104,7 @@ namespace TrackerTests
         }
 
         [Fact]
-        public void StillOfAVideoGetsTheFilmMark()
+        public void StillOfAVideoGetsTheFilmMarkAndItsLengthIsRead()
         {
             // Windows paths, as the program builds them; on Linux the backslashes are part of the names.
             string dir = TempDir();
@@ -120,6 +120,8 @@ namespace TrackerTests
             thumbnail.Image = thumbnail.Thumbnail;
             thumbnail.AddVideoWaterMark();
             Assert.Equal(new Size(190, 126), thumbnail.Image.Size);
+            // the upload's limit is in seconds of video
+            Assert.Equal(TimeSpan.FromSeconds(1), new GpxVideo().GetDuration(Stubs, video));
         }
 
         [Fact]
