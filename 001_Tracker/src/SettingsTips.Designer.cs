@@ -109,6 +109,7 @@ namespace Tracker
             // 
             // SettingsTip
             // 
+            this.ClientSize = new System.Drawing.Size(454, 424);
             this.Controls.Add(this.panel1);
             this.Name = "SettingsTips";
             this.panel1.ResumeLayout(false);

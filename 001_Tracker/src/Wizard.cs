@@ -180,12 +180,26 @@ namespace Tracker
         }
 
         /// <summary>
-        /// Tells the web service how many trips there are and how many were uploaded.
+        /// Tells the web service how many trips there are and how many were uploaded; the first
+        /// time, the service gives the program its id, which is kept in the setting ApplicationId.
         /// </summary>
         public static void AddTrip(Trip trip)
         {
             TrackerService.TrackerServices service = new TrackerService.TrackerServices();
-            service.RegisterStatisticsV2Async(Globals.GetICSharpCodeSetting("ApplicationId", string.Empty), Trip.AllTrips, Trip.UploadedTrips, UpdateWindow.GetCurrentVersion());
+            Action<string> register = applicationId => service.RegisterStatisticsV2Async(applicationId, Trip.AllTrips, Trip.UploadedTrips, UpdateWindow.GetCurrentVersion());
+            if (Globals.GetICSharpCodeSetting("ApplicationId", string.Empty).Length > 0)
+            {
+                register(Globals.GetICSharpCodeSetting("ApplicationId", string.Empty));
+                return;
+            }
+            service.GetApplicationIdCompleted += (sender, e) =>
+            {
+                if (e.Error != null)
+                    return;
+                Globals.AddICSharpCodeSetting("ApplicationId", e.Result);
+                register(e.Result);
+            };
+            service.GetApplicationIdAsync();
         }
     }
 

@@ -250,6 +250,7 @@ namespace TrackerTests
             ns.AddNamespace("gx", "http://www.google.com/kml/ext/2.2");
             Assert.Equal("summit_view", kml.SelectSingleNode("//k:Placemark[@id]", ns).Attributes["id"].Value);
             Assert.NotEmpty(kml.SelectNodes("/k:kml/k:Document/gx:Tour/gx:Playlist/gx:FlyTo", ns).Cast<XmlNode>());
+            Assert.Equal(new DateTime(2010, 2, 2), XmlConvert.ToDateTime(kml.SelectSingleNode("//gx:TimeStamp/k:when", ns).InnerText, XmlDateTimeSerializationMode.Local));
 
             XmlDocument staticMaps = Trip.StaticMapsXml(trip.GPX, dataPath, trip.Id);
             Assert.Equal(new[] { "morning", "evening" }, staticMaps.SelectNodes("/segments/segment/name").Cast<XmlNode>().Select(n => n.InnerText));

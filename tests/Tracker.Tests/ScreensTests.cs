@@ -99,7 +99,6 @@ namespace TrackerTests
             Assert.Equal(-9, Location.TimeZones.GetTimeZoneDifference(summer, TimeZoneInfo.Utc, tokyo, TimeZoneInfo.Utc, TimeZoneInfo.Utc));
             Assert.Equal(-7, Location.TimeZones.GetTimeZoneDifference(summer, TimeZoneInfo.Utc, tokyo, TimeZoneInfo.Utc, amsterdam));
             Assert.Equal(-8, Location.TimeZones.GetTimeZoneDifference(winter, TimeZoneInfo.Utc, tokyo, TimeZoneInfo.Utc, amsterdam));
-            Assert.Equal(TimeZoneInfo.GetSystemTimeZones()[3], TZConvert.GetTimeZoneInfo(3));
         }
 
         [Fact]

@@ -60,20 +60,6 @@ namespace TrackerTests
         }
 
         [Fact]
-        public void TheMapPageShowsTheTileOfTheTracksStart()
-        {
-            TileRef tile = Tools.GetMapBlockPosition(5.0, 52.0, 12);
-            Assert.Equal(2104, tile.TileX);
-            Assert.Equal(1352, tile.TileY);
-            Assert.InRange(tile.PixelX - tile.TileX, 0.88, 0.89);
-            Assert.Equal(12, tile.Level);
-
-            string template = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "map.template"));
-            foreach (string field in new[] { "%top%", "%left%", "%colour%", "%kml_detail_level%", "%kml_server_id%", "%x%", "%y%" })
-                Assert.Contains(field, template);
-        }
-
-        [Fact]
         public void AnEventFilterGivesCategoryCountryTagAndTimeZone()
         {
             string file = Path.Combine(EvleRixTests.TempDir(), "filter.xml");

@@ -1157,7 +1157,7 @@ private static char[] hexDigits = {
 
                     placemarkName.AppendChild(placemarkCoordinates);
                     // timestamp
-                    placemarkCoordinates = result.CreateNode(XmlNodeType.Element, "gx", "TimeStamp", string.Empty);
+                    placemarkCoordinates = result.CreateNode(XmlNodeType.Element, "gx", "TimeStamp", "http://www.google.com/kml/ext/2.2");
                     XmlNode placemarkTimestamp = result.CreateNode(XmlNodeType.Element, "when", string.Empty);
                     // The Time column is parsed with the current culture and written as UTC in
                     // xsd:dateTime form.
