@@ -187,9 +187,10 @@ namespace Tracker
         {
             TrackerService.TrackerServices service = new TrackerService.TrackerServices();
             Action<string> register = applicationId => service.RegisterStatisticsV2Async(applicationId, Trip.AllTrips, Trip.UploadedTrips, UpdateWindow.GetCurrentVersion());
-            if (Globals.GetICSharpCodeSetting("ApplicationId", string.Empty).Length > 0)
+            string known = Globals.GetICSharpCodeSetting("ApplicationId", string.Empty);
+            if (known.Length > 0)
             {
-                register(Globals.GetICSharpCodeSetting("ApplicationId", string.Empty));
+                register(known);
                 return;
             }
             service.GetApplicationIdCompleted += (sender, e) =>
