@@ -104,11 +104,13 @@ namespace Tracker
        }
 
    /// <summary>
-   /// Assumes an item is selected. The code is copied and the form closed before FlagSelected is
-   /// raised.
+   /// Does nothing until an item is selected. The code is copied and the form closed before
+   /// FlagSelected is raised.
    /// </summary>
    private void spCountries_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
    {
+       if (this.spCountries.SelectedValue == null)
+           return;
        ((Main)parent).txtCountryCode.Text = Conf.GeoNamesMyMap.Countries[(int)((ListViewItem)(this.spCountries.SelectedValue)).Tag].Code;
        Close();
 

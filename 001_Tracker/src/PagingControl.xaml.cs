@@ -92,10 +92,10 @@ namespace Tracker
 
         private void pagingBar_NaviageToPage(object sender, EventArgs e)
         {
-            //pagingBar.PageList will not be updated until handler returns
+            //pagingBar.Page will not be updated until handler returns
             int newPage = (int)sender;
 
-            if (newPage != pagingBar.PageList)
+            if (newPage != pagingBar.Page)
             {
                 pagingBar.Page = newPage;
                 UpdateCrumb();
@@ -121,8 +121,7 @@ namespace Tracker
                 pagingBar.PageList = listCollection.NumberOfPages();
 
                 // ensure crumb is cleared when all records are deleted
-                if (pagingBar.PageList == 1)
-                    ShowControl(false);
+                ShowControl(pagingBar.PageList > 0);
             }
             finally
             {

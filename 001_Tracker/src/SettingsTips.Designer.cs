@@ -97,7 +97,7 @@ namespace Tracker
             this.Ok.Size = new System.Drawing.Size(75, 23);
             this.Ok.TabIndex = 14;
             this.Ok.Text = Tracker.Properties.Resources.OK;
-            this.Ok.BackColor = System.Drawing.Color.White;
+            this.Ok.BackColor = System.Drawing.Color.Blue;
             this.Ok.ForeColor = System.Drawing.Color.White;
             this.Ok.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.Ok.Font = new System.Drawing.Font("Gautami", 9F);

@@ -64,12 +64,14 @@ namespace Tracker
                 ftpWebRequest.Method = WebRequestMethods.Ftp.GetFileSize;
                 if (!string.IsNullOrEmpty(user))
                     ftpWebRequest.Credentials = new NetworkCredential(user, password);
-                length = (int)ftpWebRequest.GetResponse().ContentLength;
+                using (WebResponse response = ftpWebRequest.GetResponse())
+                    length = (int)response.ContentLength;
             }
             else
             {
                 WebRequest webRequest = WebRequest.Create(requestURI + "trackerupdate");
-                length = (int)webRequest.GetResponse().ContentLength;
+                using (WebResponse response = webRequest.GetResponse())
+                    length = (int)response.ContentLength;
             }
             return length;
         }
@@ -115,6 +117,8 @@ namespace Tracker
             }
             catch (Exception x)
             {
+                fileStream.Close();
+                responseStream.Close();
                 AppSettings.UserNotification(LocalizationData.GetLocalizedString("AppUpgradeAvailable3") + "\n" + x.Message);
                 Close();
             }
@@ -126,43 +130,29 @@ namespace Tracker
 
         void DownloadNextBuffer()
         {
-            numBytesRead = responseStream.Read(buffer, 0, 1024);
-            if (numBytesRead != 0)
+            // One chunk after another in a loop: a call per chunk would use up the stack.
+            while ((numBytesRead = responseStream.Read(buffer, 0, 1024)) != 0)
             {
-                bool written = false;
-                while (!written)
-                {
-                    try
-                    {
-                        fileStream.Write(buffer, 0, numBytesRead);
-                        written = true;
-                    }
-                    catch
-                    {
-                    }
-                }
+                // A failed write ends the download; the caller tells the user.
+                fileStream.Write(buffer, 0, numBytesRead);
                 statusLabel.Text = LocalizationData.GetLocalizedString("AppUpgradeAvailable2") + " (" + (AppSettings.NumDecs((int)((double)fileStream.Length / 1024.0), 2)) + " kb of " + (AppSettings.NumDecs((int)((double)fileSize / 1024.0), 2)) + " kb)";
-                DownloadNextBuffer();
             }
-            else
-            {
-                fileStream.Close();                
-                responseStream.Close();
+            fileStream.Close();                
+            responseStream.Close();
 
-                string loc = saveToLocation;
-                string[] invalidFileNameChars = new string[] { "\"", "<", ">", "|", "\0", "\x0001", "\x0002", "\x0003", "\x0004", "\x0005", "\x0006", "\a", "\b", "\t", "\n", "\v", "\f", "\r", "\x000e", "\x000f", "\x0010", "\x0011", "\x0012", "\x0013", "\x0014", "\x0015", "\x0016", "\x0017", "\x0018", "\x0019", "\x001a", "\x001b", "\x001c", "\x001d", "\x001e", "\x001f", "*", "?" };
-                foreach (string t in invalidFileNameChars)
-                    loc = loc.Replace(t, string.Empty);
-                
-                System.IO.Directory.CreateDirectory(loc + "tracker new/");
-                ProcessStartInfo procInfo = new ProcessStartInfo(saveToLocation + "trackerupdate");
-                procInfo.Verb = "runas";
-                procInfo.UseShellExecute = true;
-                procInfo.Arguments = "/source:\"" + saveToLocation + "trackerupdate\" /target:\"" + loc + "tracker new/\"";
-                Process.Start(procInfo);
-                                
-                Application.Current.Shutdown();
-            }
+            string loc = saveToLocation;
+            string[] invalidFileNameChars = new string[] { "\"", "<", ">", "|", "\0", "\x0001", "\x0002", "\x0003", "\x0004", "\x0005", "\x0006", "\a", "\b", "\t", "\n", "\v", "\f", "\r", "\x000e", "\x000f", "\x0010", "\x0011", "\x0012", "\x0013", "\x0014", "\x0015", "\x0016", "\x0017", "\x0018", "\x0019", "\x001a", "\x001b", "\x001c", "\x001d", "\x001e", "\x001f", "*", "?" };
+            foreach (string t in invalidFileNameChars)
+                loc = loc.Replace(t, string.Empty);
+            
+            System.IO.Directory.CreateDirectory(loc + "tracker new/");
+            ProcessStartInfo procInfo = new ProcessStartInfo(saveToLocation + "trackerupdate");
+            procInfo.Verb = "runas";
+            procInfo.UseShellExecute = true;
+            procInfo.Arguments = "/source:\"" + saveToLocation + "trackerupdate\" /target:\"" + loc + "tracker new/\"";
+            Process.Start(procInfo);
+                            
+            Application.Current.Shutdown();
         }
 
 #region Version retrieval

@@ -138,6 +138,7 @@ namespace Tracker
             {
                 if (e.Error != null)
                 {
+                    MessageBox.Show(e.Error.Message, "7-Zip Tracker Information", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 else
                 {

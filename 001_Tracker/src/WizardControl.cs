@@ -673,8 +673,8 @@ namespace Tracker
             String kmlTemplateFile = Directory.GetCurrentDirectory() + @"\map.template";
             String kmlTemplate ="";
             String kmlText = "";
-            String left_p = left.ToString();
-            String top_p = top.ToString();
+            String left_p = left.ToString(CultureInfo.InvariantCulture);
+            String top_p = top.ToString(CultureInfo.InvariantCulture);
 
             using (StreamReader reader = new StreamReader(kmlTemplateFile))
             {

@@ -20,6 +20,10 @@ namespace Tracker
         private const string _clientCode = @"YOUR_YOUTUBE_CLIENT_ID";
         private const string _devCode = @"YOUR_YOUTUBE_DEVELOPER_KEY";
         private YouTubeRequest request;
+        /// <summary>
+        /// The search term of the last page read, which NumberOfPages counts with.
+        /// </summary>
+        private string searchTerm;
         internal static string _email = null;
         internal static string _username = null;
         internal static string _password = null;
@@ -56,6 +60,7 @@ namespace Tracker
         {
             // An iterator: the query is sent only when the result is first enumerated, not when
             // GetPage is called.
+            this.searchTerm = searchTerm;
             YouTubeQuery query = new YouTubeQuery(YouTubeQuery.DefaultVideoUri);
             // Pages are 1-based: page 3 with size 5 starts at item 11.
             query.StartIndex = ((index - 1) * _pageSize) + 1; // index on the cursor
@@ -92,6 +97,7 @@ namespace Tracker
 
             YouTubeQuery query = new YouTubeQuery(YouTubeQuery.DefaultVideoUri);
             query.NumberToRetrieve = 0; // don't return any actual feed items
+            query.Query = this.searchTerm; // the search of the last page
             query.Categories.Add(new QueryCategory("travel", QueryCategoryOperator.AND));
             query.Location = "50@80";
             query.LR = "en";

@@ -57,9 +57,9 @@ namespace TrackerTests
         {
             string file = Path.GetTempFileName();
             YouTubeRequest account = new YouTubeRequest(new YouTubeRequestSettings("Tracker", "", "", "sailor", "secret"));
-            for (int i = 1; i <= 10; i++)
+            for (int i = 1; i <= 15; i++)
             {
-                Video video = new Video { Title = "Harbour " + i, MediaSource = file };
+                Video video = new Video { Title = (i <= 10 ? "Harbour " : "Lighthouse ") + i, MediaSource = file };
                 video.Keywords.Add("travel");
                 account.Upload(video);
             }
@@ -69,8 +69,8 @@ namespace TrackerTests
             YouTubeCollection._password = "secret";
             YouTubeCollection pages = new YouTubeCollection();
             pages.SetPageSize(5);
-            Assert.Equal(2, pages.NumberOfPages());
             XmlDocument[] second = pages.GetPage(2, "Harbour").ToArray();
+            Assert.Equal(2, pages.NumberOfPages());
             Assert.Equal(5, second.Length);
             Assert.Equal("Harbour 6", second[0].DocumentElement["title"].InnerText);
         }
