@@ -252,11 +252,10 @@ namespace FileTransfer
             }
             StringBuilder parameters = new StringBuilder();
 
-            // -r and -w are added only when their boxes are ticked. -t is always added, whatever
-            // cbTracks shows.
+            // -r, -w and -t are added only when their boxes are ticked.
             if (cbRoutes.IsChecked.Value) parameters.Append(" -r");
             if (cbWaypoints.IsChecked.Value) parameters.Append(" -w");
-            parameters.Append((" -t"));
+            if (cbTracks.IsChecked.Value) parameters.Append(" -t");
             parameters.Append(" -i " + _name);
             string param = "";
             // Every child of optionStack must implement IOptionsControl, or this cast throws.

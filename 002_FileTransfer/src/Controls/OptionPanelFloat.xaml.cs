@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -20,7 +21,7 @@ namespace FileTransfer.Controls
         private bool firstTimeSet = true;
 
         /// <summary>
-        /// Numbers are parsed with the current culture's format. Text that fails is logged and left
+        /// Numbers are parsed with the invariant format, as GPSBabel writes them. Text that fails is logged and left
         /// unset. Only FormatException is caught, so an out-of-range value throws out of the
         /// constructor.
         /// </summary>
@@ -33,7 +34,7 @@ namespace FileTransfer.Controls
             {
                 if (!string.IsNullOrEmpty(min))
                 {
-                    this.input.Minimum = decimal.Parse(min);
+                    this.input.Minimum = decimal.Parse(min, CultureInfo.InvariantCulture);
                 }
             }
             catch (FormatException)
@@ -45,7 +46,7 @@ namespace FileTransfer.Controls
             {
                 if (!string.IsNullOrEmpty(max))
                 {
-                    this.input.Maximum = decimal.Parse(max);
+                    this.input.Maximum = decimal.Parse(max, CultureInfo.InvariantCulture);
                 }
             }
             catch (FormatException)
@@ -57,8 +58,8 @@ namespace FileTransfer.Controls
             {
                 if (!string.IsNullOrEmpty(defaultValue))
                 {
-                    _defaultValue = decimal.Parse(defaultValue);
-                    this.input.Value = decimal.Parse(defaultValue);
+                    _defaultValue = decimal.Parse(defaultValue, CultureInfo.InvariantCulture);
+                    this.input.Value = decimal.Parse(defaultValue, CultureInfo.InvariantCulture);
                 }
             }
             catch (FormatException)
@@ -68,6 +69,7 @@ namespace FileTransfer.Controls
 
             _name = name;
             _help = help;
+            firstTimeSet = false;
         }
 
         private void Image_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -77,13 +79,13 @@ namespace FileTransfer.Controls
 
         #region IOptionsControl Members
         /// <summary>
-        /// Only a ticked option contributes, as "name=value", formatted with the current culture.
+        /// Only a ticked option contributes, as "name=value", with a decimal point whatever the culture.
         /// </summary>
         public string GetValue()
         {
             if (this.select.IsChecked.Value)
             {
-                return String.Format("{0}={1}", _name, this.input.Value.ToString());
+                return String.Format("{0}={1}", _name, this.input.Value.ToString(CultureInfo.InvariantCulture));
             }
             return String.Empty;
         }
@@ -91,16 +93,14 @@ namespace FileTransfer.Controls
         #endregion
 
         /// <summary>
-        /// The first ValueChanged is ignored. After that, the option is ticked whenever the value
-        /// differs from the default and unticked when it matches again.
+        /// Changes while the constructor sets the range and default are ignored. After that, the
+        /// option is ticked whenever the value differs from the default and unticked when it
+        /// matches again.
         /// </summary>
         private void input_ValueChanged(object sender, RoutedPropertyChangedEventArgs<decimal> e)
         {
             if (firstTimeSet)
-            {
-                firstTimeSet = false;
                 return;
-            }
             if (_defaultValue == input.Value)
             {
                 select.IsChecked = false;

@@ -67,6 +67,7 @@ namespace FileTransfer.Controls
 
             _name = name;
             _help = help;
+            firstTimeSet = false;
         }
 
         #region IOptionsControl Members
@@ -90,17 +91,14 @@ namespace FileTransfer.Controls
         }
 
         /// <summary>
-        /// The first ValueChanged is ignored. After that, the option is ticked whenever the value
-        /// differs from the default and unticked when it returns to it. Convert.ToInt32 rounds to
-        /// even, so 2.5 compares as 2.
+        /// Changes while the constructor sets the range and default are ignored. After that, the
+        /// option is ticked whenever the value differs from the default and unticked when it
+        /// returns to it. Convert.ToInt32 rounds to even, so 2.5 compares as 2.
         /// </summary>
         private void input_ValueChanged(object sender, RoutedPropertyChangedEventArgs<decimal> e)
         {
             if (firstTimeSet)
-            {
-                firstTimeSet = false;
                 return;
-            }
             if (_defaultValue == Convert.ToInt32(input.Value))
             {
                 select.IsChecked = false;
