@@ -176,7 +176,8 @@ namespace Media_glass
             // turns it off when another file is loaded.
             if (mediaElement.HasVideo)
                 mediaElement.ScrubbingEnabled = true;
-            positionSlider.Maximum = mediaElement.NaturalDuration.TimeSpan.TotalMilliseconds;
+            // A still image has no duration: its slider ends at 0.
+            positionSlider.Maximum = mediaElement.NaturalDuration.HasTimeSpan ? mediaElement.NaturalDuration.TimeSpan.TotalMilliseconds : 0;
             if (ResizeRequest != null) ResizeRequest(this, EventArgs.Empty);
             if (OnMediaOpened != null) OnMediaOpened(positionSlider.Maximum);
 
@@ -196,7 +197,10 @@ namespace Media_glass
 
         private void mediaElement_MediaFailed(object sender, ExceptionRoutedEventArgs e)
         {
-            throw new Exception("My Player failed. Let me now if it raises somewhere.");
+            // The file cannot be played: the player stops and says why.
+            timer.Stop();
+            PlayedNowPauseIsVisible = false;
+            MessageBox.Show(e.ErrorException.Message, filename, MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
 

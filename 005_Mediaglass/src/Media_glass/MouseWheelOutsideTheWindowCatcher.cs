@@ -44,8 +44,8 @@ namespace Media_glass
             {
                 // The high word of wParam is the signed wheel delta, usually 120 per notch. The
                 // cast to short keeps the sign, so a scroll toward the user gives a negative
-                // value.
-                short delta = (short)(wParam.ToInt32() >> 16);
+                // value. wParam is read as 64 bits, which a 64-bit process needs.
+                short delta = (short)(wParam.ToInt64() >> 16);
                 if (CatchMouseWheel != null)
                     CatchMouseWheel(delta);
             }

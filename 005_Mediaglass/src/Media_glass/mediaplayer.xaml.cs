@@ -185,12 +185,13 @@ namespace Media_glass
         }
 
         /// <summary>
-        /// This hides Window.ShowDialog, so a call through a Window reference skips Play.
+        /// This hides Window.ShowDialog, so a call through a Window reference skips Play. Play
+        /// comes first: ShowDialog returns only when the window closes.
         /// </summary>
         public void ShowDialog()
         {
-            base.ShowDialog();
             mediaElement.Play();
+            base.ShowDialog();
         }
     }
 }
