@@ -140,9 +140,6 @@ namespace EvleRix
                 {
                     d = d * -1;
                 }
-                // After this the fallback cannot run again; a second call with the same minutes
-                // would fail on the null array.
-                _byteval = null;
                 return d;
             }
 

@@ -65,10 +65,10 @@ namespace EvleRix {
             PrpItms[0].Value[12] = 1;
 
             // Seconds are split into a 16-bit numerator over 100: byte 17 is the high byte, byte
-            // 16 the low. Example: 12.34 s gives 4 and 70, numerator 1234. Values of 655.36 s or
+            // 16 the low. Example: 12.34 s gives 4 and 210, numerator 1234. Values of 655.36 s or
             // more overflow.
-            ltrb = (byte)(latSec / 2.56);
-            ltri = (byte)((latSec - ltrb * 2.56) * 100);
+            ltrb = (byte)(Math.Round(latSec * 100) / 256);
+            ltri = (byte)(Math.Round(latSec * 100) % 256);
 
             PrpItms[0].Value[16] = ltri;
             PrpItms[0].Value[17] = ltrb;
@@ -98,8 +98,8 @@ namespace EvleRix {
             PrpItms[1].Value[8] = lonMin;
             PrpItms[1].Value[12] = 1;
 
-            ltrb = (byte)(lonSec / 2.56);
-            ltri = (byte)((lonSec - ltrb * 2.56) * 100);
+            ltrb = (byte)(Math.Round(lonSec * 100) / 256);
+            ltri = (byte)(Math.Round(lonSec * 100) % 256);
             PrpItms[1].Value[16] = ltri;
             PrpItms[1].Value[17] = ltrb;
 

@@ -27,6 +27,10 @@ namespace EvleRix {
         private Image _image;
         private Image _thumbImage;
         private static ASCIIEncoding _encoding = new ASCIIEncoding();
+        /// <summary>
+        /// The comment tag (37510) holds UTF-8, so accented letters stay; ASCII text reads the same.
+        /// </summary>
+        private static UTF8Encoding _commentEncoding = new UTF8Encoding();
 
         #region Constructors
         /// <summary>
@@ -94,9 +98,14 @@ namespace EvleRix {
                     _image = Image.FromFile(_fullFilename);
                 }
                 catch (Exception) {
-                    // Only the temp file is removed here. _image stays null after a failure in
-                    // this block.
-                    System.IO.File.Delete(directory + @"\" + tempName + ".jpg");
+                    // The temp file is removed only while the original is still there: after a
+                    // failed move it is the one copy left. The image is reopened from either.
+                    if (System.IO.File.Exists(_fullFilename)) {
+                        System.IO.File.Delete(directory + @"\" + tempName + ".jpg");
+                        _image = Image.FromFile(_fullFilename);
+                    }
+                    else
+                        _image = Image.FromFile(directory + @"\" + tempName + ".jpg");
                 }
             }
         }
@@ -158,9 +167,9 @@ namespace EvleRix {
                         }
                     }
                     // Falls back to the XMP date. If that date is missing, the file creation time
-                    // is used instead. That time is unset when the image came from the Image-based
-                    // constructor.
-                    DateTime dtOrig = GetDateTimeOriginalXmp(GetXmpXmlDocFromImage(FullFilename));
+                    // is used instead. An image from the Image-based constructor has no file, so
+                    // neither: its date is unset.
+                    DateTime dtOrig = FullFilename == string.Empty ? DateTime.MinValue : GetDateTimeOriginalXmp(GetXmpXmlDocFromImage(FullFilename));
                     if (dtOrig > DateTime.MinValue) {
                         return dtOrig;
                     }
@@ -305,7 +314,7 @@ namespace EvleRix {
             catch {
                 return string.Empty;
             }
-            string strUusrComment = _encoding.GetString(pi.Value, 0, pi.Len);
+            string strUusrComment = _commentEncoding.GetString(pi.Value, 0, pi.Len);
             if (string.IsNullOrEmpty(strUusrComment)) {
                 return string.Empty;
             }
@@ -325,7 +334,7 @@ namespace EvleRix {
             catch {
                 return string.Empty;
             }
-            string strUusrComment = _encoding.GetString(pi.Value, 0, pi.Len);
+            string strUusrComment = _commentEncoding.GetString(pi.Value, 0, pi.Len);
             if (!string.IsNullOrEmpty(strUusrComment)) {
                 if (strUusrComment.Contains("|")) {
                     strUusrComment = strUusrComment.Substring(strUusrComment.IndexOf("|") + 1);
@@ -541,9 +550,9 @@ namespace EvleRix {
             pi.Id = 37510;
             // Keeps the current public/private flag in front of the new comment.
             string newComment = GetPublicPrivate() + "|" + comment;
-            pi.Len = newComment.Length;
+            pi.Len = _commentEncoding.GetByteCount(newComment);
             pi.Type = 7;
-            pi.Value = _encoding.GetBytes(newComment);
+            pi.Value = _commentEncoding.GetBytes(newComment);
             _image.SetPropertyItem(pi);
         }
 
@@ -553,9 +562,9 @@ namespace EvleRix {
             // Keeps the existing comment text after the new flag. A stored value without a pipe is
             // kept whole as the comment.
             string newComment = comment + "|" + GetUserComment();
-            pi.Len = newComment.Length;
+            pi.Len = _commentEncoding.GetByteCount(newComment);
             pi.Type = 7;
-            pi.Value = _encoding.GetBytes(newComment);
+            pi.Value = _commentEncoding.GetBytes(newComment);
             _image.SetPropertyItem(pi);
         }
 
@@ -567,7 +576,7 @@ namespace EvleRix {
             catch {
                 return "Public";
             }
-            string strUusrComment = _encoding.GetString(pi.Value, 0, pi.Len);
+            string strUusrComment = _commentEncoding.GetString(pi.Value, 0, pi.Len);
             if (string.IsNullOrEmpty(strUusrComment)) {
                 return "Public";
             }
@@ -585,9 +594,11 @@ namespace EvleRix {
         public void AddVideoWaterMark() {
             // Forces the exact thumbnail size, ignoring aspect ratio, and replaces _image before
             // the film overlay is drawn across the whole area.
+            Image old = _image;
             _image = ResizeImage(ThumbnailWidth, ThumbnailHeight, true);
-            Graphics g = Graphics.FromImage(_image);
-            g.DrawImage(Properties.Resources.film, new Rectangle(0, 0, _thumbnailWidth, _thumbnailHeight));
+            old.Dispose();
+            using (Graphics g = Graphics.FromImage(_image))
+                g.DrawImage(Properties.Resources.film, new Rectangle(0, 0, _thumbnailWidth, _thumbnailHeight));
         }
 
         public Image WebImage() {
@@ -722,8 +733,8 @@ namespace EvleRix {
         private static DateTime ExifDTToDateTime(string exifDT) {
             try {
                 // Expects "yyyy:MM:dd HH:mm:ss". Turning the space into ':' gives six parts, for
-                // example "2010:05:03 14:22:01". Only FormatException is caught, so other errors
-                // propagate.
+                // example "2010:05:03 14:22:01". Text that is no date, such as the all-zero date
+                // of an unset camera clock, gives DateTime.MinValue.
                 exifDT = exifDT.Replace(' ', ':');
                 string[] parts = exifDT.Split(new char[] { ':' });
                 int year = int.Parse(parts[0]);
@@ -734,6 +745,9 @@ namespace EvleRix {
                 return new DateTime(year, month, day, hrs, min, int.Parse(parts[5]));
             }
             catch (FormatException) {
+                return DateTime.MinValue;
+            }
+            catch (ArgumentOutOfRangeException) {
                 return DateTime.MinValue;
             }
         }

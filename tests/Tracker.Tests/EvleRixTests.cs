@@ -72,9 +72,9 @@ namespace TrackerTests
             Assert.Equal(-5.5, image.Location().Point.Longitude, 4);
             Assert.Equal("90", image.GetHeading());
             image.SetPublicPrivate("Private");
-            image.SetUserComment("Nice view");
+            image.SetUserComment("Nice view at the café");
             Assert.Equal("Private", image.GetPublicPrivate());
-            Assert.Equal("Nice view", image.GetUserComment());
+            Assert.Equal("Nice view at the café", image.GetUserComment());
             image.Close();
         }
 
@@ -89,6 +89,21 @@ namespace TrackerTests
             Assert.Equal(181, image.Location().Point.Longitude);
             Assert.False(image.IsVideo);
             image.Close();
+        }
+
+        [Fact]
+        public void AnUnsetDateIsNoDate()
+        {
+            // the all-zero date of an unset camera clock
+            byte[] jpg = File.ReadAllBytes(Photo);
+            string text = Encoding.GetEncoding(28591).GetString(jpg).Replace("2010:05:03 14:22:01", "0000:00:00 00:00:00");
+            string file = Path.Combine(TempDir(), "zero.jpg");
+            File.WriteAllBytes(file, Encoding.GetEncoding(28591).GetBytes(text));
+            GpxImage image = new GpxImage(file);
+            Assert.Equal(DateTime.MinValue, image.GetExifDateTime);
+            image.Close();
+            // an image in memory has no file to take a date from
+            Assert.Equal(DateTime.MinValue, new GpxImage(new Bitmap(8, 8)).GetExifDateTime);
         }
 
         [Fact]
