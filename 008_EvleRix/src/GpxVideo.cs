@@ -82,8 +82,15 @@ namespace EvleRix
         {
             if (File.Exists(_output))
             {
-                // Image.FromFile keeps the file locked while the image lives.
-                _image = System.Drawing.Image.FromFile(_output);
+                // Image.FromFile keeps the file locked while the image lives. An empty or broken
+                // frame (GDI+ reports it as out of memory) gives no image, as a missing one does.
+                try
+                {
+                    _image = System.Drawing.Image.FromFile(_output);
+                }
+                catch (OutOfMemoryException)
+                {
+                }
             }
             _processCaller.Completed -= new RunWorkerCompletedEventHandler(processCaller_Completed);
             _processCaller = null;

@@ -137,6 +137,14 @@ namespace TrackerTests
             Assert.Equal(new Size(190, 126), thumbnail.Image.Size);
             // the upload's limit is in seconds of video
             Assert.Equal(TimeSpan.FromSeconds(1), new GpxVideo().GetDuration(Stubs, video));
+
+            // a frame tool that leaves an empty picture gives no still
+            string tool = TempDir();
+            File.WriteAllText(Path.Combine(tool, "ffmpeg.exe"), "#!/bin/sh\nfor a; do last=$a; done\n: > \"$last\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(tool, "ffmpeg.exe")).WaitForExit();
+            GpxVideo broken = new GpxVideo();
+            broken.GetFrameFromVideo(tool, dir, video);
+            Assert.Null(broken.Image);
         }
 
         [Fact]
