@@ -41,6 +41,14 @@ namespace evlerix.GpxWorker
 				return false;
 			}
 		}
+
+		/// <summary>
+		/// Equal points give equal hash codes, so they find each other in sets and dictionaries.
+		/// </summary>
+		public override int GetHashCode()
+		{
+			return _x.GetHashCode() ^ _y.GetHashCode();
+		}
 		#endregion
 	}
 }

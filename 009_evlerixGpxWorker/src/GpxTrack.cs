@@ -626,7 +626,7 @@ namespace evlerix.GpxWorker
             _xml.ChildNodes[0].InsertBefore(metadata, _xml.ChildNodes[0].FirstChild);
 
             nsmgr = new XmlNamespaceManager(_xml.NameTable);
-            nsmgr.AddNamespace(ns, _xml.NamespaceURI);
+            nsmgr.AddNamespace("ns", ns);
         }
         #endregion
 
@@ -1035,13 +1035,14 @@ namespace evlerix.GpxWorker
                 }
                 else if (childNodes.ChildNodes.Count == 1)
                 {
-                    // A single point only sets the start time. The bounds and the end time stay
-                    // unchanged.
+                    // A single point only sets the start time, when it is earlier. The bounds and
+                    // the end time stay unchanged.
                     foreach (XmlNode childNode in childNodes.ChildNodes[0])
                     {
                         if (childNode.Name == "time")
                         {
-                            DateTimeStart = DateTime.Parse(childNode.InnerText);
+                            if (DateTime.Parse(childNode.InnerText) < DateTimeStart)
+                                DateTimeStart = DateTime.Parse(childNode.InnerText);
                             break;
                         }
                     }

@@ -589,7 +589,7 @@ namespace evlerix.GpxWorker
             try
             {
                 // Background processing runs at the lowest thread priority to keep the UI
-                // responsive; the pool thread keeps that priority afterwards.
+                // responsive; the pool thread gets its normal priority back afterwards.
                 System.Threading.Thread.CurrentThread.Priority = System.Threading.ThreadPriority.Lowest;
                 if ((ProcessingOption)e.Argument == ProcessingOption.CombineByDate)
                 {
@@ -610,6 +610,10 @@ namespace evlerix.GpxWorker
                 // being stored in RunWorkerCompletedEventArgs; throwing ex this way resets its
                 // stack trace.
                 RethrowOnDispatcher(ex);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.Priority = System.Threading.ThreadPriority.Normal;
             }
         }
 
@@ -683,18 +687,18 @@ namespace evlerix.GpxWorker
             int k = 0;
             foreach (string i in toBeDeleted)
             {
-                // Each entry is "trackIndex|pointIndex". The point index is read only when the
-                // track index changes, so every entry for the same track removes whichever node is
-                // currently at that first index, and xnl, a live list, shifts after each removal.
+                // Each entry is "trackIndex|pointIndex", the points of a track in ascending order.
+                // xnl is a live list that shifts after each removal, so the k points already
+                // removed from this track are subtracted from the index.
                 string[] vals = i.Split('|');
                 if (l.ToString() != vals[0].ToString())
                 {
                     xnl = TracksGpx[Convert.ToInt32(vals[0])].Xml.GetElementsByTagName("trkpt");
                     l = Convert.ToInt32(vals[0].ToString());
 
-                    j = Convert.ToInt32(vals[1]);
                     k = 0;
                 }
+                j = Convert.ToInt32(vals[1]) - k;
                 XmlNode xn = xnl[j];
                 xnl[j].ParentNode.RemoveChild(xn);
                 k++;

@@ -148,14 +148,15 @@ namespace TrackerTests
             parser.DeleteTrack("gone");
             parser.SortTracks();
             parser.ChangeName(0, "first");
-            parser.DeleteTrackPoints(new List<string> { "0|0" });
+            parser.DeleteTrackPoints(new List<string> { "0|0", "0|2" });
 
             XmlDocument gpx = parser.CompleteGpx;
             XmlNamespaceManager ns = new XmlNamespaceManager(gpx.NameTable);
             ns.AddNamespace("g", "http://www.topografix.com/GPX/1/1");
             Assert.Equal(2, gpx.SelectNodes("/g:gpx/g:trk", ns).Count);
             Assert.Equal("first", gpx.SelectSingleNode("/g:gpx/g:trk[1]/g:name", ns).InnerText);
-            Assert.Equal(4, gpx.SelectNodes("//g:trkpt", ns).Count);
+            Assert.Equal(3, gpx.SelectNodes("//g:trkpt", ns).Count);
+            Assert.Equal("53.01", gpx.SelectSingleNode("/g:gpx/g:trk[1]//g:trkpt/@lat", ns).Value);
             Assert.Equal(Day1, parser.StartDate.ToUniversalTime());
         }
     }
