@@ -305,7 +305,7 @@ namespace EvleRix.Controls.PhotoList
 
         private void listBoxImages_DragEnter(object sender, DragEventArgs e)
         {
-            // While images are being added, drops onto the list are refused.
+            // While images are being added, drops onto the list are refused, until the run ends.
             if ((wkAddImage != null) && (wkAddImage.IsBusy == true))
             {
                 this.listBoxImages.AllowDrop = false;
@@ -391,7 +391,7 @@ namespace EvleRix.Controls.PhotoList
                     StartedProcessing(this, null);
                 }
                 // If a run is already in progress, the new files are only queued here and no
-                // second run is started.
+                // second run is started: the running one takes them.
                 if (!wkAddImage.IsBusy)
                 {
                     wkAddImage.RunWorkerAsync();
@@ -432,7 +432,7 @@ namespace EvleRix.Controls.PhotoList
                     }
                     finfo = null;
 
-                    if (filename.Substring(filename.LastIndexOf(".") + 1).ToLower() == "jpg")
+                    if (filename.Substring(filename.LastIndexOf(".") + 1).ToLower() == "jpg" || filename.Substring(filename.LastIndexOf(".") + 1).ToLower() == "jpeg")
                     {
                         GpxImage image = new GpxImage(fullFilename);
                         // The thumbnail carries the original's EXIF date and coordinates so that
@@ -441,7 +441,8 @@ namespace EvleRix.Controls.PhotoList
                         thumbnail.SetExifDateTime(image.GetExifDateTime);
                         thumbnail.Location().Point.Latitude = image.Location().Point.Latitude;
                         thumbnail.Location().Point.Longitude = image.Location().Point.Longitude;
-                        thumbnail.FullFilename = _thumbnails + "\\" + filename;
+                        // Saved as <name>.jpg, the name the list looks for, also for a .jpeg photo.
+                        thumbnail.FullFilename = _thumbnails + "\\" + filename.Substring(0, filename.LastIndexOf(".")) + ".jpg";
                         thumbnail.Save();
                         thumbnail.Close();
                         image.Close();
@@ -539,7 +540,7 @@ namespace EvleRix.Controls.PhotoList
                     {
                         // Only the files directly inside a dropped folder are taken; subfolders
                         // are not searched.
-                        if (accepted.IndexOf(fInfo.Extension.ToLower()) >= 0)
+                        if (fInfo.Extension.Length > 0 && accepted.IndexOf(fInfo.Extension.ToLower()) >= 0)
                         {
                             okFiles.Add(fInfo.FullName);
                         }
@@ -595,7 +596,9 @@ namespace EvleRix.Controls.PhotoList
                 // Images are closed first so that the session files can be deleted.
                 foreach (exListBoxItem item in this.listBoxImages.Items)
                 {
-                    item.ItemImage.Close();
+                    // An item whose delete failed has no image left to close.
+                    if (item.ItemImage != null)
+                        item.ItemImage.Close();
                     item.ItemImage = null;
                 }
                 itemCollection.Clear();
@@ -638,8 +641,11 @@ namespace EvleRix.Controls.PhotoList
                     int count = toDoList.Items.Count;
                     int n = 0;
 
-                    foreach (string file in toDoList.Items)
+                    // Read by index, not enumerated: files queued while the run goes on are taken
+                    // in the same run.
+                    for (int f = 0; f < toDoList.Items.Count; f++)
                     {
+                        string file = (string)toDoList.Items[f];
                         filename = string.Empty;
                         if (wkAddImage.CancellationPending == false)
                         {
@@ -717,6 +723,8 @@ namespace EvleRix.Controls.PhotoList
                 MessageBox.Show(e.Error.Message, LocalizedObjectOperation.LocText("MediaList_Error"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
             PhotoListBox.IsEnabled = true;
+            // Drops, refused while the images were added, are taken again.
+            this.listBoxImages.AllowDrop = true;
             progressBar1.Visibility = Visibility.Hidden;
             // The queue is cleared only after the run ends, which is why duplicate checks in
             // AddImages also see files still being processed.
@@ -762,7 +770,8 @@ namespace EvleRix.Controls.PhotoList
                     TextRange txtrange = new TextRange(tComment.Document.ContentStart, tComment.Document.ContentEnd);
                     if (item.ItemImage != null)
                     {
-                        System.Text.ASCIIEncoding encoding = new ASCIIEncoding();
+                        // UTF-8, as the box reads it, so accented letters stay.
+                        System.Text.Encoding encoding = new UTF8Encoding();
                         MemoryStream stream = new MemoryStream(encoding.GetBytes(item.ItemImage.GetUserComment()));
                         txtrange.Load(stream, DataFormats.Text);
                         encoding = null;
@@ -923,14 +932,19 @@ namespace EvleRix.Controls.PhotoList
 
         private void tComment_LostFocus(object sender, RoutedEventArgs e)
         {
-            // The comment is written straight into the selected item's image file each time the
+            // A changed comment is written straight into the selected item's image file when the
             // box loses focus, so a single item must be selected.
             if (this.tComment.IsUndoEnabled)
             {
                 exListBoxItem item = this.PhotoListBox.SelectedItem as exListBoxItem;
                 TextRange txtrange = new TextRange(tComment.Document.ContentStart, tComment.Document.ContentEnd);
-                item.ItemImage.SetUserComment(txtrange.Text);
-                item.ItemImage.Save();
+                // Only a changed comment is written, and never the prompt shown for an empty one.
+                string text = txtrange.Text.Trim();
+                if (text != item.ItemImage.GetUserComment().Trim() && text != LocalizedObjectOperation.LocText("MediaList_AddCommentToSelectedPhoto"))
+                {
+                    item.ItemImage.SetUserComment(txtrange.Text);
+                    item.ItemImage.Save();
+                }
             }
         }
 
