@@ -304,10 +304,9 @@ public class LatLong
     {
         _lat = lat;
         _lon = lon;
-        // The Hash concatenates the two numbers with no separator and uses the current culture, so
-        // different pairs can give the same text. For example, 1.2 with 34 and 1.23 with 4 both
-        // give "1.234".
-        _hash = lat.ToString() + lon.ToString();
+        // The Hash joins the two numbers with a separator that no number holds, so different
+        // pairs give different text.
+        _hash = lat.ToString() + "|" + lon.ToString();
     }
 
     /// <summary>
@@ -333,14 +332,14 @@ public class LatLongZoom : LatLong
         _lat = lat;
         _lon = lon;
         _zoom = zoom;
-        _hash = lat.ToString() + lon.ToString();
+        _hash = lat.ToString() + "|" + lon.ToString();
     }
 
     public LatLongZoom(LatLong latLng) 
     {
         _lat = latLng.Lat;
         _lon = latLng.Lon;
-        _hash = latLng.Lat.ToString() + latLng.Lon.ToString();
+        _hash = latLng.Lat.ToString() + "|" + latLng.Lon.ToString();
 
         // -1 marks the point as not selected; DouglasPeuckerReduction keeps only points whose Zoom
         // is 0 or greater.

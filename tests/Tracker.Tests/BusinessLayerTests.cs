@@ -143,6 +143,9 @@ namespace TrackerTests
             Assert.Equal("a.jpg", TripTrackPhoto.GetPreviewPhoto(8001).Cast<DataRowView>().Single()["PhotoFilename"]);
             Assert.Equal(2, TripTrackPhoto.CountPhotos(8001, new List<int> { 1 }));
             Assert.Equal(3, TripTrackPhoto.CountPhotos(8001, null));
+            // no track, no photos
+            Assert.Equal(0, TripTrackPhoto.CountPhotos(8001, new List<int>()));
+            Assert.Equal(0, TripTrackPhoto.ListPhotos(8001, "").Count);
             Assert.Equal(new[] { "b.jpg" }, TripTrackPhoto.ListPhotos(8001, "0").Cast<DataRowView>().Select(r => r["PhotoFilename"]));
 
             TripTrackPhoto.DeleteAllPhotos(8001);
@@ -199,6 +202,9 @@ namespace TrackerTests
             Assert.Equal("0.25", new Settings().GetSetting("MainSplitter"));
             Assert.Equal(200, new Settings().GetSplitterSetting("MainSplitter", 800));
             Assert.Equal(400, new Settings().GetSplitterSetting("NoSuchSplitter", 800));
+            // a minimized window keeps the stored proportion
+            settings.SetSplitterSetting("MainSplitter", 300, 0);
+            Assert.Equal("0.25", new Settings().GetSetting("MainSplitter"));
         }
 
         [Fact]
@@ -263,6 +269,25 @@ namespace TrackerTests
             string page = HtmlForms.DrawTrip("52.1,5.1", trip.GetJavaScriptPolyLines(), string.Empty);
             Assert.Contains("GPolyline", page);
             Assert.Contains("<html", page);
+            Assert.Contains("GPolyline", HtmlForms.DrawTrip2("52.1,5.1", trip.GetJavaScriptPolyLines(), string.Empty, "15", 400, 300, false, string.Empty));
+            // without a center the pages are still made
+            Assert.Contains("<html", HtmlForms.DrawTrip(string.Empty, string.Empty, string.Empty));
+            Assert.Contains("<html", HtmlForms.DrawTrip2(string.Empty, string.Empty, string.Empty, "15", 400, 300, true, string.Empty));
+            // the photo's marker stands at its position
+            Assert.Contains("new GMarker(center,", HtmlForms.GeoTagPhoto("a.jpg", "52.1,5.1", true));
+
+            // a system with a decimal comma reads and writes the same numbers
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("nl-NL");
+            try
+            {
+                Assert.Equal(52.0, trip.StartPoint().Latitude);
+                Assert.Contains("52.1,5.1/", Trip.GetVETrack(trip.GPX));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }

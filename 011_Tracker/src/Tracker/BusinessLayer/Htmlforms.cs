@@ -29,8 +29,9 @@ namespace Tracker.BusinessLayer
         public static string DrawTrip(string Center, string PolygonScript, string PhotoMarkerScript, string Zoom, int width, int height)
         {
             // Center is split on commas. Here ll[0] is used as longitude and ll[1] as latitude, so
-            // "12.5,45.1" becomes GLatLng(45.1,12.5) and lon=12.5.
-            string[] ll = Center.Split(',');
+            // "12.5,45.1" becomes GLatLng(45.1,12.5) and lon=12.5. An empty Center leaves both
+            // fields empty.
+            string[] ll = (Center + ",").Split(',');
             StringBuilder sb = new StringBuilder();
             // build up a map page that can be popped up
             sb.AppendLine(@"<!DOCTYPE html PUBLIC ""-//W3C//DTD XHTML 1.0 Strict//EN"" ""http://www.w3.org/TR/xhtml1/DTD/xhtml1-strict.dtd"">");
@@ -86,8 +87,9 @@ namespace Tracker.BusinessLayer
         public static string DrawTrip2(string Center, string PolygonScript, string PhotoMarkerScript, string Zoom, int width, int height, bool drawPhotoFrame, string tracks)
         {
             // The order is the reverse of DrawTrip: ll[0] is latitude and ll[1] is longitude.
-            // "45.1,12.5" gives GLatLng(45.1,12.5) and lon=12.5.
-            string[] ll = Center.Split(',');
+            // "45.1,12.5" gives GLatLng(45.1,12.5) and lon=12.5. An empty Center leaves both
+            // fields empty.
+            string[] ll = (Center + ",").Split(',');
             StringBuilder sb = new StringBuilder();
             // build up a map page that can be popped up
             sb.AppendLine(@"<!DOCTYPE html PUBLIC ""-//W3C//DTD XHTML 1.0 Strict//EN"" ""http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd"">");
@@ -147,6 +149,7 @@ namespace Tracker.BusinessLayer
             // The view center is tracked in its own fields, apart from the lon and lat fields.
             sb.AppendLine(@"        GEvent.addListener(map, ""moveend"", function() {  document.frm.viewLon.value = map.getCenter().lng(); document.frm.viewLat.value = map.getCenter().lat();});");
             sb.AppendLine(@"        map.getInfoWindow().enableMaximize();");
+            if (PolygonScript != string.Empty) sb.AppendLine(PolygonScript);
             if (PhotoMarkerScript != string.Empty) sb.AppendLine(PhotoMarkerScript);
             sb.AppendLine(@"}");
             sb.AppendLine(@"//]]>");
@@ -294,9 +297,9 @@ namespace Tracker.BusinessLayer
             sb.AppendLine("        map.addControl(ovcontrol);\t");
             sb.AppendLine(@"        GEvent.addListener(map, ""zoomend"", function() {  document.frm.zoom.value = map.getZoom() });");
             sb.AppendLine(@"        GEvent.addListener(map, ""moveend"", function() {  document.frm.viewLon.value = map.getCenter().lng(); document.frm.viewLat.value = map.getCenter().lat();});");
-            // The marker starts at 0,0. After a drag, its point is written to the lon and lat
-            // fields and the map pans to it.
-            sb.AppendLine(@"        var marker = new GMarker(new GLatLng(0,0), {draggable: true});");
+            // The marker starts at the center. After a drag, its point is written to the lon and
+            // lat fields and the map pans to it.
+            sb.AppendLine(@"        var marker = new GMarker(center, {draggable: true});");
             sb.AppendLine(@"        GEvent.addListener(marker, ""dragstart"", function() {  map.closeInfoWindow();  });");
             sb.AppendLine(@"        GEvent.addListener(marker, ""dragend"", function() {  document.frm.lon.value = marker.getPoint().lng(); document.frm.lat.value = marker.getPoint().lat(); map.panTo( marker.getPoint() ); });");
             sb.AppendLine(@"        map.addOverlay(marker);");

@@ -94,7 +94,11 @@ namespace Tracker.BusinessLayer
         public void SetSplitterSetting(string key, int splitterDistance, int splitterContainterHeight)
         {
             double point = 0;
-            
+            // A container without height, as in a minimized window, has no proportion to keep:
+            // the stored one stays.
+            if (splitterContainterHeight == 0)
+                return;
+
             point = ((double)splitterDistance)/((double)splitterContainterHeight);
 
             System.Globalization.CultureInfo enUsCulture = new System.Globalization.CultureInfo("en-US");

@@ -299,7 +299,7 @@ namespace Tracker.BusinessLayer
                                     m.Width = 320;
                                     m.Height = 140;
                                 }
-                                else if (img.GetImageUniqueId().Substring(img.GetImageUniqueId().IndexOf(".") + 1).ToLower() == "mov")
+                                else if (img.GetImageUniqueId().Substring(img.GetImageUniqueId().LastIndexOf(".") + 1).ToLower() == "mov")
                                 {
                                     // A reported dimension of "0" falls back to 640x480. The extra
                                     // 16 pixels of height leave room for the QuickTime controller,
@@ -426,6 +426,7 @@ namespace Tracker.BusinessLayer
                 // The photos for one track uses the tag id. Tag (div) end tag only if tag started.
                 if (track > 0)
                 {
+                  js.Append("</tr>");
                   js.Append("</table>");
                   js.Append("</div>");
                   jsTrackList.Append(js);
@@ -435,6 +436,7 @@ namespace Tracker.BusinessLayer
                 js.Append("<table>");
                 TrackId = dr["TrackId"].ToString();
                 track++;
+                photoId = 0;
               }
 
               // graphic photo placeholders
@@ -532,8 +534,8 @@ namespace Tracker.BusinessLayer
     }
 
     /// <summary>
-    /// First trkpt of the whole document. Throws when there is none, and parses the numbers with
-    /// the current culture.
+    /// First trkpt of the whole document. Throws when there is none; the numbers are read as GPX
+    /// writes them, with a decimal point.
     /// </summary>
     public EvleRix.GpsPoint StartPoint()
     {
@@ -541,7 +543,7 @@ namespace Tracker.BusinessLayer
       doc.XmlResolver = null;
       doc.LoadXml(this.GPX);
       XmlNodeList nodes = doc.GetElementsByTagName("trkpt");
-      return new EvleRix.GpsPoint(double.Parse(nodes[0].Attributes["lat"].Value), double.Parse(nodes[0].Attributes["lon"].Value));
+      return new EvleRix.GpsPoint(double.Parse(nodes[0].Attributes["lat"].Value, CultureInfo.InvariantCulture), double.Parse(nodes[0].Attributes["lon"].Value, CultureInfo.InvariantCulture));
     }
 
     /// <summary>
@@ -1609,8 +1611,8 @@ private static char[] hexDigits = {
         }
 
         /// <summary>
-        /// Simplified points of all tracks as "lat,lon/" pairs. The numbers use the current
-        /// culture.
+        /// Simplified points of all tracks as "lat,lon/" pairs. The numbers have a decimal point
+        /// whatever the culture.
         /// </summary>
         public static string GetVETrack(string gpx)
         {
@@ -1624,7 +1626,7 @@ private static char[] hexDigits = {
                 simplifiedTrack = TrackSimplification.DouglasPeuckerReduction(value);
                 foreach (LatLong l in simplifiedTrack.PointsList)
                 {
-                    buf.Append(l.Lat + "," + l.Lon + "/");
+                    buf.Append(l.Lat.ToString(CultureInfo.InvariantCulture) + "," + l.Lon.ToString(CultureInfo.InvariantCulture) + "/");
                     count++;
                 }
             }
@@ -1646,7 +1648,7 @@ private static char[] hexDigits = {
                 simplifiedTrack = TrackSimplification.DouglasPeuckerReduction(value);
                 foreach (LatLong l in simplifiedTrack.PointsList)
                 {
-                    buf.Append(l.Lat + "," + l.Lon + "/");
+                    buf.Append(l.Lat.ToString(CultureInfo.InvariantCulture) + "," + l.Lon.ToString(CultureInfo.InvariantCulture) + "/");
                     count++;
                 }
             }

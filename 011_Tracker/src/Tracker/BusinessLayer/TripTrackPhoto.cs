@@ -128,6 +128,9 @@ namespace Tracker.BusinessLayer
             tripTrackPhoto.Where.TripId.Value = tripId;
             tripTrackPhoto.Where.TripId.Operator = WhereParameter.Operand.Equal;
 
+            // No track at all has no photos; an IN list may not be empty.
+            if (trackIndices != null && trackIndices.Count == 0)
+                return 0;
             if (trackIndices != null)
             {
                 tripTrackPhoto.Where.TrackId.Value = tt.ToString().TrimStart( ',');
@@ -158,9 +161,15 @@ namespace Tracker.BusinessLayer
                         tt.Append("," + trackId.ToString());
                 }
 
-            //and the one that belongs to the track we are interested in
-            tripTrackPhoto.Where.TrackId.Value = trackIndices != null ? tt.ToString().TrimStart(',') : null;
-            tripTrackPhoto.Where.TrackId.Operator = WhereParameter.Operand.In;
+            //and the one that belongs to the track we are interested in; null lists every track,
+            //and text without a track id lists none, since an IN list may not be empty
+            if (trackIndices != null && tt.Length == 0)
+                return new DataView();
+            if (trackIndices != null)
+            {
+                tripTrackPhoto.Where.TrackId.Value = tt.ToString().TrimStart(',');
+                tripTrackPhoto.Where.TrackId.Operator = WhereParameter.Operand.In;
+            }
 
             tripTrackPhoto.Query.AddOrderBy("Time", WhereParameter.Dir.ASC);
             tripTrackPhoto.Query.Load();
