@@ -69,6 +69,11 @@ namespace TrackerTests
         public void TheNetworkIsReachableThroughTheConfiguredHost()
         {
             Assert.True(NetworkMonitor.IsAvailable);
+            // a change that Windows reports reaches the subscribers, after the check is made again
+            bool told = false;
+            NetworkMonitor.AvailabilityChanged += (sender, e) => told = NetworkMonitor.networkAvailable == true;
+            NetworkMonitor.OnAvailabilityChanged(null, null);
+            Assert.True(told);
         }
     }
 }
