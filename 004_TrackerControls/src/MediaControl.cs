@@ -14,7 +14,7 @@ namespace Tracker.Controls
 {
     public partial class MediaControl : UserControl
     {        
-        public static DependencyProperty DirectoryProperty = DependencyProperty.Register("Directory", typeof(string), typeof(MediaControl));
+        public static DependencyProperty DirectoryProperty = DependencyProperty.Register("Directory", typeof(string), typeof(MediaControl), new PropertyMetadata(OnDirectoryChanged));
         public static DependencyProperty DirectoryThumbnailsProperty = DependencyProperty.Register("DirectoryThumbnails", typeof(string), typeof(MediaControl));
         public static DependencyProperty DirectoryTempProperty = DependencyProperty.Register("DirectoryTemp", typeof(string), typeof(MediaControl));
 
@@ -50,9 +50,8 @@ namespace Tracker.Controls
         }
 
         /// <summary>
-        /// The setter also pushes the value to MediaList.Path, but SetValue from bindings, styles
-        /// or XAML skips this wrapper, so MediaList.Path only follows assignments made through this
-        /// property.
+        /// A new value, however it is set (this property, a binding, a style or XAML), goes to
+        /// MediaList.Path; see OnDirectoryChanged.
         /// </summary>
         public string Directory
         {
@@ -63,10 +62,15 @@ namespace Tracker.Controls
             set
             {
                 SetValue(DirectoryProperty, value);
-                MediaList.Path = value;
-                SetValue(DirectoryTempProperty, MediaList.PathPhotolist);
-                SetValue(DirectoryThumbnailsProperty, MediaList.PathThumbnails);
             }
+        }
+
+        private static void OnDirectoryChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            MediaControl control = (MediaControl)d;
+            control.MediaList.Path = (string)e.NewValue;
+            control.SetValue(DirectoryTempProperty, control.MediaList.PathPhotolist);
+            control.SetValue(DirectoryThumbnailsProperty, control.MediaList.PathThumbnails);
         }
 
         /// <summary>
