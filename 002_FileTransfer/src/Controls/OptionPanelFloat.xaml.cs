@@ -21,9 +21,9 @@ namespace FileTransfer.Controls
         private bool firstTimeSet = true;
 
         /// <summary>
-        /// Numbers are parsed with the invariant format, as GPSBabel writes them. Text that fails is logged and left
-        /// unset. Only FormatException is caught, so an out-of-range value throws out of the
-        /// constructor.
+        /// Numbers are parsed with the invariant format, as GPSBabel writes them. Text that fails
+        /// is logged and left unset. Only FormatException is caught, so an out-of-range value
+        /// throws out of the constructor.
         /// </summary>
         public OptionPanelFloat(string name, string label, string defaultValue, string min, string max, string help)
         {
