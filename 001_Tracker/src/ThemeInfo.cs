@@ -49,22 +49,23 @@ namespace Tracker
         {
             get
             {
-                TrackerServices tc = new TrackerServices();
-
-                try
+                using (TrackerServices tc = new TrackerServices())
                 {
-                    TrackerCurrentClientInfo tcci = tc.CurrentClientInfo();
-                    if (!string.IsNullOrEmpty(tcci.CurrentVersion))
-                        if (_appVersion != tcci.CurrentVersion)
-                        {                            
-                            //there is a update to download and install available from new update system (no theme)
-                            return false;
-                        }
+                    try
+                    {
+                        TrackerCurrentClientInfo tcci = tc.CurrentClientInfo();
+                        if (!string.IsNullOrEmpty(tcci.CurrentVersion))
+                            if (_appVersion != tcci.CurrentVersion)
+                            {                            
+                                //there is a update to download and install available from new update system (no theme)
+                                return false;
+                            }
+                    }
+                    catch
+                    {
+                        //do nothing
+                    }
                 }
-                catch
-                {
-                    //do nothing
-                }                
 
                 return true; 
             }
@@ -74,17 +75,18 @@ namespace Tracker
         {
             get
             {
-                TrackerServices tc = new TrackerServices();
-
-                try
+                using (TrackerServices tc = new TrackerServices())
                 {
-                    TrackerCurrentClientInfo tcci = tc.CurrentClientInfo();
-                    if (!string.IsNullOrEmpty(tcci.ObsoleteVersion))
-                        if (CompareVersions(UpdateWindow.GetCurrentVersion(), tcci.ObsoleteVersion) <= 0)
-                            return true;
-                }
-                catch
-                {
+                    try
+                    {
+                        TrackerCurrentClientInfo tcci = tc.CurrentClientInfo();
+                        if (!string.IsNullOrEmpty(tcci.ObsoleteVersion))
+                            if (CompareVersions(UpdateWindow.GetCurrentVersion(), tcci.ObsoleteVersion) <= 0)
+                                return true;
+                    }
+                    catch
+                    {
+                    }
                 }
                 
                 return false;

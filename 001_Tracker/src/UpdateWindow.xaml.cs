@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -146,6 +147,9 @@ namespace Tracker
                 loc = loc.Replace(t, string.Empty);
             
             System.IO.Directory.CreateDirectory(loc + "tracker new/");
+            // The updater runs elevated, so only a download whose signature Windows trusts is started.
+            if (!HasTrustedSignature(saveToLocation + "trackerupdate"))
+                throw new System.Security.SecurityException("The downloaded update carries no trusted signature.");
             ProcessStartInfo procInfo = new ProcessStartInfo(saveToLocation + "trackerupdate");
             procInfo.Verb = "runas";
             procInfo.UseShellExecute = true;
@@ -153,6 +157,48 @@ namespace Tracker
             Process.Start(procInfo);
                             
             Application.Current.Shutdown();
+        }
+
+        [DllImport("wintrust.dll", CharSet = CharSet.Unicode)]
+        static extern int WinVerifyTrust(IntPtr hwnd, [MarshalAs(UnmanagedType.LPStruct)] Guid action, ref WinTrustData data);
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        struct WinTrustFileInfo
+        {
+            public int StructSize;
+            public string FilePath;
+            public IntPtr File, KnownSubject;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        struct WinTrustData
+        {
+            public int StructSize;
+            public IntPtr PolicyCallbackData, SIPClientData;
+            public int UIChoice, RevocationChecks, UnionChoice;
+            public IntPtr FileInfo;
+            public int StateAction;
+            public IntPtr StateData, URLReference;
+            public int ProvFlags, UIContext;
+        }
+
+        // Authenticode check (WINTRUST_ACTION_GENERIC_VERIFY_V2, no UI): true when the file is
+        // signed, unchanged since, and its signer is trusted on this machine.
+        static bool HasTrustedSignature(string file)
+        {
+            WinTrustFileInfo fileInfo = new WinTrustFileInfo { StructSize = Marshal.SizeOf(typeof(WinTrustFileInfo)), FilePath = file };
+            IntPtr filePointer = Marshal.AllocHGlobal(fileInfo.StructSize);
+            try
+            {
+                Marshal.StructureToPtr(fileInfo, filePointer, false);
+                WinTrustData data = new WinTrustData { StructSize = Marshal.SizeOf(typeof(WinTrustData)), UIChoice = 2, UnionChoice = 1, FileInfo = filePointer };
+                return WinVerifyTrust(new IntPtr(-1), new Guid("00AAC56B-CD44-11D0-8CC2-00C04FC295EE"), ref data) == 0;
+            }
+            finally
+            {
+                Marshal.DestroyStructure(filePointer, typeof(WinTrustFileInfo));
+                Marshal.FreeHGlobal(filePointer);
+            }
         }
 
 #region Version retrieval

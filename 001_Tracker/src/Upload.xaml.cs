@@ -29,7 +29,7 @@ namespace Tracker
         {
             // load up saved youtube settings for this machine and user
             cbPlaylist.ItemsSource = VideoStuff.ImportYouTubeSettings();
-            // Index 1 selects the second saved entry, not the first.
+            // Index 1 selects the first saved playlist; index 0 is the blank entry (no playlist).
             cbPlaylist.SelectedIndex = 1;
             
             this.videoUploader1.VideosYT = null;       
