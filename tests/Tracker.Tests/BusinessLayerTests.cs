@@ -276,6 +276,14 @@ namespace TrackerTests
             // the photo's marker stands at its position
             Assert.Contains("new GMarker(center,", HtmlForms.GeoTagPhoto("a.jpg", "52.1,5.1", true));
 
+            // a track back at its start keeps its shape, one standing still keeps its ends
+            string Track(string points) => "<gpx><trk><trkseg>" + string.Concat(points.Split(' ').Select(p => "<trkpt lat=\"" + p.Split(',')[0] + "\" lon=\"" + p.Split(',')[1] + "\"/>")) + "</trkseg></trk></gpx>";
+            Assert.Equal("52,5/52.5,5.5/52,6/52,5/", Trip.GetVETrack(Track("52,5 52.5,5.5 52,6 51.5,5.5 52,5")));
+            Assert.Equal("52,5/52,5/", Trip.GetVETrack(Track("52,5 52,5 52,5")));
+            // each zoom level has its own tolerance: bumps of 0.0005 to 0.5 degrees get levels 0 to 3
+            ListOfLatLong bumps = Trip.GetPointsByTrackname(Track("0,0 0,1 0.0005,2 0,3 0.005,4 0,5 0.05,6 0,7 0.5,8 0,9 0,10")).Values.Single();
+            Assert.Equal(new[] { 0, 1, 2, 3 }, TrackSimplification.DouglasPeuckerReduction(bumps).PointsList.Where(p => p.Lat != 0).Select(p => p.Zoom));
+
             // a system with a decimal comma reads and writes the same numbers
             System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("nl-NL");

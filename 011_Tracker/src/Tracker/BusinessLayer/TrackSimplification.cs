@@ -28,7 +28,7 @@ namespace Tracker.BusinessLayer
 
 
             //find 2 points that are not same, and use them as first and last
-            while (Points.PointsList[firstPoint].Equals(Points.PointsList[lastPoint]))
+            while (lastPoint > firstPoint && Points.PointsList[firstPoint].Hash == Points.PointsList[lastPoint].Hash)
             {
                 lastPoint--;
             }
@@ -37,9 +37,9 @@ namespace Tracker.BusinessLayer
             // points it selects. The last level that selects a point decides its value, and a
             // point no pass selects keeps -1.
             DouglasPeuckerReduction(ref Points, firstPoint, lastPoint, .0001, 0);
-            DouglasPeuckerReduction(ref Points, firstPoint, lastPoint, .0001, 1);
-            DouglasPeuckerReduction(ref Points, firstPoint, lastPoint, .001, 2);
-            DouglasPeuckerReduction(ref Points, firstPoint, lastPoint, .001, 3);
+            DouglasPeuckerReduction(ref Points, firstPoint, lastPoint, .001, 1);
+            DouglasPeuckerReduction(ref Points, firstPoint, lastPoint, .01, 2);
+            DouglasPeuckerReduction(ref Points, firstPoint, lastPoint, .1, 3);
             ListOfLatLong reducedPoints = new ListOfLatLong();
             //get the ones with a zoom of 0 or greater into a new list
             foreach (LatLongZoom point in Points.PointsList)
@@ -71,7 +71,7 @@ namespace Tracker.BusinessLayer
             pointIndexsToKeep.Add(lastPoint);
 
             //find 2 points that are not same, and use them as first and last
-            while (Points.PointsList[firstPoint].Equals(Points.PointsList[lastPoint]))
+            while (lastPoint > firstPoint && Points.PointsList[firstPoint].Hash == Points.PointsList[lastPoint].Hash)
             {
                 lastPoint--;
             }
