@@ -678,7 +678,7 @@ namespace EvleRix {
                 try {
                     encoder.Save(fs);
                 }
-                catch { }
+                catch { fs.Close(); throw; }
                 fs.Close();
                 fs = null;
                 // The generated file is loaded through Image.FromFile, so it stays locked until
