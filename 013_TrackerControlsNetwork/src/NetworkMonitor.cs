@@ -16,8 +16,11 @@ namespace Tracker.Controls.Network
         {
             // Clearing the cache before re-checking stops a stale true from being returned; the
             // recheck runs on the thread raising the event.
-            networkAvailable = null;
-            CheckInternet();
+            lock (checkLock)
+            {
+                networkAvailable = null;
+                CheckInternet();
+            }
             if (AvailabilityChanged != null) AvailabilityChanged(sender, e);
         }
 
@@ -25,46 +28,54 @@ namespace Tracker.Controls.Network
 
         public static bool? networkAvailable = null;
 
+        // One check at a time, so an older ping's result cannot overwrite a newer one.
+        static readonly object checkLock = new object();
+
         public static bool IsAvailable { get { return CheckInternet(); } }
 
         public static bool CheckInternet()
         {
-            try
+            System.Net.NetworkInformation.Ping ping = null;
+            lock (checkLock)
             {
-                // Only a cached true short-circuits; a cached false or null pings again, so while
-                // offline every IsAvailable read repeats a blocking Send.
-                if ((networkAvailable != null) && networkAvailable == true) return (bool)networkAvailable;
-                var ping = new System.Net.NetworkInformation.Ping();
-
-                System.Net.NetworkInformation.PingOptions options = new System.Net.NetworkInformation.PingOptions();
-                options.DontFragment = true;
-
-                // The host to ping is the setting NetworkMonitorHost, www.google.com when unset.
-                System.Net.NetworkInformation.PingReply pingResult = ping.Send(System.Configuration.ConfigurationManager.AppSettings["NetworkMonitorHost"] ?? "www.google.com");
-                ping.Dispose();
-                ping = null;
-                options = null;
-
-                if (pingResult.Status == System.Net.NetworkInformation.IPStatus.Success)
+                try
                 {
-                    pingResult = null;
-                    networkAvailable = true;
-                    return true;
+                    // Only a cached true short-circuits; a cached false or null pings again, so while
+                    // offline every IsAvailable read repeats a blocking Send.
+                    if ((networkAvailable != null) && networkAvailable == true) return (bool)networkAvailable;
+                    ping = new System.Net.NetworkInformation.Ping();
+
+                    System.Net.NetworkInformation.PingOptions options = new System.Net.NetworkInformation.PingOptions();
+                    options.DontFragment = true;
+
+                    // The host to ping is the setting NetworkMonitorHost, www.google.com when unset.
+                    System.Net.NetworkInformation.PingReply pingResult = ping.Send(System.Configuration.ConfigurationManager.AppSettings["NetworkMonitorHost"] ?? "www.google.com");
+                    ping.Dispose();
+                    ping = null;
+                    options = null;
+
+                    if (pingResult.Status == System.Net.NetworkInformation.IPStatus.Success)
+                    {
+                        pingResult = null;
+                        networkAvailable = true;
+                        return true;
+                    }
+                    else
+                    {
+                        pingResult = null;
+                        networkAvailable = false;
+                        return false;
+                    }
+
+
                 }
-                else
+                catch
                 {
-                    pingResult = null;
+                    // Any exception, such as name resolution failing, is treated as offline.
+                    if (ping != null) ping.Dispose();
                     networkAvailable = false;
                     return false;
                 }
-
-
-            }
-            catch
-            {
-                // Any exception, such as name resolution failing, is treated as offline.
-                networkAvailable = false;
-                return false;
             }
         }
 
