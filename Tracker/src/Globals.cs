@@ -94,7 +94,7 @@ namespace evlerix.Tools
 
         public static bool CalculateAll
         {
-            get { return GetICSharpCodeSetting("CalculateAll", "True") == "True"; }
+            get { return GetSetting("CalculateAll", "True") == "True"; }
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace evlerix.Tools
         /// </summary>
         public static int PointsCalculationForAllValues
         {
-            get { return int.Parse(GetICSharpCodeSetting("PointsCalculationForAllValues", "1000")); }
+            get { return int.Parse(GetSetting("PointsCalculationForAllValues", "1000")); }
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace evlerix.Tools
         /// </summary>
         public static int MaxGpxImages
         {
-            get { return int.Parse(GetICSharpCodeSetting("MaxGpxImages", "50")); }
+            get { return int.Parse(GetSetting("MaxGpxImages", "50")); }
         }
 
         /// <summary>
@@ -123,24 +123,24 @@ namespace evlerix.Tools
         /// </summary>
         public static double PointTimeDifference
         {
-            get { return double.Parse(GetICSharpCodeSetting("PointTimeDifference", "10"), System.Globalization.CultureInfo.InvariantCulture); }
+            get { return double.Parse(GetSetting("PointTimeDifference", "10"), System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         public static double PointPerTimeDifference
         {
-            get { return double.Parse(GetICSharpCodeSetting("PointPerTimeDifference", "20"), System.Globalization.CultureInfo.InvariantCulture); }
+            get { return double.Parse(GetSetting("PointPerTimeDifference", "20"), System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         public static bool OnlineMode { get; set; } = true;
 
         public static XmlDocument LoadXML { get; set; }
 
-        public static string GetICSharpCodeSetting(string key, string defaultValue)
+        public static string GetSetting(string key, string defaultValue)
         {
             return store.GetSetting(key, defaultValue);
         }
 
-        public static void AddICSharpCodeSetting(string key, string value)
+        public static void AddSetting(string key, string value)
         {
             store.SetSetting(key, value);
         }
@@ -201,9 +201,9 @@ namespace evlerix.Tools
 
         public class MapSettings
         {
-            public int DetailLevel { get { return int.Parse(GetICSharpCodeSetting("Map.DetailLevel", "12")); } }
+            public int DetailLevel { get { return int.Parse(GetSetting("Map.DetailLevel", "12")); } }
 
-            public int ImageServerNumber { get { return int.Parse(GetICSharpCodeSetting("Map.ImageServerNumber", "0")); } }
+            public int ImageServerNumber { get { return int.Parse(GetSetting("Map.ImageServerNumber", "0")); } }
 
             /// <summary>
             /// The track colour's "Red", "Green" and "Blue" parts, 0 to 255.
@@ -215,7 +215,7 @@ namespace evlerix.Tools
         {
             public int this[string part]
             {
-                get { return int.Parse(GetICSharpCodeSetting("Map.Colour." + part, part == "Red" ? "255" : "0")); }
+                get { return int.Parse(GetSetting("Map.Colour." + part, part == "Red" ? "255" : "0")); }
             }
         }
 
@@ -224,7 +224,7 @@ namespace evlerix.Tools
             /// <summary>
             /// The trip to open at start; 0 for none.
             /// </summary>
-            public int ActiveTrip { get { return int.Parse(GetICSharpCodeSetting("ActiveTrip", "0")); } }
+            public int ActiveTrip { get { return int.Parse(GetSetting("ActiveTrip", "0")); } }
         }
     }
 

@@ -89,7 +89,7 @@ namespace Tracker
 
         public static string HomeURL
         {
-            get { return Globals.GetICSharpCodeSetting("HomeURL", "about:blank"); }
+            get { return Globals.GetSetting("HomeURL", "about:blank"); }
         }
     }
 
@@ -187,7 +187,7 @@ namespace Tracker
         {
             TrackerService.TrackerServices service = new TrackerService.TrackerServices();
             Action<string> register = applicationId => service.RegisterStatisticsV2Async(applicationId, Trip.AllTrips, Trip.UploadedTrips, UpdateWindow.GetCurrentVersion());
-            string known = Globals.GetICSharpCodeSetting("ApplicationId", string.Empty);
+            string known = Globals.GetSetting("ApplicationId", string.Empty);
             if (known.Length > 0)
             {
                 register(known);
@@ -197,7 +197,7 @@ namespace Tracker
             {
                 if (e.Error != null)
                     return;
-                Globals.AddICSharpCodeSetting("ApplicationId", e.Result);
+                Globals.AddSetting("ApplicationId", e.Result);
                 register(e.Result);
             };
             service.GetApplicationIdAsync();

@@ -37,11 +37,11 @@ namespace TrackerTests
         [Fact]
         public void ASettingIsDeletedAlone()
         {
-            Globals.AddICSharpCodeSetting("silverID", "4");
-            Globals.AddICSharpCodeSetting("currentID", "2");
+            Globals.AddSetting("silverID", "4");
+            Globals.AddSetting("currentID", "2");
             Globals.DeleteSetting("silverID");
-            Assert.Equal("0", Globals.GetICSharpCodeSetting("silverID", "0"));
-            Assert.Equal("2", Globals.GetICSharpCodeSetting("currentID", "0"));
+            Assert.Equal("0", Globals.GetSetting("silverID", "0"));
+            Assert.Equal("2", Globals.GetSetting("currentID", "0"));
         }
 
         [Fact]
