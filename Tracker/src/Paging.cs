@@ -37,7 +37,7 @@ namespace Tracker
             Orientation = Orientation.Horizontal;
         }
 
-        public event EventHandler NaviageToPage;
+        public event EventHandler NavigateToPage;
 
         public int Page
         {
@@ -74,7 +74,7 @@ namespace Tracker
             {
                 Button button = new Button { Content = i.ToString(), Margin = new Thickness(1), FontWeight = i == page ? FontWeights.Bold : FontWeights.Normal };
                 int target = i;
-                button.Click += delegate { if (NaviageToPage != null) NaviageToPage(target, EventArgs.Empty); };
+                button.Click += delegate { if (NavigateToPage != null) NavigateToPage(target, EventArgs.Empty); };
                 Children.Add(button);
             }
         }

@@ -41,7 +41,7 @@ namespace Tracker
         public PagingControl()
         {
             InitializeComponent();
-            pagingBar.NaviageToPage += new EventHandler(pagingBar_NaviageToPage);
+            pagingBar.NavigateToPage += new EventHandler(pagingBar_NavigateToPage);
         }
 
         private void btnPrev_Click(object sender, RoutedEventArgs e)
@@ -90,7 +90,7 @@ namespace Tracker
         }
 
 
-        private void pagingBar_NaviageToPage(object sender, EventArgs e)
+        private void pagingBar_NavigateToPage(object sender, EventArgs e)
         {
             //pagingBar.Page will not be updated until handler returns
             int newPage = (int)sender;
