@@ -25,13 +25,10 @@ namespace Tracker
             // application down instead of being reported.
             if ((exception != null) && (exception.StackTrace != null))
             {
-                var sb = Report(exception);
+                var report = Report(exception);
 
-                var ae = Assembly.GetEntryAssembly().GetName();
-                var pv = ae.Version;
-
-                neXus.Controls.ReportBugDialog.ReportBug(true, pv, exception);
-                Show(sb);
+                neXus.Controls.ReportBugDialog.ReportBug(true, Assembly.GetEntryAssembly().GetName().Version, exception);
+                Show(report);
             }
             else
             {

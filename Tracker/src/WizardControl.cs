@@ -330,8 +330,8 @@ namespace Tracker
         /// <returns>Whether or not reset has been done.</returns>
         public static bool Reset(bool keepSelectScreen)
         {
-            TripTab _parentAsTraktControl = null;
-            SiteBrowser.Browser _parentAsObstacleControl = null;
+            TripTab tripTab = null;
+            SiteBrowser.Browser browser = null;
             // Resets when there is no active trip, when the trip has changes or is new, or when
             // IsSaved is not true. A saved, unchanged trip is left alone and false is returned.
             if (Globals.ActiveTrip == null || Globals.ActiveTrip.DataContext.HasChanges() || Globals.ActiveTrip.DataContext.NewTrip == true || !IsSaved.HasValue || ((bool)IsSaved) == false)
@@ -350,9 +350,9 @@ namespace Tracker
                 // cleared.
                 foreach (IWindow window in Globals.Windows)
                 {
-                    if (window is SiteBrowser.Browser && _parentAsObstacleControl == null)
+                    if (window is SiteBrowser.Browser && browser == null)
                     {
-                        _parentAsObstacleControl = (SiteBrowser.Browser)window;
+                        browser = (SiteBrowser.Browser)window;
                         foreach (object objControl in ((SiteBrowser.Browser)window).ocMainContent.Children)
                         {
                             // Children that are not UserControls throw on the cast, and the empty
@@ -364,9 +364,9 @@ namespace Tracker
                             catch { }
                         }
                     }
-                    else if (window is TripTab && _parentAsTraktControl == null)
+                    else if (window is TripTab && tripTab == null)
                     {
-                        _parentAsTraktControl = (TripTab)window;
+                        tripTab = (TripTab)window;
                         foreach (object control in ((TripTab)window).spWizard.Children)
                         {
                             // Check for wizard screen (no length/pace indication)
@@ -386,10 +386,10 @@ namespace Tracker
                 }
                 // State is cleared before the events below are raised, so their handlers see the
                 // unsaved flag, the new active trip and an empty parser.
-                if (_parentAsTraktControl != null)
-                    _parentAsTraktControl.ocMediaProgress.Value = 0;
-                if (_parentAsObstacleControl != null)
-                    _parentAsObstacleControl.ocMediaProgress.Value = 0;
+                if (tripTab != null)
+                    tripTab.ocMediaProgress.Value = 0;
+                if (browser != null)
+                    browser.ocMediaProgress.Value = 0;
                 IsSaved = false;
                 Globals.NewActiveTrip(false);
                 Gpx = new GpxXmlParser();
@@ -404,9 +404,9 @@ namespace Tracker
             }
             else
             {
-                _parentAsObstacleControl = Globals.Windows.OfType<SiteBrowser.Browser>().FirstOrDefault();
-                if (_parentAsObstacleControl != null)
-                    _parentAsObstacleControl.txtUrl.Text = MainTab.HomeURL;
+                browser = Globals.Windows.OfType<SiteBrowser.Browser>().FirstOrDefault();
+                if (browser != null)
+                    browser.txtUrl.Text = MainTab.HomeURL;
                 return false;
             }
         }
@@ -444,8 +444,8 @@ namespace Tracker
                     // loop copies one mp3 per ID from currentID up to silverID - 1: with 3 and 6
                     // it copies 3, 4 and 5. File.Copy does not overwrite, so an existing target
                     // throws.
-                    int currentID = int.Parse(Globals.GetICSharpCodeSetting("currentID", "0"));
-                    int silverID = int.Parse(Globals.GetICSharpCodeSetting("silverID", "0"));
+                    int currentID = int.Parse(Globals.GetSetting("currentID", "0"));
+                    int silverID = int.Parse(Globals.GetSetting("silverID", "0"));
 
                     if (silverID > 0)
                     {
@@ -458,7 +458,7 @@ namespace Tracker
                             ++currentID;
                         }
                     }
-                    Globals.AddICSharpCodeSetting("silverID", "0");
+                    Globals.AddSetting("silverID", "0");
                 }
                 // Directory.Move throws if the target exists, so uploads is renamed only when
                 // there is no .cache yet; otherwise it stays in place.
@@ -483,8 +483,8 @@ namespace Tracker
         /// <param name="reset">Whether to reset the current control.</param>
         public static void LoadUserControl(FrameworkElement control, bool reset)
         {
-            TripTab _parentAsTraktControl = null;
-            SiteBrowser.Browser _parentAsObstacleControl = null;
+            TripTab tripTab = null;
+            SiteBrowser.Browser browser = null;
 
             // Reset(true) runs first and may replace the active trip before the new control is
             // placed.
@@ -497,33 +497,33 @@ namespace Tracker
             // TripTab.
             foreach (IWindow window in Globals.Windows)
             {
-                if (window is SiteBrowser.Browser && _parentAsObstacleControl == null)
+                if (window is SiteBrowser.Browser && browser == null)
                 {
-                    _parentAsObstacleControl = (SiteBrowser.Browser)window;
-                    _parentAsObstacleControl.ocMainContent.Children.Clear();
+                    browser = (SiteBrowser.Browser)window;
+                    browser.ocMainContent.Children.Clear();
                 }
-                else if (window is TripTab && _parentAsTraktControl == null)
+                else if (window is TripTab && tripTab == null)
                 {
-                    _parentAsTraktControl = (TripTab)window;
-                    for (int i = _parentAsTraktControl.spWizard.Children.Count - 1; i >= 0; i--)
-                        _parentAsTraktControl.spWizard.Children.RemoveAt(i);
+                    tripTab = (TripTab)window;
+                    for (int i = tripTab.spWizard.Children.Count - 1; i >= 0; i--)
+                        tripTab.spWizard.Children.RemoveAt(i);
                 }
             }
 
-            _parentAsTraktControl = null;
-            _parentAsObstacleControl = null;
+            tripTab = null;
+            browser = null;
             
             foreach (IWindow window in Globals.Windows)
             {
-                if (window is SiteBrowser.Browser && _parentAsObstacleControl == null)
+                if (window is SiteBrowser.Browser && browser == null)
                 {
-                    _parentAsObstacleControl = (SiteBrowser.Browser)window;
-                    _parentAsObstacleControl.ocMainContent.Children.Add(control);
+                    browser = (SiteBrowser.Browser)window;
+                    browser.ocMainContent.Children.Add(control);
                 }
-                else if (window is TripTab && _parentAsTraktControl == null)
+                else if (window is TripTab && tripTab == null)
                 {
-                    _parentAsTraktControl = (TripTab)window;
-                    _parentAsTraktControl.spWizard.Children.Add(control);
+                    tripTab = (TripTab)window;
+                    tripTab.spWizard.Children.Add(control);
                 }
             }
         }
@@ -534,20 +534,20 @@ namespace Tracker
         /// <param name="control">The current screen object (UserControl)</param>
         public static void UnloadUserControl(UserControl control)
         {
-            TripTab _parentAsTraktControl = null;
-            SiteBrowser.Browser _parentAsObstacleControl = null;
+            TripTab tripTab = null;
+            SiteBrowser.Browser browser = null;
 
             foreach (IWindow window in Globals.Windows)
             {
-                if (window is SiteBrowser.Browser && _parentAsObstacleControl == null)
+                if (window is SiteBrowser.Browser && browser == null)
                 {
-                    _parentAsObstacleControl = (SiteBrowser.Browser)window;
-                    _parentAsObstacleControl.ocMainContent.Children.Remove(control);
+                    browser = (SiteBrowser.Browser)window;
+                    browser.ocMainContent.Children.Remove(control);
                 }
-                else if (window is TripTab && _parentAsTraktControl == null)
+                else if (window is TripTab && tripTab == null)
                 {
-                    _parentAsTraktControl = (TripTab)window;
-                    _parentAsTraktControl.spWizard.Children.Remove(control);
+                    tripTab = (TripTab)window;
+                    tripTab.spWizard.Children.Remove(control);
                 }
             }
         }
@@ -700,20 +700,20 @@ namespace Tracker
 
         public static void Cancel()
         {
-            TripTab _parentAsTraktControl = null;
+            TripTab tripTab = null;
             // Only an explicit false asks about saving; with null neither branch runs, and only
             // the window check at the end applies.
             if (IsSaved.HasValue && !(bool)IsSaved)
             {
                 foreach (IWindow window in Globals.Windows)
-                    if (window is TripTab && _parentAsTraktControl == null)
-                        _parentAsTraktControl = (TripTab)window;
+                    if (window is TripTab && tripTab == null)
+                        tripTab = (TripTab)window;
 
                 // TripTab's Parent must be a Main window. The question is asked only while that
                 // window is visible, and the window is hidden first.
-                if (_parentAsTraktControl != null && ((Main)_parentAsTraktControl.Parent).IsVisible)
+                if (tripTab != null && ((Main)tripTab.Parent).IsVisible)
                 {
-                    ((Main)_parentAsTraktControl.Parent).Hide();
+                    ((Main)tripTab.Parent).Hide();
                     SaveTripMessageBox msg = new SaveTripMessageBox();
                     msg.Owner = Globals.Instance;
                     MessageBoxResultCancel result = msg.ShowDialog();
@@ -734,14 +734,14 @@ namespace Tracker
                 if (WizardControl.IsSaved.HasValue && WizardControl.IsSaved == true)
                 {
                     GlobalEvents.OnShowStartScreen(new GlobalEvents.ShowStartScreenEventArgs());
-                    GlobalEvents.OnWindowClosing(new GlobalEvents.WindowClosingEventArgs(_parentAsTraktControl, true));
+                    GlobalEvents.OnWindowClosing(new GlobalEvents.WindowClosingEventArgs(tripTab, true));
                 }
                 else
                 {
-                    if (_parentAsTraktControl != null && ((Main)_parentAsTraktControl.Parent).IsVisible == false)
+                    if (tripTab != null && ((Main)tripTab.Parent).IsVisible == false)
                     {
-                        ((Main)_parentAsTraktControl.Parent).AllowExit = true;
-                        ((Main)_parentAsTraktControl.Parent).Show();
+                        ((Main)tripTab.Parent).AllowExit = true;
+                        ((Main)tripTab.Parent).Show();
                     }
                 }
             }
@@ -752,9 +752,9 @@ namespace Tracker
             // trip state is reset before returning to the start screen.
             if (Globals.Windows.Count == 0 || (Globals.Windows.Count == 1 && Globals.Windows[0] is XmlDataViewer))
             {
-                if (_parentAsTraktControl != null)
+                if (tripTab != null)
                 {
-                    ((Main)_parentAsTraktControl.Parent).Close();
+                    ((Main)tripTab.Parent).Close();
                     if (Globals.Settings.Loading.ActiveTrip == 0)
                         Globals.DeleteSetting("ActiveTrip");
                     Globals.ActiveTrip = null;
