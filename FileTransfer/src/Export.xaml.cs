@@ -166,16 +166,13 @@ namespace FileTransfer
                                 optionStack.Children.Add(ops);
                                 break;
                             case "boolean":
-                                OptionPanelBool opb = new OptionPanelBool(name, label, defaultvalue, help);
-                                optionStack.Children.Add(opb);
+                                optionStack.Children.Add(new OptionPanelBool(name, label, defaultvalue, help));
                                 break;
                             case "integer":
-                                OptionPanelInteger opi = new OptionPanelInteger(name, label, defaultvalue, min, max, help);
-                                optionStack.Children.Add(opi);
+                                optionStack.Children.Add(new OptionPanelInteger(name, label, defaultvalue, min, max, help));
                                 break;
                             case "float":
-                                OptionPanelFloat opf = new OptionPanelFloat(name, label, defaultvalue, min, max, help);
-                                optionStack.Children.Add(opf);
+                                optionStack.Children.Add(new OptionPanelFloat(name, label, defaultvalue, min, max, help));
                                 break;
                             // Unknown option types are only written to the console and get no
                             // control.
@@ -184,12 +181,6 @@ namespace FileTransfer
                                 break;
                         }
                     }
-
-                    label =null;
-                    defaultvalue =null;
-                    min =null;
-                    max =null;
-                    help =null;
                 }
             }
             else
@@ -208,19 +199,15 @@ namespace FileTransfer
             Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
 
             XPathNavigator nav = (fileType.SelectedItem as XmlElement).CreateNavigator();
-            XPathNodeIterator iterator = nav.Select("name");
-            iterator.MoveNext();
-            XPathNodeIterator iterator2 = nav.Select("description");
-            iterator2.MoveNext();
+            XPathNodeIterator formatName = nav.Select("name");
+            formatName.MoveNext();
+            XPathNodeIterator description = nav.Select("description");
+            description.MoveNext();
 
-            dlg.Filter = iterator2.Current.Value.ToString() + "|" + gpsBabel.GetFileDialogFilter(iterator.Current.Value.ToString()) + "|" + LocalizedObjectOperation.LocText("FileTransfer_BrowseAll") + "|*.*";
+            dlg.Filter = description.Current.Value + "|" + gpsBabel.GetFileDialogFilter(formatName.Current.Value) + "|" + LocalizedObjectOperation.LocText("FileTransfer_BrowseAll") + "|*.*";
             dlg.Title = LocalizedObjectOperation.LocText("FileTransfer_Browse");
             dlg.Multiselect = true;
-            
-            nav = null;
-            iterator = null;
-            iterator2 = null;
-            
+
             if (dlg.ShowDialog().Value)
             {
                 StringBuilder sb = new StringBuilder();
@@ -231,7 +218,6 @@ namespace FileTransfer
                     sb.Append("\"" + s + "\" ");
                 }
                 filename.Text = sb.ToString();
-                sb = null;
             }
         }
 
@@ -256,14 +242,14 @@ namespace FileTransfer
                 return;
             }
 
-            // Takes the text between each pair of quotes. Unquoted text yields no entries, so f
-            // can be empty even when the box is not.
+            // Takes the text between each pair of quotes. Unquoted text yields no entries, so
+            // filenames can be empty even when the box is not.
             MatchCollection matches = Regex.Matches(filename.Text, "\"(.*?)\"");
-            string[] f = new string[matches.Count];
+            string[] filenames = new string[matches.Count];
             for (int i = 0; i < matches.Count; i++)
             {
                 Console.WriteLine(matches[i].Groups[1].Value);
-                f[i] = matches[i].Groups[1].Value;
+                filenames[i] = matches[i].Groups[1].Value;
             }
 
 
@@ -272,7 +258,7 @@ namespace FileTransfer
             {
                 if (FileTransferOutput != null)
                 {
-                    FileTransferOutput(f, null);
+                    FileTransferOutput(filenames, null);
                 }
             }
             else
@@ -301,7 +287,7 @@ namespace FileTransfer
                     }
                 }
 
-                foreach (string file in f)
+                foreach (string file in filenames)
                 {
                     sb.Append(" -f \"" + file + "\"");
                 }

@@ -68,9 +68,8 @@ namespace FileTransfer
         {
             if (command == GpsBabelCommands.GetFormats)
             {
-                XmlDocument xmldoc = output;
-                if (xmldoc != null)
-                    xdp.Document = xmldoc;
+                if (output != null)
+                    xdp.Document = output;
                 // Restores the remembered format by matching each node's "name" child. Every child
                 // of the root needs a "name" element, or node["name"] is null.
                 if (!String.IsNullOrEmpty(FileTransfer.Properties.Settings.Default.LastSelected))
@@ -115,30 +114,28 @@ namespace FileTransfer
             else
             {
                 XPathNavigator nav = selected.CreateNavigator();
-                XPathNodeIterator itore = nav.Select("options/option");
+                XPathNodeIterator options = nav.Select("options/option");
                 
                 FileTransfer.Properties.Settings.Default.LastSelected = _name;
 
                 
-                if (itore.Count > 0)
+                if (options.Count > 0)
                 {
                     optionsPanel.Visibility = Visibility.Visible;
-                    while (itore.MoveNext())
+                    while (options.MoveNext())
                     {
-                        #region
-
-                        string name = itore.Current.GetAttribute("name", string.Empty);
-                        string descr = itore.Current.GetAttribute("descr", string.Empty);
-                        string deft = itore.Current.GetAttribute("default", string.Empty);
-                        string min = itore.Current.GetAttribute("min", string.Empty);
-                        string max = itore.Current.GetAttribute("max", string.Empty);
-                        string help = itore.Current.GetAttribute("help", string.Empty);
+                        string name = options.Current.GetAttribute("name", string.Empty);
+                        string descr = options.Current.GetAttribute("descr", string.Empty);
+                        string deft = options.Current.GetAttribute("default", string.Empty);
+                        string min = options.Current.GetAttribute("min", string.Empty);
+                        string max = options.Current.GetAttribute("max", string.Empty);
+                        string help = options.Current.GetAttribute("help", string.Empty);
                         
                         // Options whose help text contains this marker get no panel, so they never
                         // reach the command line.
                         if (!help.Contains("fmt_custom"))
                         {
-                            switch (itore.Current.GetAttribute("type", string.Empty))
+                            switch (options.Current.GetAttribute("type", string.Empty))
                             {
                                 case "string":
                                     UserControl panel = null;
@@ -152,24 +149,19 @@ namespace FileTransfer
                                     optionStack.Children.Add(panel);
                                     break;
                                 case "boolean":
-                                    OptionPanelBool bool_panel = new OptionPanelBool(name, descr, deft, help);
-                                    optionStack.Children.Add(bool_panel);
+                                    optionStack.Children.Add(new OptionPanelBool(name, descr, deft, help));
                                     break;
                                 case "integer":
-                                    OptionPanelInteger int_panel = new OptionPanelInteger(name, descr, deft, min, max, help);
-                                    optionStack.Children.Add(int_panel);
+                                    optionStack.Children.Add(new OptionPanelInteger(name, descr, deft, min, max, help));
                                     break;
                                 case "float":
-                                    OptionPanelFloat float_panel = new OptionPanelFloat(name, descr, deft, min, max, help);
-                                    optionStack.Children.Add(float_panel);
+                                    optionStack.Children.Add(new OptionPanelFloat(name, descr, deft, min, max, help));
                                     break;
                                 default:
-                                    Console.WriteLine(itore.Current.GetAttribute("type", string.Empty));
+                                    Console.WriteLine(options.Current.GetAttribute("type", string.Empty));
                                     break;
                             }
                         }
-
-                        #endregion
                     }
                 }
                 else
@@ -181,21 +173,18 @@ namespace FileTransfer
         {
             OpenFileDialog fd = new OpenFileDialog();
             XPathNavigator nav = (fileType.SelectedItem as XmlElement).CreateNavigator();
-            XPathNodeIterator itore = nav.Select("name");
-            itore.MoveNext();
-            XPathNodeIterator itored = nav.Select("description");
-            itored.MoveNext();
+            XPathNodeIterator formatName = nav.Select("name");
+            formatName.MoveNext();
+            XPathNodeIterator description = nav.Select("description");
+            description.MoveNext();
             // Filter pairs are label|pattern: the format's description with its extensions, then
             // an all-files entry.
-            fd.Filter = itored.Current.Value +
+            fd.Filter = description.Current.Value +
                 "|" +
-                gpsBabel.GetFileDialogFilter(itore.Current.Value.ToString())
+                gpsBabel.GetFileDialogFilter(formatName.Current.Value)
                 + "|" + LocalizedObjectOperation.LocText("FileTransfer_BrowseAll") + "|*.*";
             fd.Title = LocalizedObjectOperation.LocText("FileTransfer_Browse");
             fd.Multiselect = true;
-            nav = null;
-            itore = null;
-            itored = null;
             if (fd.ShowDialog().Value)
             {
                 StringBuilder sb = new StringBuilder();
@@ -206,7 +195,6 @@ namespace FileTransfer
                     sb.Append("\"" + file + "\" ");
                 }
                 filename.Text = sb.ToString();
-                sb = null;
             }
         }
 
