@@ -19,8 +19,6 @@ namespace FileTransfer.Controls
             p.StartInfo.FileName = GetDefaultBrowser();
             p.StartInfo.Arguments = url;
             p.Start();
-            p = null;
-
         }
         /// <summary>
         /// Reads the HTTP open command from the registry, lowercases it and strips quotes, then

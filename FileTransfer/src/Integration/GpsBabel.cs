@@ -50,7 +50,7 @@ namespace FileTransfer.Integration
             XPathNodeIterator iterator = nav.Select("//format[name='" + name + "']/ext");
             while (iterator.MoveNext())
             {
-                string s = iterator.Current.Value.ToString();
+                string s = iterator.Current.Value;
                 if (!String.IsNullOrEmpty(s))
                 {
                     return "*." + s;
@@ -124,7 +124,6 @@ namespace FileTransfer.Integration
             {
                 OptionsProcessingCompleted(doc,command);
             }
-            doc = null;
         }
 
         /// <summary>
@@ -226,12 +225,6 @@ namespace FileTransfer.Integration
             // document that Options returns.
             options.AppendChild(root);
 
-            sep = null;
-            lines = null;
-            root = null;
-            format = null;
-            node = null;
-
             if (OptionsProcessingCompleted != null)
             {
                 OptionsProcessingCompleted(options,command);
@@ -249,10 +242,10 @@ namespace FileTransfer.Integration
             return createAttribute(name,value,false);
         }
 
-        private XmlAttribute createAttribute(string name, string value, bool io)
+        private XmlAttribute createAttribute(string name, string value, bool capability)
         {
             XmlAttribute xa = options.CreateAttribute(name);
-            if (io)
+            if (capability)
             {
                 xa.InnerText = value == "-" ? "false" : "true";
             }
