@@ -1,26 +1,16 @@
-using System;
 using System.Windows;
+using System.Windows.Controls;
+
 namespace MediaPlayer
 {
-    public class App : Application
+    public partial class MainWindow : Window
     {
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public void InitializeComponent()
-        {
-            StartupUri = new Uri("MainWindow.xaml", UriKind.Relative);
-        }
-
         /// <summary>
-        /// WPF needs its UI thread in a single-threaded apartment.
+        /// The XAML declares only an empty grid.
         /// </summary>
-        [STAThreadAttribute()]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public static void Main()
+        public MainWindow()
         {
-            App app = new App();
-            // StartupUri must be set before Run so the main window opens.
-            app.InitializeComponent();
-            app.Run();
+            InitializeComponent();
         }
     }
 }
