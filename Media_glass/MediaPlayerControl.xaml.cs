@@ -116,7 +116,7 @@ namespace Media_glass
         /// </summary>
         bool dontRaiseMediaWindowEvent = false;
 
-        private void positionSlider_LostMouseCapture_1(object sender, MouseEventArgs e)
+        private void positionSlider_LostMouseCapture(object sender, MouseEventArgs e)
         {
             IsSliderCaptured = false;
             if (FileName != null)
@@ -131,20 +131,20 @@ namespace Media_glass
                 SeekTo((int)positionSlider.Value);
 
             // Only whole seconds are shown. For example, 125400 ms shows as 00:02:05.
-            TimeSpan ts1 = new TimeSpan(0, 0, (int)(positionSlider.Value / 1000));
-            TimeSpan ts2 = new TimeSpan(0, 0, (int)(positionSlider.Maximum / 1000));
+            TimeSpan position = new TimeSpan(0, 0, (int)(positionSlider.Value / 1000));
+            TimeSpan length = new TimeSpan(0, 0, (int)(positionSlider.Maximum / 1000));
 
-            timeLabel.Content = String.Format("{0} / {1}", ts1.ToString(), ts2.ToString());
+            timeLabel.Content = String.Format("{0} / {1}", position, length);
 
             // The part is looked up by name in the slider template. If the template has none, the
             // lookup gives null and the fill is skipped.
-            Rectangle playedCylinder = (Rectangle)positionSlider.Template.FindName("playedPart", positionSlider);
+            Rectangle playedPart = (Rectangle)positionSlider.Template.FindName("playedPart", positionSlider);
 
-            if (playedCylinder != null)
+            if (playedPart != null)
             {
                 // The fill width is proportional to the value. For example, width 300, maximum
                 // 200000 and value 50000 give 75.
-                playedCylinder.Width = positionSlider.ActualWidth / (positionSlider.Maximum - positionSlider.Minimum) * positionSlider.Value;
+                playedPart.Width = positionSlider.ActualWidth / (positionSlider.Maximum - positionSlider.Minimum) * positionSlider.Value;
             }
         }
 
@@ -190,7 +190,7 @@ namespace Media_glass
             get { return timer.IsEnabled; }
         }
 
-        public bool ScrabbingEnabled
+        public bool ScrubbingEnabled
         {
             set { mediaElement.ScrubbingEnabled = value; }
         }
@@ -240,8 +240,7 @@ namespace Media_glass
 
         public void SeekTo(int milliseconds)
         {
-            TimeSpan ts = new TimeSpan(0, 0, 0, 0, milliseconds);
-            mediaElement.Position = ts;
+            mediaElement.Position = new TimeSpan(0, 0, 0, 0, milliseconds);
         }
 
         public event MediaOpenedHandler OnMediaOpened;
@@ -304,9 +303,9 @@ namespace Media_glass
             // Scrubbing is reset for a first load or a different file. Reloading the same path
             // keeps the current setting.
             if ((mediaElement.Source != null) && (mediaElement.Source.LocalPath != fileName))
-                ScrabbingEnabled = false;
+                ScrubbingEnabled = false;
             if (mediaElement.Source == null)
-                ScrabbingEnabled = false;
+                ScrubbingEnabled = false;
 
             mediaElement.Source = new Uri(@fileName);
             mediaElement.Volume = volumeSlider.Value;

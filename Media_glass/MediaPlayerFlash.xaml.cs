@@ -47,12 +47,12 @@ namespace Media_glass
         }
 
 
-        public void Resize(int eDelta)
+        public void Resize(int wheelDelta)
         {
             // Integer division happens first, so each 120-unit wheel notch adds 24 to the width.
             // Deltas under 120 either way add nothing. For example, 240 gives 48 and -360 gives
             // -72.
-            int delta = eDelta / 120 * 24;
+            int delta = wheelDelta / 120 * 24;
             double width = ActualWidth + delta;
             if (width < minWidth) width = minWidth;
             // Height follows the current aspect ratio. For example, a 400x300 window widened to
@@ -66,9 +66,9 @@ namespace Media_glass
                 width = ActualWidth * height / ActualHeight;
             }
 
-            System.Windows.Interop.WindowInteropHelper m_wndHelper = new System.Windows.Interop.WindowInteropHelper(this);
+            System.Windows.Interop.WindowInteropHelper helper = new System.Windows.Interop.WindowInteropHelper(this);
             // Left and top are passed back truncated to int, so only the size changes.
-            SetWindowPos(m_wndHelper.Handle, IntPtr.Zero, (int)Left, (int)Top, (int)width, (int)height, SWP.SHOWWINDOW);
+            SetWindowPos(helper.Handle, IntPtr.Zero, (int)Left, (int)Top, (int)width, (int)height, SWP.SHOWWINDOW);
         }
 
         [System.Runtime.InteropServices.DllImport("user32.dll", SetLastError = true)]

@@ -18,30 +18,30 @@ namespace Media_glass
         /// <summary>
         /// Backing delegate for WindowClosing; Window_Closing invokes it.
         /// </summary>
-        private EventHandler h;
+        private EventHandler windowClosing;
         private MouseWheelOutsideTheWindowCatcher mouseWheelCatcher;
 
         // event publisher
 
         public event EventHandler WindowClosing
         {
-            // Delegates are immutable, so Combine builds a new one. The swap succeeds only if h is
+            // Delegates are immutable, so Combine builds a new one. The swap succeeds only if windowClosing is
             // unchanged since it was read; otherwise it retries, so concurrent subscribers are not
             // lost.
             add { EventHandler handler;
                 EventHandler newHandler;
                 do {
-                    handler = h;
+                    handler = windowClosing;
                     newHandler = (EventHandler)Delegate.Combine(handler, value);
-                } while (System.Threading.Interlocked.CompareExchange(ref h, newHandler, handler) != handler);
+                } while (System.Threading.Interlocked.CompareExchange(ref windowClosing, newHandler, handler) != handler);
             }
             remove {
                 EventHandler handler;
                 EventHandler newHandler;
                 do {
-                    handler = h;
+                    handler = windowClosing;
                     newHandler = (EventHandler)Delegate.Remove(handler, value);
-                } while (System.Threading.Interlocked.CompareExchange(ref h, newHandler, handler) != handler);
+                } while (System.Threading.Interlocked.CompareExchange(ref windowClosing, newHandler, handler) != handler);
             }
         }
 
@@ -65,9 +65,9 @@ namespace Media_glass
         private void Window_Closing(object sender, CancelEventArgs e)
         {
             // notify event
-            if (h != null) {
+            if (windowClosing != null) {
                 // Invokes the delegates.
-                h(sender, e);
+                windowClosing(sender, e);
             }
 
             // stop playing when the window is closed
@@ -107,12 +107,12 @@ namespace Media_glass
         /// <summary>
         /// Mouse wheel event handling.
         /// </summary>
-        public void Resize(int eDelta)
+        public void Resize(int wheelDelta)
         {
             // A wheel notch reports 120, and each notch becomes 24 units of width. For example,
             // -240 gives -48. Partial notches truncate to 0, so a delta of 60 leaves the size
             // unchanged.
-            int delta = (eDelta / 120) * 24;
+            int delta = (wheelDelta / 120) * 24;
 
             double newWidth = ActualWidth + delta;
             if (newWidth < minWidth) {
