@@ -14,13 +14,13 @@ namespace GpsTransfer
         protected override string GetReadTrackArguments(string comPort)
         {
             // A given COM port still overrides the USB default here.
-            return string.Format(" -w -r -t -i delbin -f {0} ", string.IsNullOrEmpty(comPort) ? Protocol[_gpsProtocol] : comPort);
+            return string.Format(" -w -r -t -i delbin -f {0} ", string.IsNullOrEmpty(comPort) ? DefaultPorts[_gpsProtocol] : comPort);
         }
 
         protected override string GetWriteTrackArguments()
         {
             // Upload always goes to the USB default entry, never a given port.
-            return string.Format(" -o delbin -F {0} ", Protocol[_gpsProtocol]);
+            return string.Format(" -o delbin -F {0} ", DefaultPorts[_gpsProtocol]);
         }
 
         public override List<ProtocolType> GetSupportedProtocols()

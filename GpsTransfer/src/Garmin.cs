@@ -18,14 +18,14 @@ namespace GpsTransfer
         {
             // An empty or null port falls back to the default for the chosen transport, e.g.
             // "usb:" for USB.
-            return string.Format(" -t -w -i garmin -f {0} ", string.IsNullOrEmpty(comPort) ? Protocol[_gpsProtocol] : comPort);
+            return string.Format(" -t -w -i garmin -f {0} ", string.IsNullOrEmpty(comPort) ? DefaultPorts[_gpsProtocol] : comPort);
         }
 
         protected override string GetWriteTrackArguments()
         {
             // Upload goes to the default entry for the chosen transport, never to a given COM
             // port.
-            return string.Format(" -o garmin -F {0} ", Protocol[_gpsProtocol]);
+            return string.Format(" -o garmin -F {0} ", DefaultPorts[_gpsProtocol]);
         }
 
         public override List<ProtocolType> GetSupportedProtocols()

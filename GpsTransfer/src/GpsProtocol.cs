@@ -12,13 +12,13 @@ namespace GpsTransfer
         protected bool _gpsCanWrite;
         public abstract List<ProtocolType> GetSupportedProtocols();
 
-        protected Dictionary<ProtocolType, string> Protocol = new Dictionary<ProtocolType, string>();
+        protected Dictionary<ProtocolType, string> DefaultPorts = new Dictionary<ProtocolType, string>();
         public GpsProtocol()
         {
             // Default port per transport, used when no COM port is given; subclasses index it by
             // their own transport, so every ProtocolType needs an entry here.
-            Protocol.Add(ProtocolType.USB, "usb:");
-            Protocol.Add(ProtocolType.Serial, "COMFiltr");
+            DefaultPorts.Add(ProtocolType.USB, "usb:");
+            DefaultPorts.Add(ProtocolType.Serial, "COMFiltr");
         }
 
         protected abstract string GetReadTrackArguments(string comPort);

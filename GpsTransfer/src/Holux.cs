@@ -14,7 +14,7 @@ namespace GpsTransfer
         protected override string GetReadTrackArguments(string comPort)
         {
             // An empty or null port falls back to the serial default.
-            return string.Format(" -t -i m241 -f {0} ", string.IsNullOrEmpty(comPort) ? Protocol[_gpsProtocol] : comPort);
+            return string.Format(" -t -i m241 -f {0} ", string.IsNullOrEmpty(comPort) ? DefaultPorts[_gpsProtocol] : comPort);
         }
 
         protected override string GetWriteTrackArguments()

@@ -14,13 +14,13 @@ namespace GpsTransfer
         {
             // Reads waypoints, routes and tracks; an empty or null port falls back to the serial
             // default.
-            return string.Format(" -w -r -t -i navilink -f {0} ", string.IsNullOrEmpty(comPort) ? Protocol[_gpsProtocol] : comPort);
+            return string.Format(" -w -r -t -i navilink -f {0} ", string.IsNullOrEmpty(comPort) ? DefaultPorts[_gpsProtocol] : comPort);
         }
 
         protected override string GetWriteTrackArguments()
         {
             // Upload always uses the default serial entry and takes no port.
-            return string.Format(" -o navilink -F {0} ", Protocol[_gpsProtocol]);
+            return string.Format(" -o navilink -F {0} ", DefaultPorts[_gpsProtocol]);
         }
 
         public override List<ProtocolType> GetSupportedProtocols()
