@@ -17,14 +17,14 @@ namespace EvleRix
         /// </summary>
         public Rational(byte[] bytes)
         {
-            byte[] bnumeratore = new byte[4];
-            byte[] bdenominatore = new byte[4];
+            byte[] numerator = new byte[4];
+            byte[] denominator = new byte[4];
 
-            Array.Copy(bytes, 0, bnumeratore, 0, 4);
-            Array.Copy(bytes, 4, bdenominatore, 0, 4);
+            Array.Copy(bytes, 0, numerator, 0, 4);
+            Array.Copy(bytes, 4, denominator, 0, 4);
 
-            _num = BitConverter.ToInt32(bnumeratore, 0);
-            _denom = BitConverter.ToInt32(bdenominatore, 0);
+            _num = BitConverter.ToInt32(numerator, 0);
+            _denom = BitConverter.ToInt32(denominator, 0);
         }
         public double ToDouble()
         {
@@ -103,14 +103,7 @@ namespace EvleRix
         /// </summary>
         public bool IsRightFormat()
         {
-            double d;
-            bool b;
-
-            d = _minutes.ToDouble();
-
-            b = (d <= 59 ? true : false);
-
-            return b;
+            return _minutes.ToDouble() <= 59;
 
         }
         public string ToString(string separator)
