@@ -23,7 +23,7 @@ namespace EvleRix {
         /// Always writes N and E, so southern or western positions cannot be stored.
         /// </summary>
         public static void WriteLongLat(string Filename, byte latDeg, byte latMin, double latSec, byte lonDeg, byte lonMin, double lonSec) {
-            byte ltrb, ltri;
+            byte secondsHigh, secondsLow;
             Image myImage;
             PropertyItem[] PropertyItems;
 
@@ -41,101 +41,101 @@ namespace EvleRix {
                 // PropertyItem has no public constructor, so existing items are reused as templates;
                 // the photo needs at least two.
                 PropertyItems = myImage.PropertyItems;
-                int NouPrpId = PropertyItems.Length;
-                PropertyItem[] PrpItms = new PropertyItem[NouPrpId];
+                int itemCount = PropertyItems.Length;
+                PropertyItem[] items = new PropertyItem[itemCount];
 
-                myImage.PropertyItems.CopyTo(PrpItms, 0);
+                myImage.PropertyItems.CopyTo(items, 0);
 
-                PrpItms[0].Id = 2;
-                PrpItms[0].Type = 5;
+                items[0].Id = (int)PropertyTagId.GpsLatitude;
+                items[0].Type = (short)PropertyTagType.Rational;
                 // 25 bytes, though three rationals need only 24.
-                PrpItms[0].Len = 25;
+                items[0].Len = 25;
 
                 //---INITALIZZO IL CAMPO VALUE
-                PrpItms[0].Value = new byte[25];
+                items[0].Value = new byte[25];
 
                 try {
                     for (int f = 0; f < 25; f++)
-                        PrpItms[0].Value[f] = 0;
+                        items[0].Value[f] = 0;
                 } catch { }
 
-                PrpItms[0].Value[0] = latDeg;
-                PrpItms[0].Value[4] = 1;
-                PrpItms[0].Value[8] = latMin;
-                PrpItms[0].Value[12] = 1;
+                items[0].Value[0] = latDeg;
+                items[0].Value[4] = 1;
+                items[0].Value[8] = latMin;
+                items[0].Value[12] = 1;
 
                 // Seconds are split into a 16-bit numerator over 100: byte 17 is the high byte, byte
                 // 16 the low. Example: 12.34 s gives 4 and 210, numerator 1234. Values of 655.36 s or
                 // more overflow.
-                ltrb = (byte)(Math.Round(latSec * 100) / 256);
-                ltri = (byte)(Math.Round(latSec * 100) % 256);
+                secondsHigh = (byte)(Math.Round(latSec * 100) / 256);
+                secondsLow = (byte)(Math.Round(latSec * 100) % 256);
 
-                PrpItms[0].Value[16] = ltri;
-                PrpItms[0].Value[17] = ltrb;
+                items[0].Value[16] = secondsLow;
+                items[0].Value[17] = secondsHigh;
 
-                PrpItms[0].Value[20] = 100;
+                items[0].Value[20] = 100;
 
-                myImage.SetPropertyItem(PrpItms[0]);
+                myImage.SetPropertyItem(items[0]);
 
 
                 //*************
-                PrpItms[1].Id = 4;
-                PrpItms[1].Type = 5;
-                PrpItms[1].Len = 25;
+                items[1].Id = (int)PropertyTagId.GpsLongitude;
+                items[1].Type = (short)PropertyTagType.Rational;
+                items[1].Len = 25;
 
                 //---INITIALIZZO IL CAMPO VALUE
-                PrpItms[1].Value = new byte[25];
+                items[1].Value = new byte[25];
 
                 try {
                     for (int f = 0; f < 25; f++)
-                        PrpItms[1].Value[f] = 0;
+                        items[1].Value[f] = 0;
                 } catch (Exception exception) {
                     System.Console.WriteLine("Error {0}", exception.ToString());
                 }
 
-                PrpItms[1].Value[0] = lonDeg;
-                PrpItms[1].Value[4] = 1;
-                PrpItms[1].Value[8] = lonMin;
-                PrpItms[1].Value[12] = 1;
+                items[1].Value[0] = lonDeg;
+                items[1].Value[4] = 1;
+                items[1].Value[8] = lonMin;
+                items[1].Value[12] = 1;
 
-                ltrb = (byte)(Math.Round(lonSec * 100) / 256);
-                ltri = (byte)(Math.Round(lonSec * 100) % 256);
-                PrpItms[1].Value[16] = ltri;
-                PrpItms[1].Value[17] = ltrb;
+                secondsHigh = (byte)(Math.Round(lonSec * 100) / 256);
+                secondsLow = (byte)(Math.Round(lonSec * 100) % 256);
+                items[1].Value[16] = secondsLow;
+                items[1].Value[17] = secondsHigh;
 
-                PrpItms[1].Value[20] = 100;
+                items[1].Value[20] = 100;
 
-                myImage.SetPropertyItem(PrpItms[1]);
+                myImage.SetPropertyItem(items[1]);
 
 
 
                 //CHANGING THE VALUE REF
-                PrpItms[0].Id = 0;
-                PrpItms[0].Type = 1;
-                PrpItms[0].Len = 4;
+                items[0].Id = (int)PropertyTagId.GpsVer;
+                items[0].Type = (short)PropertyTagType.Byte;
+                items[0].Len = 4;
                 // Version bytes 2.2.0.0.
-                PrpItms[0].Value[0] = 2;
-                PrpItms[0].Value[1] = 2;
-                PrpItms[0].Value[2] = 0;
-                PrpItms[0].Value[3] = 0;
-                myImage.SetPropertyItem(PrpItms[0]);
+                items[0].Value[0] = 2;
+                items[0].Value[1] = 2;
+                items[0].Value[2] = 0;
+                items[0].Value[3] = 0;
+                myImage.SetPropertyItem(items[0]);
 
                 //SETTING LATITUDE REF = N
-                PrpItms[0].Id = 1;
-                PrpItms[0].Type = 2;
+                items[0].Id = (int)PropertyTagId.GpsLatitudeRef;
+                items[0].Type = (short)PropertyTagType.ASCII;
                 // Two bytes, letter plus null terminator.
-                PrpItms[0].Len = 2;//3 SE SERVE IL TERMINATORE
-                PrpItms[0].Value[0] = (byte)'N';//NORD
-                PrpItms[0].Value[1] = (byte)0;
-                myImage.SetPropertyItem(PrpItms[0]);
+                items[0].Len = 2;//3 SE SERVE IL TERMINATORE
+                items[0].Value[0] = (byte)'N';//NORD
+                items[0].Value[1] = 0;
+                myImage.SetPropertyItem(items[0]);
 
                 //SETTING LONGITUDE REF = E
-                PrpItms[0].Id = 3;
-                PrpItms[0].Type = 2;
-                PrpItms[0].Len = 2;//3 SE SERVE IL TERMINATORE
-                PrpItms[0].Value[0] = (byte)'E';//EAST
-                PrpItms[0].Value[1] = (byte)0;
-                myImage.SetPropertyItem(PrpItms[0]);
+                items[0].Id = (int)PropertyTagId.GpsLongitudeRef;
+                items[0].Type = (short)PropertyTagType.ASCII;
+                items[0].Len = 2;//3 SE SERVE IL TERMINATORE
+                items[0].Value[0] = (byte)'E';//EAST
+                items[0].Value[1] = 0;
+                myImage.SetPropertyItem(items[0]);
 
                 string TempFile = Filename + ".temp";
 

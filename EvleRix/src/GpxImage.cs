@@ -151,7 +151,7 @@ namespace EvleRix {
                 try {
                     // GetPropertyItem throws when the tag is absent, so the catch block is the "no
                     // EXIF date" path.
-                    pi = _image.GetPropertyItem(36867); //Datetimeoriginal Exif Tag
+                    pi = _image.GetPropertyItem((int)PropertyTagId.DateTime); //Datetimeoriginal Exif Tag
                 }
                 catch (Exception) {
                     // For files under a "thumbnails" path, the date is copied from the matching
@@ -189,18 +189,18 @@ namespace EvleRix {
             // Len.
             string dateTimeStr = dateTimeToSet.ToString("yyyy:MM:dd HH:mm:ss");
             PropertyItem pi = CreatePropertyItem();
-            pi.Id = 36867;
+            pi.Id = (int)PropertyTagId.DateTime;
             pi.Len = 20;
             // Type 2 is EXIF ASCII. Type 7 (undefined bytes) is used for the app's text tags
             // below, and type 5 (rational) for GPS coordinates.
-            pi.Type = 2;
+            pi.Type = (short)PropertyTagType.ASCII;
             pi.Value = _encoding.GetBytes(dateTimeStr + '\x0');
             _image.SetPropertyItem(pi);
         }
 
         public GpsLocation Location() {
             string sign = string.Empty;
-            string Ew = string.Empty;
+            string eastWest = string.Empty;
             // 181 and 91 lie outside valid longitude and latitude. They stay as-is when a GPS tag
             // is missing or unreadable.
             double lon = 181;
@@ -208,11 +208,9 @@ namespace EvleRix {
 
             PropertyItem pi;
             try {
-                pi = _image.GetPropertyItem(1);
+                pi = _image.GetPropertyItem((int)PropertyTagId.GpsLatitudeRef);
                 if (pi != null) {
-                    int count = pi.Value.Length;
-                    byte[] data = new byte[count];
-                    data = pi.Value;
+                    byte[] data = pi.Value;
                     // Only the first byte is used, as the 'N'/'S' reference letter that sets the
                     // sign of the latitude.
                     sign = System.Text.Encoding.ASCII.GetString(data, 0, 1);
@@ -220,32 +218,26 @@ namespace EvleRix {
             }
             catch { }
             try {
-                pi = _image.GetPropertyItem(2);
+                pi = _image.GetPropertyItem((int)PropertyTagId.GpsLatitude);
                 if (pi != null) {
-                    int count = pi.Value.Length;
-                    byte[] data = new byte[count];
-                    data = pi.Value;
+                    byte[] data = pi.Value;
                     lat = new GPSRational(data, sign).ToDouble();
                 }
             }
             catch { }
             try {
-                pi = _image.GetPropertyItem(3);
+                pi = _image.GetPropertyItem((int)PropertyTagId.GpsLongitudeRef);
                 if (pi != null) {
-                    int count = pi.Value.Length;
-                    byte[] data = new byte[count];
-                    data = pi.Value;
-                    Ew = System.Text.Encoding.ASCII.GetString(data, 0, 1);
+                    byte[] data = pi.Value;
+                    eastWest = System.Text.Encoding.ASCII.GetString(data, 0, 1);
                 }
             }
             catch { }
             try {
-                pi = _image.GetPropertyItem(4);
+                pi = _image.GetPropertyItem((int)PropertyTagId.GpsLongitude);
                 if (pi != null) {
-                    int count = pi.Value.Length;
-                    byte[] data = new byte[count];
-                    data = pi.Value;
-                    lon = new GPSRational(data, Ew).ToDouble();
+                    byte[] data = pi.Value;
+                    lon = new GPSRational(data, eastWest).ToDouble();
                 }
             }
             catch { }
@@ -257,25 +249,25 @@ namespace EvleRix {
         public string GetImageUniqueId() {
             PropertyItem pi = null;
             try {
-                pi = _image.GetPropertyItem(42016);
+                pi = _image.GetPropertyItem((int)PropertyTagId.ImageUniqueID);
             }
             catch {
                 return string.Empty;
 
             }
             // The whole Len is decoded, so any NUL bytes stay in the returned string.
-            string dateTimeStr = _encoding.GetString(pi.Value, 0, pi.Len);
-            if (string.IsNullOrEmpty(dateTimeStr)) {
+            string uniqueId = _encoding.GetString(pi.Value, 0, pi.Len);
+            if (string.IsNullOrEmpty(uniqueId)) {
                 return string.Empty;
             }
-            return dateTimeStr;
+            return uniqueId;
         }
 
         public void SetImageUniqueId(string filename) {
             PropertyItem pi = CreatePropertyItem();
-            pi.Id = 42016;
+            pi.Id = (int)PropertyTagId.ImageUniqueID;
             pi.Len = filename.Length;
-            pi.Type = 7;
+            pi.Type = (short)PropertyTagType.Undefined;
             pi.Value = _encoding.GetBytes(filename);
             _image.SetPropertyItem(pi);
         }
@@ -283,24 +275,24 @@ namespace EvleRix {
         public string GetVideoURL() {
             PropertyItem pi = null;
             try {
-                pi = _image.GetPropertyItem(270);
+                pi = _image.GetPropertyItem((int)PropertyTagId.ImageDescription);
             }
             catch {
                 return string.Empty;
             }
-            string dateTimeStr = _encoding.GetString(pi.Value, 0, pi.Len);
-            if (string.IsNullOrEmpty(dateTimeStr)) {
+            string url = _encoding.GetString(pi.Value, 0, pi.Len);
+            if (string.IsNullOrEmpty(url)) {
                 return string.Empty;
             }
-            return dateTimeStr;
+            return url;
         }
 
         public void SetVideoURL(string url) {
             if (!string.IsNullOrEmpty(url)) {
                 PropertyItem pi = CreatePropertyItem();
-                pi.Id = 270;
+                pi.Id = (int)PropertyTagId.ImageDescription;
                 pi.Len = url.Length;
-                pi.Type = 7;
+                pi.Type = (short)PropertyTagType.Undefined;
                 pi.Value = _encoding.GetBytes(url);
                 _image.SetPropertyItem(pi);
             }
@@ -309,38 +301,38 @@ namespace EvleRix {
         public string GetUserComment() {
             PropertyItem pi = null;
             try {
-                pi = _image.GetPropertyItem(37510);
+                pi = _image.GetPropertyItem((int)PropertyTagId.UserComment);
             }
             catch {
                 return string.Empty;
             }
-            string strUusrComment = _commentEncoding.GetString(pi.Value, 0, pi.Len);
-            if (string.IsNullOrEmpty(strUusrComment)) {
+            string userComment = _commentEncoding.GetString(pi.Value, 0, pi.Len);
+            if (string.IsNullOrEmpty(userComment)) {
                 return string.Empty;
             }
             // The comment tag is stored as "flag|text". Only the text after the first pipe is
             // returned. A value with no pipe is returned whole.
-            if (strUusrComment.Contains("|")) {
-                return strUusrComment.Substring(strUusrComment.IndexOf("|") + 1);
+            if (userComment.Contains("|")) {
+                return userComment.Substring(userComment.IndexOf("|") + 1);
             }
-            return strUusrComment;
+            return userComment;
         }
 
         public string GetUserCommentHtml() {
             PropertyItem pi = null;
             try {
-                pi = _image.GetPropertyItem(37510);
+                pi = _image.GetPropertyItem((int)PropertyTagId.UserComment);
             }
             catch {
                 return string.Empty;
             }
-            string strUusrComment = _commentEncoding.GetString(pi.Value, 0, pi.Len);
-            if (!string.IsNullOrEmpty(strUusrComment)) {
-                if (strUusrComment.Contains("|")) {
-                    strUusrComment = strUusrComment.Substring(strUusrComment.IndexOf("|") + 1);
+            string userComment = _commentEncoding.GetString(pi.Value, 0, pi.Len);
+            if (!string.IsNullOrEmpty(userComment)) {
+                if (userComment.Contains("|")) {
+                    userComment = userComment.Substring(userComment.IndexOf("|") + 1);
                 }
-                strUusrComment = ParseText(strUusrComment, false);
-                return strUusrComment;
+                userComment = ParseText(userComment, false);
+                return userComment;
             }
             return string.Empty;
         }
@@ -470,18 +462,18 @@ namespace EvleRix {
         public string GetHeading() {
             PropertyItem pi = null;
             try {
-                pi = _image.GetPropertyItem(23);
+                pi = _image.GetPropertyItem((int)PropertyTagId.GpsDestBearRef);
             }
             catch {
                 return string.Empty;
             }
-            string dateTimeStr = _encoding.GetString(pi.Value, 0, pi.Len);
-            if (string.IsNullOrEmpty(dateTimeStr)) {
+            string heading = _encoding.GetString(pi.Value, 0, pi.Len);
+            if (string.IsNullOrEmpty(heading)) {
                 // "-1" stands for "no heading", matching the -1 sentinel used by GeoTag.
                 return "-1";
             }
             // NUL padding is stripped so the heading text can be parsed or shown.
-            return dateTimeStr.Replace("\0", "");
+            return heading.Replace("\0", "");
         }
 
         public bool IsVideo {
@@ -496,7 +488,7 @@ namespace EvleRix {
         public string GetImageDimensions() {
             PropertyItem pi = null;
             try {
-                pi = _image.GetPropertyItem(271);
+                pi = _image.GetPropertyItem((int)PropertyTagId.Make);
             }
             catch {
                 return string.Empty;
@@ -509,11 +501,9 @@ namespace EvleRix {
         }
         public bool IsRightFormat() {
             try {
-                PropertyItem pi = _image.GetPropertyItem(2);
+                PropertyItem pi = _image.GetPropertyItem((int)PropertyTagId.GpsLatitude);
                 if (pi != null) {
-                    int count = pi.Value.Length;
-                    byte[] data = new byte[count];
-                    data = pi.Value;
+                    byte[] data = pi.Value;
                     GPSRational r = new GPSRational(data,"N");
                     return r.IsRightFormat();
                 }
@@ -527,19 +517,19 @@ namespace EvleRix {
         }
         public void SetImageDimensions(int width, int height) {
             PropertyItem pi = CreatePropertyItem();
-            pi.Id = 271;
+            pi.Id = (int)PropertyTagId.Make;
             // Example: 640 and 480 are stored as "640|480".
             string strDimensions = width + "|" + height;
             pi.Len = strDimensions.Length;
-            pi.Type = 7;
+            pi.Type = (short)PropertyTagType.Undefined;
             pi.Value = _encoding.GetBytes(strDimensions);
             _image.SetPropertyItem(pi);
         }
         public void SetHeading(string heading) {
             PropertyItem pi = CreatePropertyItem();
-            pi.Id = 23;
+            pi.Id = (int)PropertyTagId.GpsDestBearRef;
             pi.Len = heading.Length;
-            pi.Type = 7;
+            pi.Type = (short)PropertyTagType.Undefined;
             pi.Value = _encoding.GetBytes(heading);
             _image.SetPropertyItem(pi);
         }
@@ -547,23 +537,23 @@ namespace EvleRix {
         public void SetUserComment(string comment) {
             PropertyItem pi = CreatePropertyItem();
 
-            pi.Id = 37510;
+            pi.Id = (int)PropertyTagId.UserComment;
             // Keeps the current public/private flag in front of the new comment.
             string newComment = GetPublicPrivate() + "|" + comment;
             pi.Len = _commentEncoding.GetByteCount(newComment);
-            pi.Type = 7;
+            pi.Type = (short)PropertyTagType.Undefined;
             pi.Value = _commentEncoding.GetBytes(newComment);
             _image.SetPropertyItem(pi);
         }
 
         public void SetPublicPrivate(string comment) {
             PropertyItem pi = CreatePropertyItem();
-            pi.Id = 37510;
+            pi.Id = (int)PropertyTagId.UserComment;
             // Keeps the existing comment text after the new flag. A stored value without a pipe is
             // kept whole as the comment.
             string newComment = comment + "|" + GetUserComment();
             pi.Len = _commentEncoding.GetByteCount(newComment);
-            pi.Type = 7;
+            pi.Type = (short)PropertyTagType.Undefined;
             pi.Value = _commentEncoding.GetBytes(newComment);
             _image.SetPropertyItem(pi);
         }
@@ -571,20 +561,20 @@ namespace EvleRix {
         public string GetPublicPrivate() {
             PropertyItem pi = null;
             try {
-                pi = _image.GetPropertyItem(37510);
+                pi = _image.GetPropertyItem((int)PropertyTagId.UserComment);
             }
             catch {
                 return "Public";
             }
-            string strUusrComment = _commentEncoding.GetString(pi.Value, 0, pi.Len);
-            if (string.IsNullOrEmpty(strUusrComment)) {
+            string userComment = _commentEncoding.GetString(pi.Value, 0, pi.Len);
+            if (string.IsNullOrEmpty(userComment)) {
                 return "Public";
             }
-            if (strUusrComment.Contains("|")) {
-                return strUusrComment.Substring(0, strUusrComment.IndexOf("|"));
+            if (userComment.Contains("|")) {
+                return userComment.Substring(0, userComment.IndexOf("|"));
             }
-            else if (strUusrComment == "Private") {
-                return strUusrComment;
+            else if (userComment == "Private") {
+                return userComment;
             }
             // Any value other than "Private" without a pipe counts as "Public". A missing tag also
             // counts as "Public".
@@ -603,15 +593,15 @@ namespace EvleRix {
 
         public Image WebImage() {
             // Fits within an 800x600 box with the aspect ratio kept.
-            Image tmp = ResizeImage(800, 600, false);
+            Image webImage = ResizeImage(800, 600, false);
             try {
                 // The resized bitmap has no EXIF items, so GPS is copied over. If reading the
                 // location fails, the copy is skipped and the image is still returned.
-                WriteGpsExifProperty(tmp, Location().Point.Longitude, PropertyTagId.GpsLongitude);
-                WriteGpsExifProperty(tmp, Location().Point.Latitude, PropertyTagId.GpsLatitude);
+                WriteGpsExifProperty(webImage, Location().Point.Longitude, PropertyTagId.GpsLongitude);
+                WriteGpsExifProperty(webImage, Location().Point.Latitude, PropertyTagId.GpsLatitude);
             }
             catch { }
-            return tmp;
+            return webImage;
         }
 
         public Image Thumbnail {
@@ -657,7 +647,6 @@ namespace EvleRix {
             // The GDI image is only used to measure the source. It is disposed before WPF opens
             // the same file.
             image.Dispose();
-            image = null;
 
             BitmapImage src = new BitmapImage();
             src.BeginInit();
@@ -680,7 +669,6 @@ namespace EvleRix {
                 }
                 catch { fs.Close(); throw; }
                 fs.Close();
-                fs = null;
                 // The generated file is loaded through Image.FromFile, so it stays locked until
                 // this instance is closed.
                 Image = System.Drawing.Image.FromFile(output);
@@ -821,29 +809,29 @@ namespace EvleRix {
             propItem = CreatePropertyItem();
             // GPS tag 2 is latitude and tag 4 is longitude. Their reference letters go in tags 1
             // and 3.
-            propItem.Id = tagId == PropertyTagId.GpsLongitude ? 4 : 2;
+            propItem.Id = tagId == PropertyTagId.GpsLongitude ? (int)PropertyTagId.GpsLongitude : (int)PropertyTagId.GpsLatitude;
             propItem.Len = 24;
-            propItem.Type = 5;
+            propItem.Type = (short)PropertyTagType.Rational;
             propItem.Value = bytes;
             img.SetPropertyItem(propItem);
 
             // North or South / East or West
             propItem = CreatePropertyItem();
             if (tagId == PropertyTagId.GpsLongitude) {
-                propItem.Id = 3;
+                propItem.Id = (int)PropertyTagId.GpsLongitudeRef;
                 // Zero counts as east or north.
                 if (coordinate >= 0)
                     sign = 'E';
                 else sign = 'W';
             }
             else {
-                propItem.Id = 1;
+                propItem.Id = (int)PropertyTagId.GpsLatitudeRef;
                 if (coordinate >= 0)
                     sign = 'N';
                 else sign = 'S';
             }
             propItem.Len = 2;
-            propItem.Type = 2;
+            propItem.Type = (short)PropertyTagType.ASCII;
             // Two bytes: the letter followed by a NUL terminator.
             propItem.Value = new byte[2];
             propItem.Value[0] = Convert.ToByte(sign); 
