@@ -561,20 +561,20 @@ namespace evlerix.GpxWorker
                 int start = 0;
                 while (mergedXml.ToString().IndexOf("<trkseg", start) >= 0)
                 {
-                    int beginopentagpos = mergedXml.ToString().IndexOf("<trkseg", start);
+                    int openTagStart = mergedXml.ToString().IndexOf("<trkseg", start);
                     // 7 is the length of "<trkseg", so the search for '>' starts after the tag
                     // name.
-                    int eindopentagpos = mergedXml.ToString().IndexOf(">", beginopentagpos + 7);
+                    int openTagEnd = mergedXml.ToString().IndexOf(">", openTagStart + 7);
 
 
-                    Console.WriteLine(mergedXml.ToString().Substring(beginopentagpos, eindopentagpos - beginopentagpos + 1), "");
+                    Console.WriteLine(mergedXml.ToString().Substring(openTagStart, openTagEnd - openTagStart + 1), "");
                     // StringBuilder.Replace removes every copy of this exact tag text, not only
                     // the one found here.
-                    mergedXml.Replace(mergedXml.ToString().Substring(beginopentagpos, eindopentagpos - beginopentagpos + 1), "");
+                    mergedXml.Replace(mergedXml.ToString().Substring(openTagStart, openTagEnd - openTagStart + 1), "");
 
-                    if (eindopentagpos + 1 < mergedXml.Length)
+                    if (openTagEnd + 1 < mergedXml.Length)
                     {
-                        start = eindopentagpos + 1;
+                        start = openTagEnd + 1;
                     }
 
                 }
@@ -583,15 +583,15 @@ namespace evlerix.GpxWorker
                 start = 0;
                 while (mergedXml.ToString().IndexOf("</trkseg", start) >= 0)
                 {
-                    int beginclosetagpos = mergedXml.ToString().IndexOf("</trkseg", start);
-                    int eindclosetagpos = mergedXml.ToString().IndexOf(">", beginclosetagpos + 7);
+                    int closeTagStart = mergedXml.ToString().IndexOf("</trkseg", start);
+                    int closeTagEnd = mergedXml.ToString().IndexOf(">", closeTagStart + 7);
 
-                    Console.WriteLine(mergedXml.ToString().Substring(beginclosetagpos, eindclosetagpos - beginclosetagpos + 1), "");
-                    mergedXml.Replace(mergedXml.ToString().Substring(beginclosetagpos, eindclosetagpos - beginclosetagpos + 1), "");
+                    Console.WriteLine(mergedXml.ToString().Substring(closeTagStart, closeTagEnd - closeTagStart + 1), "");
+                    mergedXml.Replace(mergedXml.ToString().Substring(closeTagStart, closeTagEnd - closeTagStart + 1), "");
 
-                    if (eindclosetagpos + 1 < mergedXml.Length)
+                    if (closeTagEnd + 1 < mergedXml.Length)
                     {
-                        start = eindclosetagpos + 1;
+                        start = closeTagEnd + 1;
                     }
                 }
             }
@@ -812,45 +812,43 @@ namespace evlerix.GpxWorker
             // XML culture NL(KOMMA) niet US(PUNT)
             CultureInfo ci = new CultureInfo("en-US");
             // en-US parsing expects '.' decimals. A missing attribute or non-numeric text throws.
-            double dblReturn = Convert.ToDouble(fromNode.Attributes[attribute].InnerText, ci);
+            double value = Convert.ToDouble(fromNode.Attributes[attribute].InnerText, ci);
 
             switch (attribute)
             {
                 case "lon":
-                    if (dblReturn > _lonMax)
+                    if (value > _lonMax)
                     {
-                        _lonMax = dblReturn;
+                        _lonMax = value;
                     }
-                    if (dblReturn < _lonMin)
+                    if (value < _lonMin)
                     {
-                        _lonMin = dblReturn;
+                        _lonMin = value;
                     }
                     break;
                 case "lat":
-                    if (dblReturn > _latMax)
+                    if (value > _latMax)
                     {
-                        _latMax = dblReturn;
+                        _latMax = value;
                     }
-                    if (dblReturn < _latMin)
+                    if (value < _latMin)
                     {
-                        _latMin = dblReturn;
+                        _latMin = value;
                     }
                     break;
             }
-            return dblReturn;
+            return value;
         }
 
         public string TrackInnerXml()
         {
             // Only the first trk element is used.
-            XmlNode prroot = _xml.GetElementsByTagName("trk")[0];
-            return prroot.InnerXml;
+            return _xml.GetElementsByTagName("trk")[0].InnerXml;
         }
 
         public string TrackOuterXml()
         {
-            XmlNode prootXml = _xml.GetElementsByTagName("trk")[0];
-            return prootXml.OuterXml;
+            return _xml.GetElementsByTagName("trk")[0].OuterXml;
         }
 
         /// <summary>
@@ -859,10 +857,9 @@ namespace evlerix.GpxWorker
         /// </summary>
         public void AddTrack(string innerXml)
         {
-            XmlElement newxmlitem;
-            newxmlitem = _xml.CreateElement("trk", ns);
-            newxmlitem.InnerXml = innerXml;
-            _xml.ChildNodes[0].AppendChild(newxmlitem);
+            XmlElement track = _xml.CreateElement("trk", ns);
+            track.InnerXml = innerXml;
+            _xml.ChildNodes[0].AppendChild(track);
         }
 
 

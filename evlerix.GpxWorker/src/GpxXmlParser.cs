@@ -118,18 +118,18 @@ namespace evlerix.GpxWorker
                 // save a valid document.
                 if (TracksGpx.Count == 0)
                 {
-                    XmlDocument xmld = new XmlDocument();
-                    xmld.LoadXml("<gpx version=\"1.1\" creator=\"track-n-share\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns=\"http://www.topografix.com/GPX/1/1\" xsi:schemaLocation=\"http://www.topografix.com/GPX/1/1 http://www.topografix.com/GPX/1/1/gpx.xsd\"></gpx>");
-                    return xmld;
+                    XmlDocument document = new XmlDocument();
+                    document.LoadXml("<gpx version=\"1.1\" creator=\"track-n-share\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns=\"http://www.topografix.com/GPX/1/1\" xsi:schemaLocation=\"http://www.topografix.com/GPX/1/1 http://www.topografix.com/GPX/1/1/gpx.xsd\"></gpx>");
+                    return document;
                 }
                 // The first track supplies the outer trk wrapper; later tracks contribute only
                 // their inner XML, so the result is a single track holding all of them.
-                GpxTrack gpxt = new GpxTrack(TracksGpx[0].TrackOuterXml(), _isTutorial, _calculateAllValues);
+                GpxTrack gpxTrack = new GpxTrack(TracksGpx[0].TrackOuterXml(), _isTutorial, _calculateAllValues);
                 for (int i = 1; i < TracksGpx.Count; i++)
                 {
-                    gpxt.AddTrack(TracksGpx[i].TrackInnerXml());
+                    gpxTrack.AddTrack(TracksGpx[i].TrackInnerXml());
                 }
-                return gpxt.Xml;
+                return gpxTrack.Xml;
             }
         }
 
@@ -139,12 +139,12 @@ namespace evlerix.GpxWorker
             {
                 // Unlike CompleteGpx there is no null or empty guard, so this throws when there
                 // are no tracks.
-                GpxTrack gpxt = new GpxTrack(TracksGpx[0].TrackOuterXml(), _isTutorial, _calculateAllValues);
+                GpxTrack gpxTrack = new GpxTrack(TracksGpx[0].TrackOuterXml(), _isTutorial, _calculateAllValues);
                 for (int i = 1; i < TracksGpx.Count; i++)
                 {
-                    gpxt.AddTrack(TracksGpx[i].TrackInnerXml());
+                    gpxTrack.AddTrack(TracksGpx[i].TrackInnerXml());
                 }
-                return gpxt.Xml;
+                return gpxTrack.Xml;
             }
         }
 
@@ -211,10 +211,10 @@ namespace evlerix.GpxWorker
             _gpxTracks = new List<GpxTrack>();
 
             //Is this file generated within the tutorials?
-            string st = _gpxOriginalDocument.DocumentElement.GetAttribute("creator");
+            string creator = _gpxOriginalDocument.DocumentElement.GetAttribute("creator");
             // Only the exact creator string "track-and-share" marks a tutorial file, and the
             // GPX10TO11 output writes a different creator value.
-            if (st == "track-and-share")
+            if (creator == "track-and-share")
             {
                 _isTutorial = true;
             }
@@ -227,11 +227,11 @@ namespace evlerix.GpxWorker
             XmlNodeList xnl = _gpxOriginalDocument.GetElementsByTagName("trk", ns);
             foreach (XmlNode xn in xnl)
             {
-                GpxTrack gpxt = new GpxTrack(xn.OuterXml, _isTutorial, _calculateAllValues);
+                GpxTrack gpxTrack = new GpxTrack(xn.OuterXml, _isTutorial, _calculateAllValues);
                 // Tracks with no trkpt elements are dropped, so every stored track has at least
                 // one point.
-                if(gpxt.Xml.GetElementsByTagName("trkpt",ns).Count > 0)
-                    _gpxTracks.Add(gpxt);
+                if(gpxTrack.Xml.GetElementsByTagName("trkpt",ns).Count > 0)
+                    _gpxTracks.Add(gpxTrack);
             }
             _gpxOriginalDocument = null;
         }
@@ -252,8 +252,8 @@ namespace evlerix.GpxWorker
                 _gpxTracks = new List<GpxTrack>();
 
                 //Is this file generated within the tutorials?
-                string st = _gpxOriginalDocument.DocumentElement.GetAttribute("creator");
-                if (st == "track-and-share")
+                string creator = _gpxOriginalDocument.DocumentElement.GetAttribute("creator");
+                if (creator == "track-and-share")
                 {
                     _isTutorial = true;
                 }
@@ -266,9 +266,9 @@ namespace evlerix.GpxWorker
                 XmlNodeList xnl = _gpxOriginalDocument.GetElementsByTagName("trk");
                 foreach (XmlNode xn in xnl)
                 {
-                    GpxTrack gpxt = new GpxTrack(xn.OuterXml, _isTutorial, _calculateAllValues);
-                    if (gpxt.Xml.GetElementsByTagName("trkpt").Count > 0)
-                        _gpxTracks.Add(gpxt);
+                    GpxTrack gpxTrack = new GpxTrack(xn.OuterXml, _isTutorial, _calculateAllValues);
+                    if (gpxTrack.Xml.GetElementsByTagName("trkpt").Count > 0)
+                        _gpxTracks.Add(gpxTrack);
                 }
                 _gpxOriginalDocument = null;
             }
@@ -292,8 +292,8 @@ namespace evlerix.GpxWorker
             }
 
             //Is this file generated within the tutorials?
-            string st = gpx.DocumentElement.GetAttribute("creator");
-            if (st == "track-and-share")
+            string creator = gpx.DocumentElement.GetAttribute("creator");
+            if (creator == "track-and-share")
             {
                 _isTutorial = true;
             }
@@ -310,10 +310,9 @@ namespace evlerix.GpxWorker
             double count = 0;
             foreach (XmlNode xn in xnl)
             {
-                GpxTrack gpxt = new GpxTrack(xn.OuterXml, _isTutorial, _calculateAllValues);
-                if (gpxt.Xml.GetElementsByTagName("trkpt").Count > 0)
-                    _gpxTracks.Add(gpxt);
-                gpxt = null;
+                GpxTrack gpxTrack = new GpxTrack(xn.OuterXml, _isTutorial, _calculateAllValues);
+                if (gpxTrack.Xml.GetElementsByTagName("trkpt").Count > 0)
+                    _gpxTracks.Add(gpxTrack);
                 count++;
 
                 //Report progress
