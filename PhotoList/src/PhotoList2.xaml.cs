@@ -39,7 +39,7 @@ namespace EvleRix.Controls.PhotoList
         private List<exListBoxItem> rotatedItems = null;
         private List<exListBoxItem> selectedItems = null;
         private double total = 0;
-        private bool _RotateLeft = false;
+        private bool _rotateLeft = false;
         private bool _inhibitSelectedIndexChanged = false;
         public SortableObservableCollection<exListBoxItem> itemCollection = new SortableObservableCollection<exListBoxItem>();
         private ListBox toDoList = new ListBox();
@@ -83,18 +83,18 @@ namespace EvleRix.Controls.PhotoList
         {
             get
             {
-                bool flag = false;
+                bool untagged = false;
                 foreach (exListBoxItem item in this.listBoxImages.Items)
                 {
                     // The marker is compared in the current UI language, so items tagged under
                     // another language are not recognised.
                     if (item.Line2.Contains(LocalizedObjectOperation.LocText("MediaList_NotTagged")))
                     {
-                        flag = true;
+                        untagged = true;
                         break;
                     }
                 }
-                return flag;
+                return untagged;
             }
         }
 
@@ -255,16 +255,14 @@ namespace EvleRix.Controls.PhotoList
                 {
                     // The name is cut at the first dot, so filename must be passed without its
                     // extension. For example, item "clip.a.jpg" gives "clip".
-                    string tName = item.Filename.Substring(0, item.Filename.IndexOf('.'));
-                    if (tName == filename)
+                    string name = item.Filename.Substring(0, item.Filename.IndexOf('.'));
+                    if (name == filename)
                     {
                         // The warning appears once for every matching item, and the whole add is
                         // then skipped.
-                        MessageBox.Show(LocalizedObjectOperation.LocText("MediaList_ItemSkipped").Replace("$$", tName), LocalizedObjectOperation.LocText("MediaList_ItemSkipped_Title"), MessageBoxButton.OK, MessageBoxImage.Warning);
-                        tName = null;
+                        MessageBox.Show(LocalizedObjectOperation.LocText("MediaList_ItemSkipped").Replace("$$", name), LocalizedObjectOperation.LocText("MediaList_ItemSkipped_Title"), MessageBoxButton.OK, MessageBoxImage.Warning);
                         skip = true;
                     }
-                    tName = null;
                 }
 
                 if (skip == false)
@@ -332,20 +330,18 @@ namespace EvleRix.Controls.PhotoList
             {
                 skip = false;
                 // file already exists?
-                string name1 = aFile.Substring(aFile.LastIndexOf("\\") + 1, ((aFile.LastIndexOf(".") - 1) - aFile.LastIndexOf("\\")));
+                string newName = aFile.Substring(aFile.LastIndexOf("\\") + 1, ((aFile.LastIndexOf(".") - 1) - aFile.LastIndexOf("\\")));
                 // The first duplicate check is against files still waiting in the queue.
                 for (int i = 0; i < toDoList.Items.Count; i++)
                 {
-                    string sItem = toDoList.Items[i].ToString();
-                    string name2 = sItem.Substring(toDoList.Items[i].ToString().LastIndexOf("\\") + 1, ((toDoList.Items[i].ToString().LastIndexOf(".") - 1) - toDoList.Items[i].ToString().LastIndexOf("\\")));
-                    if (name2 == name1)
+                    string queuedFile = toDoList.Items[i].ToString();
+                    string listedName = queuedFile.Substring(queuedFile.LastIndexOf("\\") + 1, ((queuedFile.LastIndexOf(".") - 1) - queuedFile.LastIndexOf("\\")));
+                    if (listedName == newName)
                     {
-                        MessageBox.Show(LocalizedObjectOperation.LocText("MediaList_ItemSkipped").Replace("$$", name2), LocalizedObjectOperation.LocText("MediaList_ItemSkipped_Title"), MessageBoxButton.OK, MessageBoxImage.Warning);
-                        name2 = null;
-                        name1 = null;
+                        MessageBox.Show(LocalizedObjectOperation.LocText("MediaList_ItemSkipped").Replace("$$", listedName), LocalizedObjectOperation.LocText("MediaList_ItemSkipped_Title"), MessageBoxButton.OK, MessageBoxImage.Warning);
+                        newName = null;
                         skip = true;
                     }
-                    name2 = null;
                 }
 
                 if (skip == false)
@@ -354,17 +350,15 @@ namespace EvleRix.Controls.PhotoList
                     {
                         // The second check is against items already listed. There the name is cut
                         // at the first dot, so an item "a.b.jpg" compares as "a".
-                        string name2 = item.Filename.Substring(0, item.Filename.IndexOf('.'));
-                        if (name2 == name1)
+                        string listedName = item.Filename.Substring(0, item.Filename.IndexOf('.'));
+                        if (listedName == newName)
                         {
-                            MessageBox.Show(LocalizedObjectOperation.LocText("MediaList_ItemSkipped").Replace("$$", name2), LocalizedObjectOperation.LocText("MediaList_ItemSkipped_Title"), MessageBoxButton.OK, MessageBoxImage.Warning);
-                            name2 = null;
-                            name1 = null;
+                            MessageBox.Show(LocalizedObjectOperation.LocText("MediaList_ItemSkipped").Replace("$$", listedName), LocalizedObjectOperation.LocText("MediaList_ItemSkipped_Title"), MessageBoxButton.OK, MessageBoxImage.Warning);
+                            newName = null;
                             skip = true;
                         }
-                        name2 = null;
                     }
-                    name1 = null;
+                    newName = null;
                 }
 
                 if (skip == false)
@@ -423,14 +417,13 @@ namespace EvleRix.Controls.PhotoList
                         File.Copy(fullFilename, _thumbnails.Replace("thumbnails", "") + "\\" + filename);
                     }
 
-                    FileInfo finfo = new FileInfo(_thumbnails.Replace("thumbnails", "") + "\\" + filename);
-                    if (finfo.IsReadOnly)
+                    FileInfo fileInfo = new FileInfo(_thumbnails.Replace("thumbnails", "") + "\\" + filename);
+                    if (fileInfo.IsReadOnly)
                     {
                         // The copy loses its read-only flag so that later rotation, comments and
                         // deletion can write to it.
-                        finfo.Attributes = finfo.Attributes & ~FileAttributes.ReadOnly;
+                        fileInfo.Attributes = fileInfo.Attributes & ~FileAttributes.ReadOnly;
                     }
-                    finfo = null;
 
                     if (filename.Substring(filename.LastIndexOf(".") + 1).ToLower() == "jpg" || filename.Substring(filename.LastIndexOf(".") + 1).ToLower() == "jpeg")
                     {
@@ -1098,7 +1091,7 @@ namespace EvleRix.Controls.PhotoList
             {
                 StartedProcessing(this, null);
             }
-            _RotateLeft = left;
+            _rotateLeft = left;
             // Selection handling stays inhibited until the rotated items have been replaced in the
             // completion handler.
             this.InhibitSelectedIndexChanged = true;
@@ -1170,7 +1163,7 @@ namespace EvleRix.Controls.PhotoList
                     }
                     else
                     {
-                        Rotate(_RotateLeft, item);
+                        Rotate(_rotateLeft, item);
                         rotatedItems.Add(item);
 
                         // Progress is reported only on every second rotated item.
