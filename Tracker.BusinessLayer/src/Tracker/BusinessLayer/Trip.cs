@@ -79,11 +79,10 @@ namespace Tracker.BusinessLayer
     /// </summary>
     public string GetFlags()
     {
-        string s = this.DescriptionPublic;
-        string[] sc = s.Split('^');
-        if (sc.Length > 1)
+        string[] parts = this.DescriptionPublic.Split('^');
+        if (parts.Length > 1)
         {
-            return sc[1];
+            return parts[1];
         }
         return string.Empty;
     }
@@ -907,11 +906,10 @@ namespace Tracker.BusinessLayer
       XmlElement xmlSegments = doc.CreateElement("segments");
       doc.AppendChild(xmlSegments);
       // Get all track segements
-      XmlDocument tmpDoc = new XmlDocument();
-      tmpDoc.XmlResolver = null;
-      tmpDoc.LoadXml(gpx);
-      GpxXmlParser parser = new GpxXmlParser(tmpDoc,false);
-      tmpDoc = null;
+      XmlDocument gpxDocument = new XmlDocument();
+      gpxDocument.XmlResolver = null;
+      gpxDocument.LoadXml(gpx);
+      GpxXmlParser parser = new GpxXmlParser(gpxDocument,false);
       int trackNo = 0;
       foreach (GpxTrack track in parser.TracksGpx)
       {
@@ -1266,7 +1264,7 @@ private static char[] hexDigits = {
             List<string> resultList = new List<string>();
             string centralLat = null;
             string centralLon = null;
-            int jj = 0;
+            int encodedCount = 0;
             int index = 0;
 
             foreach (ListOfLatLong latLong in points.Values)
@@ -1277,17 +1275,16 @@ private static char[] hexDigits = {
                     {
                         resultList.Add(e.EncodedTrack);
                         resultList.Add(e.EncodedZoomLevel);
-                        // jj counts encoded strings over all tracks, so only the first selected
+                        // encodedCount counts encoded strings over all tracks, so only the first selected
                         // track sets the center.
-                        if ((jj == 0) && (latLong.PointsList.Count > 0))
+                        if ((encodedCount == 0) && (latLong.PointsList.Count > 0))
                         {
                             // Set the first point in the track as initial pan
                             CultureInfo culture = new CultureInfo("en-US");
                             centralLat = latLong.PointsList[0].Lat.ToString(culture);
                             centralLon = latLong.PointsList[0].Lon.ToString(culture);
-                            culture = null;
                         }
-                        jj++;
+                        encodedCount++;
                     }
                 }
                 index++;
@@ -1600,13 +1597,11 @@ private static char[] hexDigits = {
                     // Each earlier removal shifts later pairs down by two, so the offset grows by
                     // 2. Removing tracks 0 and 2 takes indices 0,1 and then 2,3 of the shortened
                     // list.
-                    int xxx = (i * 2);
-                    resultList.RemoveAt(xxx-deletedIndex);
-                    resultList.RemoveAt(xxx-deletedIndex);
+                    int pairIndex = i * 2;
+                    resultList.RemoveAt(pairIndex-deletedIndex);
+                    resultList.RemoveAt(pairIndex-deletedIndex);
                     deletedIndex += 2;
                 }
-                deletedTracks.Clear();
-                deletedTracks = null;
             }
         }
 

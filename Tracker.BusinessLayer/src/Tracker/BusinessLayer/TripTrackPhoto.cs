@@ -115,10 +115,10 @@ namespace Tracker.BusinessLayer
         /// </summary>
         public static double CountPhotos(int tripId, List<int> trackIndices)
         {
-            StringBuilder tt = new StringBuilder();
+            StringBuilder trackIds = new StringBuilder();
             if (trackIndices != null)
                 foreach (int ti in trackIndices)
-                    tt.Append("," + ti.ToString());
+                    trackIds.Append("," + ti.ToString());
             
 
             TripTrackPhoto tripTrackPhoto = new TripTrackPhoto();
@@ -133,7 +133,7 @@ namespace Tracker.BusinessLayer
                 return 0;
             if (trackIndices != null)
             {
-                tripTrackPhoto.Where.TrackId.Value = tt.ToString().TrimStart( ',');
+                tripTrackPhoto.Where.TrackId.Value = trackIds.ToString().TrimStart( ',');
                 tripTrackPhoto.Where.TrackId.Operator = WhereParameter.Operand.In;
             }
 
@@ -150,7 +150,7 @@ namespace Tracker.BusinessLayer
             tripTrackPhoto.Where.TripId.Operator = WhereParameter.Operand.Equal;
 
             //only numeric track ids go into the IN list
-            StringBuilder tt = new StringBuilder();
+            StringBuilder trackIds = new StringBuilder();
             // Entries that do not parse as integers are skipped, so only digits and commas reach
             // the IN list.
             if (trackIndices != null)
@@ -158,16 +158,16 @@ namespace Tracker.BusinessLayer
                 {
                     int trackId;
                     if (int.TryParse(ti.Trim(), out trackId))
-                        tt.Append("," + trackId.ToString());
+                        trackIds.Append("," + trackId.ToString());
                 }
 
             //and the one that belongs to the track we are interested in; null lists every track,
             //and text without a track id lists none, since an IN list may not be empty
-            if (trackIndices != null && tt.Length == 0)
+            if (trackIndices != null && trackIds.Length == 0)
                 return new DataView();
             if (trackIndices != null)
             {
-                tripTrackPhoto.Where.TrackId.Value = tt.ToString().TrimStart(',');
+                tripTrackPhoto.Where.TrackId.Value = trackIds.ToString().TrimStart(',');
                 tripTrackPhoto.Where.TrackId.Operator = WhereParameter.Operand.In;
             }
 
