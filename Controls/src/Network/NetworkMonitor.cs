@@ -42,7 +42,7 @@ namespace Tracker.Controls.Network
                 {
                     // Only a cached true short-circuits; a cached false or null pings again, so while
                     // offline every IsAvailable read repeats a blocking Send.
-                    if ((networkAvailable != null) && networkAvailable == true) return (bool)networkAvailable;
+                    if (networkAvailable == true) return true;
                     ping = new System.Net.NetworkInformation.Ping();
 
                     System.Net.NetworkInformation.PingOptions options = new System.Net.NetworkInformation.PingOptions();
@@ -52,17 +52,14 @@ namespace Tracker.Controls.Network
                     System.Net.NetworkInformation.PingReply pingResult = ping.Send(System.Configuration.ConfigurationManager.AppSettings["NetworkMonitorHost"] ?? "www.google.com");
                     ping.Dispose();
                     ping = null;
-                    options = null;
 
                     if (pingResult.Status == System.Net.NetworkInformation.IPStatus.Success)
                     {
-                        pingResult = null;
                         networkAvailable = true;
                         return true;
                     }
                     else
                     {
-                        pingResult = null;
                         networkAvailable = false;
                         return false;
                     }
