@@ -45,19 +45,18 @@ namespace Tracker
                 ListViewItem item = new ListViewItem();
                 TextBlock label = new TextBlock(new System.Windows.Documents.Run(Conf.GeoNamesMyMap.Countries[i].Code + " " + Conf.GeoNamesMyMap.Countries[i].Name));
 
-                System.IO.Stream s = new System.IO.MemoryStream(Conf.GeoNamesMyMap.Countries[i].Flag);
+                System.IO.Stream flag = new System.IO.MemoryStream(Conf.GeoNamesMyMap.Countries[i].Flag);
 
-                BitmapSource src = BitmapFrame.Create(s);
                 System.Windows.Controls.Image image = new System.Windows.Controls.Image();
-                image.Source = src;
+                image.Source = BitmapFrame.Create(flag);
 
                 image.Width = flagWidth;
                 image.Height = flagHeight;
-                System.Windows.Controls.StackPanel sp = new StackPanel();
-                sp.Children.Add(image);
-                sp.Children.Add(label);
+                System.Windows.Controls.StackPanel panel = new StackPanel();
+                panel.Children.Add(image);
+                panel.Children.Add(label);
  
-                item.Content = sp;
+                item.Content = panel;
                 // The click handler reads the country index back from here.
                 item.Tag = i;
                 item.MouseEnter += new MouseEventHandler(item_MouseEnter);
@@ -82,10 +81,10 @@ namespace Tracker
             {
                 if (Conf.GeoNamesMyMap.Countries[i].Code == code)
                 {
-                    ListViewItem li = (ListViewItem)this.spCountries.Items[i];
-                    li.Tag = i;
-                    li.IsSelected = true;
-                    li.BringIntoView();
+                    ListViewItem item = (ListViewItem)this.spCountries.Items[i];
+                    item.Tag = i;
+                    item.IsSelected = true;
+                    item.BringIntoView();
                     break;
                 }
             }
@@ -129,8 +128,8 @@ namespace Tracker
        this.Visibility = Visibility.Hidden;
 
         // close popup 
-        Grid g = (Grid) this.Parent;
-        g.Children.Remove(this);
+        Grid grid = (Grid) this.Parent;
+        grid.Children.Remove(this);
    }
 
     }

@@ -87,11 +87,11 @@ namespace Tracker
             int selectIndex = this.videoListBoxControl.Listbox.SelectedIndex;
             if (selectIndex >= 0)
             {
-                Video vi = ((Video)this.videoListBoxControl.Listbox.SelectedValue)  ;
+                Video video = (Video)this.videoListBoxControl.Listbox.SelectedValue;
                 // For example, a date and a time plus " : Ridge walk" when the video has a title.
                 // An empty title adds nothing.
-                string title = MyTime.GpsDateTimeToLocalDateString(vi.StartDate) + " " + MyTime.GpsTimeToLocalTimeString(vi.StartTime);
-                if (vi.Title != "") title +=  " : " + vi.Title;
+                string title = MyTime.GpsDateTimeToLocalDateString(video.StartDate) + " " + MyTime.GpsTimeToLocalTimeString(video.StartTime);
+                if (video.Title != "") title +=  " : " + video.Title;
                
                 if (System.Windows.Forms.MessageBox.Show(txtDeleteLabel + " " + title, txtConfirmation, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.OK)
                 {

@@ -16,9 +16,9 @@ namespace Tracker
         static int _themeRevisionCurrent;
         public static int Id = 0;
 
-        public static void SetThemeInfo(string Version, string link, DateTime start, DateTime end, string status, string currentVersion, int themeRevisionCurrent, string currentFileHash, string fileHash, string id)
+        public static void SetThemeInfo(string version, string link, DateTime start, DateTime end, string status, string currentVersion, int themeRevisionCurrent, string currentFileHash, string fileHash, string id)
         {
-            _appVersion = Version;
+            _appVersion = version;
             _link = link;
             _start = start;
             _end = end;            
@@ -49,13 +49,13 @@ namespace Tracker
         {
             get
             {
-                using (TrackerServices tc = new TrackerServices())
+                using (TrackerServices service = new TrackerServices())
                 {
                     try
                     {
-                        TrackerCurrentClientInfo tcci = tc.CurrentClientInfo();
-                        if (!string.IsNullOrEmpty(tcci.CurrentVersion))
-                            if (_appVersion != tcci.CurrentVersion)
+                        TrackerCurrentClientInfo clientInfo = service.CurrentClientInfo();
+                        if (!string.IsNullOrEmpty(clientInfo.CurrentVersion))
+                            if (_appVersion != clientInfo.CurrentVersion)
                             {                            
                                 //there is a update to download and install available from new update system (no theme)
                                 return false;
@@ -75,13 +75,13 @@ namespace Tracker
         {
             get
             {
-                using (TrackerServices tc = new TrackerServices())
+                using (TrackerServices service = new TrackerServices())
                 {
                     try
                     {
-                        TrackerCurrentClientInfo tcci = tc.CurrentClientInfo();
-                        if (!string.IsNullOrEmpty(tcci.ObsoleteVersion))
-                            if (CompareVersions(UpdateWindow.GetCurrentVersion(), tcci.ObsoleteVersion) <= 0)
+                        TrackerCurrentClientInfo clientInfo = service.CurrentClientInfo();
+                        if (!string.IsNullOrEmpty(clientInfo.ObsoleteVersion))
+                            if (CompareVersions(UpdateWindow.GetCurrentVersion(), clientInfo.ObsoleteVersion) <= 0)
                                 return true;
                     }
                     catch

@@ -39,7 +39,7 @@ namespace Tracker
                     return;
 
                 int tzid = ((PickerItem)TimeShiftControl.PickerHost.SelectedObject).Value;
-                TimeZoneInfo tzo, tdo = TimeZoneInfo.Local; ;
+                TimeZoneInfo tzo, tdo = TimeZoneInfo.Local;
 
                 try
                 {

@@ -46,14 +46,14 @@ namespace Tracker
         int DownloadFile()
         {            
             string server = AppSettings.ServiceServer;
-            TrackerServices tc = new TrackerServices();
+            TrackerServices service = new TrackerServices();
             
-            TrackerCurrentClientInfo tcci = tc.CurrentClientInfo();
-            if (string.IsNullOrEmpty(tcci.CurrentVersion))
+            TrackerCurrentClientInfo clientInfo = service.CurrentClientInfo();
+            if (string.IsNullOrEmpty(clientInfo.CurrentVersion))
                 return -1;
 
-            requestURI = server + tcci.CurrentVersionLink;
-            ThemeInfo.SetThemeInfo(tcci.CurrentVersion, requestURI, DateTime.Now, DateTime.Now, "", "", 0, "", "", ""); 
+            requestURI = server + clientInfo.CurrentVersionLink;
+            ThemeInfo.SetThemeInfo(clientInfo.CurrentVersion, requestURI, DateTime.Now, DateTime.Now, "", "", 0, "", "", ""); 
 
             int length;
             Uri uri = new Uri(requestURI);
@@ -136,7 +136,7 @@ namespace Tracker
             {
                 // A failed write ends the download; the caller tells the user.
                 fileStream.Write(buffer, 0, numBytesRead);
-                statusLabel.Text = LocalizationData.GetLocalizedString("AppUpgradeAvailable2") + " (" + (AppSettings.NumDecs((int)((double)fileStream.Length / 1024.0), 2)) + " kb of " + (AppSettings.NumDecs((int)((double)fileSize / 1024.0), 2)) + " kb)";
+                statusLabel.Text = LocalizationData.GetLocalizedString("AppUpgradeAvailable2") + " (" + (AppSettings.NumDecs((int)(fileStream.Length / 1024.0), 2)) + " kb of " + (AppSettings.NumDecs((int)(fileSize / 1024.0), 2)) + " kb)";
             }
             fileStream.Close();                
             responseStream.Close();
@@ -205,21 +205,20 @@ namespace Tracker
 
         public static string GetCurrentVersion()
         {
-            string assemblyVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
-            return assemblyVersion;
+            return Assembly.GetExecutingAssembly().GetName().Version.ToString();
         }
 
         public static TrackerCurrentClientInfo GetMostUpdatedVersion(out bool test)
         {
             test = false;
-            UpdateWindow UpdateWindow = null;
+            UpdateWindow updateWindow = null;
 
-            TrackerCurrentClientInfo x = null;
+            TrackerCurrentClientInfo clientInfo = null;
             try
             {
-                TrackerServices tc = new TrackerServices();
-                ThemeInfo.SetThemeInfo("", tc.Url, DateTime.Now, DateTime.Now, "", "", 0, "", "", ""); //compatibility with old application conf service
-                x = tc.CurrentClientInfo();
+                TrackerServices service = new TrackerServices();
+                ThemeInfo.SetThemeInfo("", service.Url, DateTime.Now, DateTime.Now, "", "", 0, "", "", ""); //compatibility with old application conf service
+                clientInfo = service.CurrentClientInfo();
             }
             catch (Exception e)
             {
@@ -235,14 +234,14 @@ namespace Tracker
                         Directory.Move(new FileInfo(AppSettings.ExePath).Directory.FullName + "\\new\\tracker", new FileInfo(AppSettings.ExePath).Directory.FullName + "\\tracker");
                         Directory.Delete(new FileInfo(AppSettings.ExePath).Directory.FullName + "\\new", true);
 
-                        AppSettings.AddToLog(x, "1.8.5");
+                        AppSettings.AddToLog(clientInfo, "1.8.5");
 
-                        ProcessStartInfo Info = new ProcessStartInfo();
-                        Info.WindowStyle = ProcessWindowStyle.Hidden;
-                        Info.CreateNoWindow = true;
-                        Info.FileName = "cmd.exe";
-                        Info.Arguments = string.Format("/c ping 127.0.0.1 -n 6 && \"{0}\"", AppSettings.ExePath.Replace("/", "\\"));
-                        Process.Start(Info);
+                        ProcessStartInfo restart = new ProcessStartInfo();
+                        restart.WindowStyle = ProcessWindowStyle.Hidden;
+                        restart.CreateNoWindow = true;
+                        restart.FileName = "cmd.exe";
+                        restart.Arguments = string.Format("/c ping 127.0.0.1 -n 6 && \"{0}\"", AppSettings.ExePath.Replace("/", "\\"));
+                        Process.Start(restart);
 
                         Application.Current.Shutdown();
                         return null;
@@ -250,48 +249,48 @@ namespace Tracker
                 }
                 Window.GetWindow(AppSettings.MainWindow).Dispatcher.Invoke(new Action(() =>
                 {
-                    if (UpdateWindow == null)
-                        UpdateWindow = new UpdateWindow("", "", "");
-                    UpdateWindow.Hide();
+                    if (updateWindow == null)
+                        updateWindow = new UpdateWindow("", "", "");
+                    updateWindow.Hide();
                 }));
             }
 
-            if (x == null)
+            if (clientInfo == null)
                 return null;
 
-            if (!string.IsNullOrEmpty(x.ObsoleteVersion))
-                if (CompareVersions(GetCurrentVersion(), x.ObsoleteVersion) <= 0)
+            if (!string.IsNullOrEmpty(clientInfo.ObsoleteVersion))
+                if (CompareVersions(GetCurrentVersion(), clientInfo.ObsoleteVersion) <= 0)
                 {
-                    MessageBox.Show(AppSettings.MainWindow, x.ObsoleteMessage, "RENRODEX TRACKER", MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(AppSettings.MainWindow, clientInfo.ObsoleteMessage, "RENRODEX TRACKER", MessageBoxButton.OK, MessageBoxImage.Error);
                     Application.Current.Shutdown();
                     return null;
                 }
 
-            if (!string.IsNullOrEmpty(x.CurrentVersion))
-                if (CompareVersions(GetCurrentVersion(), x.CurrentVersion) < 0)
+            if (!string.IsNullOrEmpty(clientInfo.CurrentVersion))
+                if (CompareVersions(GetCurrentVersion(), clientInfo.CurrentVersion) < 0)
                     Window.GetWindow(AppSettings.MainWindow).Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        if (string.IsNullOrEmpty(x.CurrentVersionMessage))
-                            x.CurrentVersionMessage = LocalizationData.GetLocalizedString("AppUpgradeAvailable1");
-                        if (string.IsNullOrEmpty(x.CurrentVersionLink))
+                        if (string.IsNullOrEmpty(clientInfo.CurrentVersionMessage))
+                            clientInfo.CurrentVersionMessage = LocalizationData.GetLocalizedString("AppUpgradeAvailable1");
+                        if (string.IsNullOrEmpty(clientInfo.CurrentVersionLink))
                             return;
                         //there is a update to download and install available
-                        if (MessageBox.Show(AppSettings.MainWindow, x.CurrentVersionMessage, "RENRODEX TRACKER", MessageBoxButton.YesNo, MessageBoxImage.Asterisk) == MessageBoxResult.Yes)
+                        if (MessageBox.Show(AppSettings.MainWindow, clientInfo.CurrentVersionMessage, "RENRODEX TRACKER", MessageBoxButton.YesNo, MessageBoxImage.Asterisk) == MessageBoxResult.Yes)
                         {
-                            UpdateWindow = new UpdateWindow(AppSettings.ServiceServer + x.CurrentVersionLink, new FileInfo(AppSettings.ExePath).Directory.FullName + "\\", x.CurrentVersionMessage);
-                            UpdateWindow.ShowDialog();
+                            updateWindow = new UpdateWindow(AppSettings.ServiceServer + clientInfo.CurrentVersionLink, new FileInfo(AppSettings.ExePath).Directory.FullName + "\\", clientInfo.CurrentVersionMessage);
+                            updateWindow.ShowDialog();
                         }
                     }));
-            return x;
+            return clientInfo;
         }
 
         public static void GetThemeInfo()
         {                       
-            TrackerServices tc = new TrackerServices();
-            ThemeInfo.SetThemeInfo("", tc.Url, DateTime.Now, DateTime.Now, "NONE", "", 0, "", "", ""); //compatibility with old application conf service
-            TrackerCurrentClientInfo x = tc.CurrentClientInfo();
-            if (!string.IsNullOrEmpty(x.CurrentVersionLink))
-                ThemeInfo.SetThemeInfo(x.CurrentVersion, x.CurrentVersionLink, DateTime.Now, DateTime.Now, "", x.CurrentVersion, 0, "", "", "");
+            TrackerServices service = new TrackerServices();
+            ThemeInfo.SetThemeInfo("", service.Url, DateTime.Now, DateTime.Now, "NONE", "", 0, "", "", ""); //compatibility with old application conf service
+            TrackerCurrentClientInfo clientInfo = service.CurrentClientInfo();
+            if (!string.IsNullOrEmpty(clientInfo.CurrentVersionLink))
+                ThemeInfo.SetThemeInfo(clientInfo.CurrentVersion, clientInfo.CurrentVersionLink, DateTime.Now, DateTime.Now, "", clientInfo.CurrentVersion, 0, "", "", "");
         }
 
         public static int CompareVersions(string version1, string version2)

@@ -76,13 +76,12 @@ namespace Tracker
                 return;
             }
 
-            TripInfo vt;
+            TripInfo trip;
             try
             {
-                vt = MyTracker.Instance.Appl.DlList;
+                trip = MyTracker.Instance.Appl.DlList;
 
-                ListDatabase lda = new ListDatabase();
-                DataSet ds = MyTracker.Instance.Appl.Db.GetMediaToUpload("YT", vt.ID);
+                DataSet ds = MyTracker.Instance.Appl.Db.GetMediaToUpload("YT", trip.ID);
 
                 if (ds.Tables[0].Rows.Count == 0)
                 {
@@ -93,7 +92,7 @@ namespace Tracker
                 }
 
                 videoUploader1.Site = site;
-                videoUploader1.TripInfo = vt;
+                videoUploader1.TripInfo = trip;
 
             }
             catch (Exception ex)
@@ -104,7 +103,7 @@ namespace Tracker
                 return;
             }
 
-            string vdoNotUploadList = MyTracker.Instance.Appl.GetVideoNotUploadList(vt, site.SiteId);
+            string vdoNotUploadList = MyTracker.Instance.Appl.GetVideoNotUploadList(trip, site.SiteId);
 
             // Starts at the site default and is replaced by the user setting named by LimitType
             // when it parses. A FormatException keeps the default, and a null setting converts to
@@ -206,10 +205,8 @@ namespace Tracker
 
         private void AppendToFile(string toAppend)
         {
-            FileUtil fUtil = new FileUtil();
-
             // The path is joined by concatenation, so PythonFolder must end with a separator.
-            fUtil.AppendFileText(MyTracker.Instance.Appl.PythonFolder + "Scripts\\args.txt", toAppend);
+            new FileUtil().AppendFileText(MyTracker.Instance.Appl.PythonFolder + "Scripts\\args.txt", toAppend);
 
 
         }
