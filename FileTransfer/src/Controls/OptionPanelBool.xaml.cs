@@ -39,7 +39,7 @@ namespace FileTransfer.Controls
         {
             if (this.select.IsChecked.Value)
             {
-                return string.Format("{0}", _name);
+                return _name;
             }
             if (_defaultvalue == true)
             {

@@ -78,7 +78,7 @@ namespace FileTransfer.Controls
         {
             if (this.select.IsChecked.Value)
             {
-                return String.Format("{0}={1}", _name, this.input.Value.ToString());
+                return String.Format("{0}={1}", _name, this.input.Value);
             }
             return String.Empty;
         }
