@@ -765,17 +765,17 @@ namespace EvleRix {
 
             // The new bitmap starts with no property items, so callers copy metadata over
             // themselves.
-            Bitmap b = new Bitmap(newWidth, newHeight);
-            Graphics g = Graphics.FromImage((Image)b);
-            g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
-            g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-            g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+            Bitmap bitmap = new Bitmap(newWidth, newHeight);
+            Graphics graphics = Graphics.FromImage(bitmap);
+            graphics.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
+            graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
+            graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 
-            Rectangle rect = new Rectangle(0, 0, b.Width, b.Height);
+            Rectangle rect = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
 
-            g.DrawImage(_image, rect);
-            g.Dispose();
-            return (Image)b;
+            graphics.DrawImage(_image, rect);
+            graphics.Dispose();
+            return bitmap;
         }
 
         private void WriteGpsExifProperty(double coordinate, PropertyTagId tagId) {
