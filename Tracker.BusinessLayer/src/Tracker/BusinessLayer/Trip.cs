@@ -787,10 +787,10 @@ namespace Tracker.BusinessLayer
             XmlElement xmlCountriesAttr = xmlDoc.CreateElement("countries");
             // The part after '^' is the flag list (see GetFlags). Commas become ';', so "NO,SE"
             // gives "NO;SE". With no '^' the element stays empty.
-            string[] s = dr["DescriptionPublic"].ToString().Split('^');
-            if (s.Length > 1)
+            string[] descriptionParts = dr["DescriptionPublic"].ToString().Split('^');
+            if (descriptionParts.Length > 1)
             {
-                xmlCountriesAttr.InnerText = s[1].Replace(",", ";");
+                xmlCountriesAttr.InnerText = descriptionParts[1].Replace(",", ";");
             }
             xmlTrip.AppendChild(xmlCountriesAttr);
             xmlCountriesAttr = null;
@@ -829,12 +829,12 @@ namespace Tracker.BusinessLayer
             // The public description, the text before '^', is RTF. It is loaded into a
             // FlowDocument so that only plain text is written.
             ASCIIEncoding encoding = new ASCIIEncoding();
-            byte[] utf8;
+            byte[] rtfBytes;
             MemoryStream ms;
-            utf8 = encoding.GetBytes(s[0]);
-            ms = new MemoryStream(utf8);
-            s = null;
-            if (utf8.Length > 0)
+            rtfBytes = encoding.GetBytes(descriptionParts[0]);
+            ms = new MemoryStream(rtfBytes);
+            descriptionParts = null;
+            if (rtfBytes.Length > 0)
             {
                 FlowDocument doc = new FlowDocument();
                 TextRange txt = new TextRange(doc.ContentStart, doc.ContentEnd);
@@ -852,13 +852,13 @@ namespace Tracker.BusinessLayer
             XmlElement xmlDescriptionPrivateAttr = xmlDoc.CreateElement("descriptionPrivate");
             try
             {
-                utf8 = encoding.GetBytes(dr["DescriptionPrivate"].ToString());
+                rtfBytes = encoding.GetBytes(dr["DescriptionPrivate"].ToString());
             }
-            catch (Exception) { utf8 = null; };
-            // utf8 is null only when the conversion above failed.
-            ms = new MemoryStream(utf8);
+            catch (Exception) { rtfBytes = null; };
+            // rtfBytes is null only when the conversion above failed.
+            ms = new MemoryStream(rtfBytes);
             encoding = null;
-            if ((utf8 != null) && (utf8.Length > 0))
+            if ((rtfBytes != null) && (rtfBytes.Length > 0))
             {
                 FlowDocument doc = new FlowDocument();
                 TextRange txt = new TextRange(doc.ContentStart, doc.ContentEnd);
