@@ -25,7 +25,7 @@ namespace EvleRix.Controls.PhotoList
         /// Shared counter behind Id; each item built through construct takes the next value, so ids
         /// follow creation order.
         /// </summary>
-        private static int ID;
+        private static int nextId;
         private string _fullName;
         public int Id
         {
@@ -142,11 +142,8 @@ namespace EvleRix.Controls.PhotoList
 
         private void construct(string filename, string path)
         {
-            // Created but not used; the date below is formatted with the current culture.
-            CultureInfo gbCulture = new CultureInfo("en-US");
-
             //create a unique id for the item
-            _id = ID++;
+            _id = nextId++;
             _filename = filename;
             _fullName = path + "\\" + filename;
 
